@@ -1,0 +1,4 @@
+public enum CONTROLLER_HARDWARE
+{
+	NONE = 0
+}

@@ -1,0 +1,6 @@
+public enum GAME_DIFFICULTY
+{
+	NULL = 0,
+	EASY,
+	NORMAL
+}

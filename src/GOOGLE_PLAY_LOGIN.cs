@@ -1,0 +1,6 @@
+public enum GOOGLE_PLAY_LOGIN
+{
+	NONE = 0,
+	TRUE,
+	FALSE
+}

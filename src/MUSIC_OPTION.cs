@@ -1,0 +1,5 @@
+public enum MUSIC_OPTION
+{
+	ON,
+	OFF
+}

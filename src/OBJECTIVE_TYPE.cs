@@ -1,0 +1,6 @@
+public enum OBJECTIVE_TYPE
+{
+	FINISH,
+	COLLECT_STAR,
+	COUNT
+}

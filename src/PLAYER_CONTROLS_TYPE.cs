@@ -1,0 +1,8 @@
+public enum PLAYER_CONTROLS_TYPE
+{
+	NULL = 0,
+	NONE,
+	BUTTONS,
+	SLIDING,
+	STICK
+}

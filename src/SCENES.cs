@@ -1,0 +1,5 @@
+public enum SCENES
+{
+	MAIN_MENU = 0,
+	IN_GAME = 1
+}

@@ -1,0 +1,131 @@
+// Small working replacement for EZ GUI: the input controls (UIButton, UIStateToggleBtn, UIRadioBtn, UITextField) and UIProgressBar.
+using UnityEngine;
+
+// What the controls share: the input delegate and the "does it take input" rules. EZHost delivers pointer events here.
+public abstract class EZControl : AutoSpriteBase, IUIObject
+{
+	public bool controlIsEnabled = true;
+
+	EZInputDelegate inputDelegate;
+
+	bool IUIObject.controlIsEnabled
+	{
+		get { return controlIsEnabled; }
+		set { controlIsEnabled = value; }
+	}
+
+	public void SetInputDelegate(EZInputDelegate del)
+	{
+		inputDelegate = del;
+	}
+
+	internal bool HasInputDelegate { get { return inputDelegate != null; } }
+
+	// Enabled, active in the hierarchy and not on the game's NOTHING layer.
+	internal virtual bool TakesInput
+	{
+		get { return controlIsEnabled && gameObject.activeInHierarchy && gameObject.layer != EZHost.NothingLayer; }
+	}
+
+	internal virtual void OnInput(ref POINTER_INFO ptr)
+	{
+		if (inputDelegate != null) inputDelegate(ref ptr);
+	}
+}
+
+public class UIButton : EZControl
+{
+	public enum CONTROL_STATE
+	{
+		NORMAL,
+		DISABLED
+	}
+
+	public CONTROL_STATE controlState;
+
+	public void SetControlState(CONTROL_STATE s)
+	{
+		controlState = s;
+	}
+
+	// A button drawn disabled takes no input either.
+	internal override bool TakesInput
+	{
+		get { return base.TakesInput && controlState != CONTROL_STATE.DISABLED; }
+	}
+
+	// Takes over another button's look.
+	public void Copy(UIButton other)
+	{
+		color = other.color;
+		controlState = other.controlState;
+		if (renderer != null && other.renderer != null) renderer.sharedMaterial = other.renderer.sharedMaterial;
+	}
+}
+
+public class UIStateToggleBtn : EZControl
+{
+	public int stateCount = 2;
+	public int stateNum;
+
+	public int StateNum { get { return stateNum; } }
+
+	public void SetToggleState(int s)
+	{
+		stateNum = s;
+	}
+
+	// The delegate sees the state before the tap; the state moves on after it.
+	internal override void OnInput(ref POINTER_INFO ptr)
+	{
+		base.OnInput(ref ptr);
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP) stateNum = (stateNum + 1) % stateCount;
+	}
+}
+
+public class UIRadioBtn : EZControl
+{
+	public bool Value;
+
+	// A tap checks the button; the delegate runs after and may set the buttons as it likes.
+	internal override void OnInput(ref POINTER_INFO ptr)
+	{
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP) Value = true;
+		base.OnInput(ref ptr);
+	}
+}
+
+public class UITextField : EZControl, IKeyFocusable
+{
+	public string text = "";
+	public int maxLength;
+
+	EZKeyboardCommitDelegate commitDelegate;
+
+	public string Text
+	{
+		get { return text; }
+		set { text = value ?? ""; }
+	}
+
+	public string Content { get { return text; } }
+
+	public bool MaxLengthExceeded { get { return maxLength > 0 && text.Length > maxLength; } }
+
+	public void SetCommitDelegate(EZKeyboardCommitDelegate del)
+	{
+		commitDelegate = del;
+	}
+
+	// What the on-screen keyboard does when the player has typed and pressed done.
+	internal void Commit(string typed)
+	{
+		Text = typed;
+		if (commitDelegate != null) commitDelegate(this);
+	}
+}
+
+public class UIProgressBar : AutoSpriteBase
+{
+	public float Value;
+}

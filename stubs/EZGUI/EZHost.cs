@@ -1,0 +1,168 @@
+// Small working replacement for EZ GUI: EZHost, what the host (example program, tests) uses to touch and read the UI.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class EZHost
+{
+	// The game's Layers.NOTHING (src/Layers.cs, /tmp/team/LAYERS.md): controls on it take no input.
+	public const int NothingLayer = 31;
+
+	static EZControl pressed;
+	static Vector3 pressPos;
+
+	// The live control named so (or "Parent/Child" for a child of that parent); one that takes input,
+	// else one active in the hierarchy, is preferred. Null if none.
+	public static EZControl Find(string name)
+	{
+		EZControl best = null;
+		foreach (EZControl c in Host.AllLive<EZControl>())
+		{
+			if (!Named(c.transform, name)) continue;
+			if (Takes(c)) return c;
+			if (best == null || (!best.gameObject.activeInHierarchy && c.gameObject.activeInHierarchy)) best = c;
+		}
+		return best;
+	}
+
+	static bool Named(Transform t, string path)
+	{
+		int slash = path.LastIndexOf('/');
+		if (slash < 0) return t.gameObject.name == path;
+		return t.gameObject.name == path.Substring(slash + 1) && t.parent != null && Named(t.parent, path.Substring(0, slash));
+	}
+
+	// A tap on the control's position: PRESS then TAP. False if there is no such control or it takes no input.
+	public static bool Tap(string name)
+	{
+		EZControl c = Find(name);
+		return c != null && Tap(c, c.transform.position, c.transform.position);
+	}
+
+	// A tap that went down at 'down' and came up at 'up' (a drag if they are far apart).
+	public static bool Tap(string name, Vector3 down, Vector3 up)
+	{
+		EZControl c = Find(name);
+		return c != null && Tap(c, down, up);
+	}
+
+	static bool Tap(EZControl c, Vector3 down, Vector3 up)
+	{
+		return Send(c, POINTER_INFO.INPUT_EVENT.PRESS, down, down) && Send(c, POINTER_INFO.INPUT_EVENT.TAP, down, up);
+	}
+
+	// Touch down on the control (PRESS); Release ends it.
+	public static bool Press(string name)
+	{
+		EZControl c = Find(name);
+		return c != null && Press(c, c.transform.position);
+	}
+
+	public static bool Press(string name, Vector3 at)
+	{
+		EZControl c = Find(name);
+		return c != null && Press(c, at);
+	}
+
+	static bool Press(EZControl c, Vector3 at)
+	{
+		pressed = null;
+		if (!Send(c, POINTER_INFO.INPUT_EVENT.PRESS, at, at)) return false;
+		pressed = c;
+		pressPos = at;
+		return true;
+	}
+
+	// Lifts the touch of the last Press where it went down: RELEASE over the control, or MOVE_OFF then
+	// RELEASE_OFF when off it.
+	public static bool Release(bool off = false)
+	{
+		return Release(pressPos, off);
+	}
+
+	public static bool Release(Vector3 at, bool off = false)
+	{
+		EZControl c = pressed;
+		pressed = null;
+		if (c == null) return false;
+		if (!off) return Send(c, POINTER_INFO.INPUT_EVENT.RELEASE, pressPos, at);
+		return Send(c, POINTER_INFO.INPUT_EVENT.MOVE_OFF, pressPos, at) && Send(c, POINTER_INFO.INPUT_EVENT.RELEASE_OFF, pressPos, at);
+	}
+
+	// Types text into the named UITextField with the on-screen keyboard and commits it.
+	public static bool Type(string name, string text)
+	{
+		UITextField f = Find(name) as UITextField;
+		if (f == null || !Takes(f)) return false;
+		f.Commit(text);
+		return true;
+	}
+
+	// The CurrentPanel of every live UIPanelManager (GameObject names).
+	public static List<string> Panels()
+	{
+		List<string> names = new List<string>();
+		foreach (UIPanelManager m in Host.AllLive<UIPanelManager>())
+			if (m.CurrentPanel != null) names.Add(m.CurrentPanel.gameObject.name);
+		return names;
+	}
+
+	// Every non-empty SpriteText / UITextField that is active in the hierarchy (and not switched off by
+	// its renderer), with its GameObject name.
+	public static List<KeyValuePair<string, string>> Texts()
+	{
+		List<KeyValuePair<string, string>> texts = new List<KeyValuePair<string, string>>();
+		foreach (MonoBehaviour b in Host.AllLive<MonoBehaviour>())
+		{
+			string s = b is SpriteText ? ((SpriteText)b).Text : b is UITextField ? ((UITextField)b).Text : null;
+			if (string.IsNullOrEmpty(s) || !b.gameObject.activeInHierarchy) continue;
+			if (b.renderer != null && !b.renderer.enabled) continue;
+			texts.Add(new KeyValuePair<string, string>(b.gameObject.name, s));
+		}
+		return texts;
+	}
+
+	// Enabled, active, not on NOTHING, and on a layer a UIManager camera casts rays into (when there is a UIManager).
+	static bool Takes(EZControl c)
+	{
+		if (!c.TakesInput) return false;
+		bool any = false;
+		foreach (UIManager m in Host.AllLive<UIManager>())
+		{
+			if (m.HitsLayer(c.gameObject.layer)) return true;
+			any = true;
+		}
+		return !any;
+	}
+
+	// The pointer hits the control (for a list row: its first child control); the event goes to the hit
+	// control's delegate, or to its row's when it has none.
+	static bool Send(EZControl c, POINTER_INFO.INPUT_EVENT evt, Vector3 orig, Vector3 dev)
+	{
+		EZControl hit = c, receiver = c;
+		if (c is UIListItemContainer)
+		{
+			foreach (Transform t in c.transform)
+			{
+				EZControl child = t.GetComponent<EZControl>();
+				if (child != null && Takes(child))
+				{
+					hit = child;
+					break;
+				}
+			}
+		}
+		else if (!c.HasInputDelegate && c.transform.parent != null)
+		{
+			UIListItemContainer row = c.transform.parent.GetComponent<UIListItemContainer>();
+			if (row != null) receiver = row;
+		}
+		if (!Takes(hit) || !receiver.controlIsEnabled) return false;
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = evt;
+		ptr.origPos = orig;
+		ptr.devicePos = dev;
+		ptr.targetObj = hit;
+		receiver.OnInput(ref ptr);
+		return true;
+	}
+}

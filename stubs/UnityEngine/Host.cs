@@ -1,0 +1,130 @@
+// Plain stand-in for the Unity engine: the host entry that does the Unity player's part (see /tmp/team/HOST_API.md).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		internal static string pendingClick;
+
+		public static string PrefsPath;
+		public static string PersistentDataPath = "";
+		public static float FrameTime = 1f / 30f;
+		public static Action<string> Log = Console.WriteLine;
+		public static List<string> OpenedUrls = new List<string>();
+		public static List<string> GuiLabels = new List<string>();
+		public static List<Exception> Exceptions = new List<Exception>();
+		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		public static Vector3 Acceleration { get { return Input.acceleration; } set { Input.acceleration = value; } }
+		public static DeviceOrientation DeviceOrientation { get { return Input.deviceOrientation; } set { Input.deviceOrientation = value; } }
+
+		public static void Reset()
+		{
+			Engine.Reset();
+			Resources.registered.Clear();
+			Resources.loaded.Clear();
+			Time.time = Time.deltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
+			Time.frameCount = 0;
+			Time.timeScale = 1f;
+			Time.fixedDeltaTime = 0.02f;
+			Input.list.Clear();
+			Input.acceleration = Vector3.zero;
+			Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
+			Screen.orientation = ScreenOrientation.LandscapeLeft;
+			Screen.autorotateToPortrait = Screen.autorotateToPortraitUpsideDown = true;
+			Screen.autorotateToLandscapeLeft = Screen.autorotateToLandscapeRight = true;
+			Application.loadedLevel = Application.pendingLevel = -1;
+			Random.rng = new System.Random(0);
+			pendingClick = null;
+			GuiLabels = new List<string>();
+			OpenedUrls.Clear();
+			Exceptions.Clear();
+			PlayerPrefs.Reload();
+		}
+
+		public static void RegisterScene(int index, Action build)
+		{
+			Engine.scenes[index] = build;
+		}
+
+		public static void RegisterAsset(string path, Object asset)
+		{
+			Resources.registered[path] = asset;
+		}
+
+		public static GameObject NewPrefab(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.asset = true;
+			return go;
+		}
+
+		public static void LoadScene(int index)
+		{
+			Engine.LoadScene(index);
+		}
+
+		public static void Frame()
+		{
+			Engine.Frame();
+		}
+
+		public static void Run(float realSeconds)
+		{
+			for (int n = (int)Math.Ceiling(realSeconds / FrameTime - 1e-3); n > 0; n--) Engine.Frame();
+		}
+
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour b in Engine.Live().ToArray())
+				if (b.awoken && !b.destroyed && Engine.Has(b, "OnApplicationPause")) Engine.Call(b, "OnApplicationPause", paused);
+		}
+
+		public static void Quit()
+		{
+			foreach (MonoBehaviour b in Engine.Live().ToArray())
+				if (b.awoken && !b.destroyed) Engine.Call(b, "OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+
+		public static void ClickGui(string label)
+		{
+			pendingClick = label;
+		}
+
+		public static void SetTouch(TouchPhase phase, Vector2 position, int fingerId = 0)
+		{
+			int i = Input.list.FindIndex(t => t.fingerId == fingerId);
+			Touch touch = new Touch { fingerId = fingerId, position = position, phase = phase, tapCount = 1, deltaTime = FrameTime };
+			if (i >= 0) touch.deltaPosition = position - Input.list[i].position;
+			if (i >= 0) Input.list[i] = touch;
+			else Input.list.Add(touch);
+		}
+
+		public static void ClearTouches()
+		{
+			Input.list.Clear();
+		}
+
+		public static void SetScreenSize(int width, int height)
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
+
+		public static T[] AllLive<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in Engine.objects)
+			{
+				if (go.destroyed || go.IsAsset) continue;
+				if (go is T g) found.Add(g);
+				found.AddRange(go.components.OfType<T>());
+			}
+			return found.ToArray();
+		}
+	}
+}
