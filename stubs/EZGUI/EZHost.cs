@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class EZHost
 {
-	// The game's Layers.NOTHING (src/Layers.cs, /tmp/team/LAYERS.md): controls on it take no input.
+	// The game's Layers.NOTHING (src/Layers.cs): controls on it take no input.
 	public const int NothingLayer = 31;
 
 	static EZControl pressed;

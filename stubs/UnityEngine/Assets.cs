@@ -52,7 +52,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
 
 		public Material() { }
 
@@ -60,7 +59,6 @@ namespace UnityEngine
 		{
 			name = source.name;
 			mainTexture = source.mainTexture;
-			color = source.color;
 		}
 	}
 

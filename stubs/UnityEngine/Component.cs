@@ -16,15 +16,8 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
-		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return m_gameObject.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_gameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 	}
 
@@ -53,11 +46,6 @@ namespace UnityEngine
 			Engine.invokes.Add(new Engine.Pending { target = this, method = methodName, time = Time.time + time, seq = Engine.seq++ });
 		}
 
-		public void CancelInvoke()
-		{
-			Engine.invokes.RemoveAll(p => p.target == (object)this);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Engine.invokes.RemoveAll(p => p.target == (object)this && p.method == methodName);
@@ -70,13 +58,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			object r = Engine.Call(this, methodName, value);
-			return r is IEnumerator e ? StartCoroutine(e) : null;
+			return Engine.Call(this, methodName) is IEnumerator e ? StartCoroutine(e) : null;
 		}
 
 		public static void print(object message)

@@ -22,7 +22,7 @@ namespace UnityEngine
 		internal static readonly List<Pending> invokes = new List<Pending>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> destroys = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 		internal static int suspend;
@@ -59,11 +59,6 @@ namespace UnityEngine
 					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1 && !m.ContainsGenericParameters);
 			methods[(type, name)] = found;
 			return found;
-		}
-
-		internal static bool Has(MonoBehaviour b, string name)
-		{
-			return Find(b.GetType(), name) != null;
 		}
 
 		// Calls the method by name, with the argument when it takes one; exceptions are logged, as Unity does.
@@ -207,14 +202,14 @@ namespace UnityEngine
 
 		// ---- destroy ----
 
-		internal static void QueueDestroy(Object obj, float t)
+		internal static void QueueDestroy(Object obj)
 		{
 			if (obj is Transform)
 			{
 				Debug.LogError("Destroying the transform component is not permitted.");
 				return;
 			}
-			destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			destroys.Add(obj);
 		}
 
 		static void DestroyNow(Object obj)
@@ -332,12 +327,8 @@ namespace UnityEngine
 
 			endPhase++;
 			RunCoroutines(true);
-			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
-				if (d.Value <= Time.time)
-				{
-					destroys.Remove(d);
-					DestroyNow(d.Key);
-				}
+			foreach (Object d in destroys.ToArray()) DestroyNow(d);
+			destroys.Clear();
 			if (Application.pendingLevel >= 0)
 			{
 				int level = Application.pendingLevel;
@@ -348,7 +339,7 @@ namespace UnityEngine
 			{
 				Touch t = Input.list[i];
 				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) Input.list.RemoveAt(i);
-				else Input.list[i] = new Touch { fingerId = t.fingerId, position = t.position, tapCount = t.tapCount, phase = TouchPhase.Stationary };
+				else Input.list[i] = new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary };
 			}
 		}
 

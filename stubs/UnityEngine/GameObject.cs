@@ -25,11 +25,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -107,53 +102,20 @@ namespace UnityEngine
 			return (T)GetComponent(typeof(T));
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return Collect(type, false, false);
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return (T[])Collect(typeof(T), false, false);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			Component[] all = Collect(type, true, false);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public T GetComponentInChildren<T>() where T : Component
-		{
-			return (T)GetComponentInChildren(typeof(T));
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Collect(type, true, includeInactive);
-		}
-
+		// Depth first from this object; inactive ones only when asked.
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
 		{
-			return (T[])Collect(typeof(T), true, includeInactive);
+			List<T> found = new List<T>();
+			Walk(transform, includeInactive, found);
+			return found.ToArray();
 		}
 
-		Component[] Collect(Type type, bool children, bool includeInactive)
+		static void Walk<T>(Transform t, bool includeInactive, List<T> found) where T : Component
 		{
-			List<Component> found = new List<Component>();
-			Walk(transform, type, children, includeInactive, found);
-			Array arr = Array.CreateInstance(type, found.Count);
-			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
-			return (Component[])arr;
-		}
-
-		static void Walk(Transform t, Type type, bool children, bool includeInactive, List<Component> found)
-		{
-			if (children && !includeInactive && !t.gameObject.activeInHierarchy) return;
+			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
 			foreach (Component c in t.gameObject.components)
-				if (type.IsInstanceOfType(c)) found.Add(c);
-			if (children)
-				foreach (Transform c in t.children) Walk(c, type, true, includeInactive, found);
+				if (c is T tc) found.Add(tc);
+			foreach (Transform c in t.children) Walk(c, includeInactive, found);
 		}
 	}
 }

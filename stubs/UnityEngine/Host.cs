@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine: the host entry that does the Unity player's part (see /tmp/team/HOST_API.md).
+// Plain stand-in for the Unity engine: the host entry that does the Unity player's part (scenes, frames, input, prefs, log).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,7 +80,7 @@ namespace UnityEngine
 		public static void Pause(bool paused)
 		{
 			foreach (MonoBehaviour b in Engine.Live().ToArray())
-				if (b.awoken && !b.destroyed && Engine.Has(b, "OnApplicationPause")) Engine.Call(b, "OnApplicationPause", paused);
+				if (b.awoken && !b.destroyed) Engine.Call(b, "OnApplicationPause", paused);
 		}
 
 		public static void Quit()
@@ -98,7 +98,7 @@ namespace UnityEngine
 		public static void SetTouch(TouchPhase phase, Vector2 position, int fingerId = 0)
 		{
 			int i = Input.list.FindIndex(t => t.fingerId == fingerId);
-			Touch touch = new Touch { fingerId = fingerId, position = position, phase = phase, tapCount = 1, deltaTime = FrameTime };
+			Touch touch = new Touch { fingerId = fingerId, position = position, phase = phase };
 			if (i >= 0) touch.deltaPosition = position - Input.list[i].position;
 			if (i >= 0) Input.list[i] = touch;
 			else Input.list.Add(touch);

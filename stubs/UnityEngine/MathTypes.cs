@@ -64,8 +64,6 @@ namespace UnityEngine
 	{
 		internal static System.Random rng = new System.Random(0);
 
-		public static float value { get { return (float)rng.NextDouble(); } }
-
 		public static float Range(float min, float max)
 		{
 			return min + (max - min) * (float)rng.NextDouble();
@@ -121,9 +119,6 @@ namespace UnityEngine
 		public float xMax { get { return x + width; } set { width = value - x; } }
 		public float yMax { get { return y + height; } set { height = value - y; } }
 
-		public bool Contains(Vector3 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-
-		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
 	public struct LayerMask

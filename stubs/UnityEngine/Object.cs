@@ -61,14 +61,10 @@ namespace UnityEngine
 			return Clone(original, true, position, rotation);
 		}
 
+		// At the end of the frame, as in Unity.
 		public static void Destroy(Object obj)
 		{
-			Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			if (obj) Engine.QueueDestroy(obj, t);
+			if (obj) Engine.QueueDestroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

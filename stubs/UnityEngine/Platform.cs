@@ -43,8 +43,6 @@ namespace UnityEngine
 		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -53,7 +51,6 @@ namespace UnityEngine
 		internal static readonly List<Touch> list = new List<Touch>();
 
 		public static int touchCount { get { return list.Count; } }
-		public static Touch[] touches { get { return list.ToArray(); } }
 		public static Vector3 acceleration { get; internal set; }
 		public static DeviceOrientation deviceOrientation { get; internal set; } = DeviceOrientation.LandscapeLeft;
 

@@ -11,10 +11,6 @@ namespace UnityEngine
 	{
 		Color[] pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-		{
-		}
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.format = format;
@@ -30,9 +26,7 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
-		public Color[] GetPixels() { return GetPixels(0); }
 		public Color[] GetPixels(int miplevel) { return (Color[])pixels.Clone(); }
-		public void SetPixels(Color[] colors) { SetPixels(colors, 0); }
 
 		public void SetPixels(Color[] colors, int miplevel)
 		{
@@ -41,7 +35,7 @@ namespace UnityEngine
 				pixels[i] = format == TextureFormat.RGB24 ? new Color(colors[i].r, colors[i].g, colors[i].b, 1f) : colors[i];
 		}
 
-		public Color GetPixel(int x, int y)
+		Color GetPixel(int x, int y)
 		{
 			x = ((x % width) + width) % width;
 			y = ((y % height) + height) % height;
@@ -73,7 +67,6 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public void Compress(bool highQuality) { }
 
 		public byte[] EncodeToPNG()

@@ -105,11 +105,6 @@ namespace UnityEngine
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 		public int childCount { get { return children.Count; } }
 
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public Transform Find(string name)
 		{
 			Transform t = this;
