@@ -1,0 +1,209 @@
+// The Unity player's part, for a text console: registers the scenes and placeholder assets, loads the menu scene,
+// runs frames at a fixed step and turns the typed commands of ../shared/DESIGN.md into touches, taps and waits.
+// After every frame it prints what the screen shows that changed: the panels in, texts set (by field name),
+// prefab copies brought on screen; the game's and stand-ins' log lines and opened URLs come through Host.Log.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public class Player
+{
+	public readonly List<string> Output = new List<string>();
+	public bool Running { get; private set; }
+
+	readonly Action<string> echo;
+	List<string> panels = new List<string>();
+	HashSet<string> texts = new HashSet<string>();
+	readonly HashSet<GameObject> shown = new HashSet<GameObject>();
+	Vector2 touch;
+	int level = -1;
+
+	public Player(Action<string> echo = null)
+	{
+		this.echo = echo;
+	}
+
+	public void Start()
+	{
+		Host.Log = Print;
+		SceneBuilder.RegisterFonts();
+		MenuScene.Register();
+		InGameScene.Register();
+		Host.LoadScene((int)SCENES.MAIN_MENU);
+		Running = true;
+		Changes();
+	}
+
+	// Runs one command line; returns what it printed.
+	public string Execute(string line)
+	{
+		int from = Output.Count;
+		string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		string arg = w.Length > 1 ? w[1].Trim() : "";
+		string[] a = arg.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (!Running || w.Length == 0) return "";
+		try
+		{
+			Run(w[0], arg, a, line.Trim());
+		}
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+		{
+			Print("bad command: " + line.Trim());
+		}
+		return string.Join("\n", Output.Skip(from));
+	}
+
+	void Run(string command, string arg, string[] a, string line)
+	{
+		switch (command)
+		{
+			case "tap":
+				if (EZHost.Find(arg) != null) Tap(arg);
+				else if (Host.GuiLabels.Any(l => Regex.Replace(l, @"\s+", " ").Trim() == arg))
+				{
+					Host.ClickGui(arg);
+					Frame();
+				}
+				else Missing(arg);
+				break;
+			case "press":
+				if (EZHost.Press(arg)) Frame();
+				else Missing(arg);
+				break;
+			case "release":
+				if (EZHost.Release()) Frame();
+				else Print("nothing pressed");
+				break;
+			case "tilt":
+				Host.Acceleration = new Vector3(Number(arg), -1f, 0f);
+				Frame();
+				break;
+			case "touch":
+			case "drag":
+				touch = new Vector2(Number(a[0]), Number(a[1]));
+				Host.SetTouch(command == "touch" ? TouchPhase.Began : TouchPhase.Moved, touch);
+				Frame();
+				break;
+			case "lift":
+				Host.SetTouch(TouchPhase.Ended, touch);
+				Frame();
+				break;
+			case "type":
+				if (EZHost.Type(a[0], a.Length > 1 ? a[1] : "")) Frame();
+				else Missing(a[0]);
+				break;
+			case "wait":
+				Wait(Number(arg));
+				break;
+			case "show":
+				Show();
+				break;
+			case "quit":
+				Host.Quit();
+				Running = false;
+				Print("quit");
+				break;
+			default:
+				Print("unknown command: " + line);
+				break;
+		}
+	}
+
+	// A control whose PRESS handler hides it gets no TAP (EZHost.Tap is then false); that is no failed tap.
+	void Tap(string name)
+	{
+		bool before = Live(EZHost.Find(name)), tapped = EZHost.Tap(name);
+		Frame();
+		if (!tapped && (!before || Live(EZHost.Find(name)))) Missing(name);
+	}
+
+	static bool Live(EZControl c)
+	{
+		return c != null && c.controlIsEnabled && c.gameObject.activeInHierarchy;
+	}
+
+	// Frames until that much game time has passed (real time while the game's clock is stopped).
+	void Wait(float seconds)
+	{
+		float end = Time.time + seconds, realEnd = Time.realtimeSinceStartup + seconds;
+		while (Running && Time.time < end - 1e-4f && (Time.timeScale > 0f || Time.realtimeSinceStartup < realEnd - 1e-4f))
+			Frame();
+	}
+
+	void Frame()
+	{
+		Host.Frame();
+		Changes();
+	}
+
+	void Changes()
+	{
+		if (Application.loadedLevel != level) Print("scene: " + (SCENES)Application.loadedLevel);
+		level = Application.loadedLevel;
+		List<string> now = EZHost.Panels();
+		if (!now.SequenceEqual(panels)) Print("panels: " + (now.Count == 0 ? "none" : string.Join(", ", now)));
+		panels = now;
+		List<string> t = EZHost.Texts().Select(Text).ToList();
+		foreach (string s in t)
+			if (!texts.Contains(s)) Print(s);
+		texts = new HashSet<string>(t);
+		shown.RemoveWhere(g => !g || !g.activeInHierarchy);
+		foreach (GameObject go in Host.AllLive<GameObject>())
+			if (go.transform.parent == null && go.activeInHierarchy && go.name.EndsWith("(Clone)") && shown.Add(go))
+				Print("shown: " + go.name);
+	}
+
+	// The current panels with their controls, the other controls on screen, every visible text and GUI button.
+	void Show()
+	{
+		Print("panels: " + (panels.Count == 0 ? "none" : string.Join(", ", panels)));
+		List<string> loose = new List<string>();
+		Dictionary<string, List<string>> inPanel = new Dictionary<string, List<string>>();
+		foreach (EZControl c in Host.AllLive<EZControl>())
+		{
+			if (!c.gameObject.activeInHierarchy || c.gameObject.layer == EZHost.NothingLayer) continue;
+			Transform p = c.transform.parent;
+			while (p != null && p.gameObject.GetComponent<UIPanelBase>() == null) p = p.parent;
+			string key = p != null ? p.name : "controls";
+			if (!inPanel.ContainsKey(key)) inPanel[key] = new List<string>();
+			inPanel[key].Add(Describe(c));
+		}
+		foreach (KeyValuePair<string, List<string>> p in inPanel)
+			Print(p.Key + ": " + string.Join(", ", p.Value));
+		foreach (string s in texts)
+			Print(s);
+		if (Host.GuiLabels.Count > 0) Print("gui: " + string.Join(", ", Host.GuiLabels));
+	}
+
+	static string Describe(EZControl c)
+	{
+		string s = c.name;
+		if (c is UIStateToggleBtn) s += "[" + ((UIStateToggleBtn)c).StateNum + "]";
+		if (c is UIRadioBtn) s += ((UIRadioBtn)c).Value ? "[x]" : "[ ]";
+		return c.controlIsEnabled ? s : s + " (disabled)";
+	}
+
+	static string Text(KeyValuePair<string, string> t)
+	{
+		return t.Key + ": " + t.Value.Replace("\n", "\\n").Replace("\t", "\\t");
+	}
+
+	static float Number(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	void Missing(string name)
+	{
+		Print(EZHost.Find(name) != null ? name + " takes no input" : "no control " + name);
+	}
+
+	void Print(string line)
+	{
+		Output.Add(line);
+		if (echo != null) echo(line);
+	}
+}
