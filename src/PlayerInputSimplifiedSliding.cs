@@ -1,31 +1,10 @@
-using UnityEngine;
-
-public class PlayerInputSimplifiedSliding : MonoBehaviour
+/// <summary>
+/// The sliding controls, but the trick and grind buttons always take the next unlocked trick or grind.
+/// </summary>
+public class PlayerInputSimplifiedSliding : PlayerInputSliding
 {
-	private const string notYet = "issue 9: Bicycle, crash body and the five control schemes";
-	
-	public void Restart()
+	protected override bool IsSimplified()
 	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public bool IsSimulationMode()
-	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public void SetSimulationMode(bool simulation)
-	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public void HintTrickButtonPress(BIKE_TRICK trick)
-	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public void HintGrindButtonPress(BIKE_TRICK trick)
-	{
-		throw new System.NotImplementedException(notYet);
+		return true;
 	}
 }

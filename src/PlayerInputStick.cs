@@ -1,31 +1,15 @@
 using UnityEngine;
 
-public class PlayerInputStick : MonoBehaviour
+/// <summary>
+/// An on-screen stick, used by both stick modes: right pedals, left brakes, up leans back and down leans forward;
+/// jump, trick and grind buttons.
+/// </summary>
+public class PlayerInputStick : PlayerInput
 {
-	private const string notYet = "issue 9: Bicycle, crash body and the five control schemes";
-	
-	public void Restart()
+	protected override void ReadControls()
 	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public bool IsSimulationMode()
-	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public void SetSimulationMode(bool simulation)
-	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public void HintTrickButtonPress(BIKE_TRICK trick)
-	{
-		throw new System.NotImplementedException(notYet);
-	}
-	
-	public void HintGrindButtonPress(BIKE_TRICK trick)
-	{
-		throw new System.NotImplementedException(notYet);
+		Vector2 stick = ReadTouch();
+		SlidePedal(stick.x);
+		lean = Mathf.Abs(stick.y) > 0.1f ? -stick.y : 0f;
 	}
 }

@@ -164,7 +164,7 @@ public class MenuTests
 		}
 	}
 
-	[Fact(Skip = "issue 10: GhostRun")]
+	[Fact]
 	public void J11_LiteHighscoreReplayButtonIsDisabledWithoutATimedGhostRun()
 	{
 		using (Session s = new Session())

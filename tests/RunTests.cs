@@ -1,0 +1,340 @@
+// One test a job of the in-game scene (../shared/JOBS.md J13, J17, J19, J20, J22, J24-J27), then the rules the runs
+// rest on. Full-edition modes start behind the edition gate: the test sets the debug overrides once the in-game
+// scene has woken (its GlobalGameOptions.Awake copies the scene's own values), before the game master is made.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	static T Find<T>() where T : Object
+	{
+		return (T)Object.FindObjectOfType(typeof(T));
+	}
+
+	// The program started, Play → normal → stick: the in-game scene is loaded (woken, not yet started). Runs last
+	// runLength seconds; the controls reference is left out unless asked for.
+	static void InGame(Session s, GAME_MODE mode = GAME_MODE.NULL, bool controlsReference = false, int runLength = 2)
+	{
+		s.Start();
+		s.Run("wait 2", "tap playButton", "tap chooseNormalDifficultyButton", "tap controlsMenuStickControlsButton");
+		GlobalGameOptions.dbgDoOverrideGameMode = mode;
+		GlobalGameOptions.dbgDoOverrideMap = mode == GAME_MODE.NULL ? MAP_ID.NONE : MAP_ID.BEACH;
+		GlobalGameOptions.dbgGameLength = runLength;
+		GlobalGameOptions.hasShownButtonRef = !controlsReference;
+	}
+
+	// A timed run from its start screen to its end screen, with a combo of a big air of that height.
+	static string TimedRun(Session s, float bigAir)
+	{
+		string run = s.Run("wait 1.1", "tap startTimedLiteButton", "wait 3.5");
+		BikeTrick tricks = Find<BikeTrick>();
+		tricks.AddDistanceTrickToCombo(BIKE_TRICK.BIGAIR, bigAir);
+		tricks.AwardCombo(true);
+		return run + s.Run("wait 5", "tap achievementListInGameContinueButton");
+	}
+
+	[Fact]
+	public void J13_TimedRunEndsWithTheNewScoreAmongTheTopFiveKeptAfterRestart()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s, controlsReference: true);
+			string start = s.Run("wait 1.1");
+			Assert.Contains("panels: startTimedPanel\nstartTimedTitleText: School", start);
+			Assert.Contains("startTimedPanel: startTimedLiteButton, startTimedWatchDemoButton", s.Run("show"));
+			s.Run("tap startTimedLiteButton", "tap controlsReferenceStandardStickContinueButton");
+			string go = s.Run("tap controlsReferenceDetailsContinueButton", "wait 3.5");
+			Assert.Contains("panels: buttonTiltControlsPanel\ngeneralText: Go in 3", go);
+			Assert.Contains("timeMessageText: 00:0", go);
+			Find<BikeTrick>().AddDistanceTrickToCombo(BIKE_TRICK.BIGAIR, 3);
+			Find<BikeTrick>().AwardCombo(true);
+			int first = Find<BikeTrick>().GetTotalScore();
+			string end = s.Run("wait 5");
+			Assert.Contains("panels: endTimedPanel", end);
+			Assert.Contains(string.Format("endTimedScoreTopListText: \\t1.\\t{0:N0}\\n\\t2.\\t0\\n", first), end);
+			Assert.Contains(string.Format("endTimedScoreTopListNewScoreText: \\t1.\\t{0:N0}\\n", first), end);
+			Assert.Equal(first, PlayGameServices.Scores["CgkIpp_Z0v8dEAIQDw"]);
+
+			s.Run("tap endTimedRestartButton", "tap Not Yet");
+			end = TimedRun(s, 6);
+			int second = Find<BikeTrick>().GetTotalScore();
+			Assert.True(second > first);
+			Assert.Contains(string.Format("endTimedScoreTopListText: \\t1.\\t{0:N0}\\n\\t2.\\t{1:N0}\\n\\t3.\\t0", second, first), end);
+
+			Assert.Empty(Host.Exceptions);
+			s.Start();
+			Assert.Equal(new object[] { second, first, 0, 0, 0 }, Scoreboard.instance.GetTimedScores(GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL).ToArray());
+		}
+	}
+
+	[Fact]
+	public void J17_PauseMenuStopsTheRunAndOffersItsMenusThenQuitsToTheMainMenu()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s, runLength: 30);
+			s.Run("wait 1.1", "tap startTimedLiteButton", "wait 4");
+			string pause = s.Run("tap pauseButton");
+			Assert.Contains("panels: pausePanel", pause);
+			float time = Time.time;
+			Assert.DoesNotContain("timeMessageText", s.Run("wait 2"));
+			Assert.Equal(time, Time.time);
+			Assert.Contains("panels: trickListPanel", s.Run("tap pauseTrickRefButton"));
+			Assert.Contains("panels: pausePanel", s.Run("tap trickListBackButton"));
+			Assert.Contains("achievementListPausedTallyText: [#ff0044ff]14 Achievements Remaining", s.Run("tap pauseAchievementsRefButton"));
+			Assert.Contains("panels: pausePanel", s.Run("tap achievementListPausedBackButton"));
+			Assert.Contains("panels: controlsReferenceStandardStickPanel", s.Run("tap pauseControlsRefButton"));
+			s.Run("tap controlsReferenceStandardStickContinueButton");
+			Assert.Contains("panels: pausePanel", s.Run("tap controlsReferenceDetailsContinueButton"));
+			Assert.Contains("panels: minimapPanel", s.Run("tap pauseMiniMapButton"));
+			Assert.Contains("panels: pausePanel", s.Run("tap minimapBackButton"));
+			Assert.Contains("panels: optionMenuPanel", s.Run("tap pauseOptionsButton"));
+			s.Run("tap optionMenuBackButton");
+			Assert.Contains("panels: buttonTiltControlsPanel", s.Run("tap pauseResumeButton"));
+			Assert.Equal(1f, Time.timeScale);
+			s.Run("tap endGameButton", "wait 4");
+			Assert.Contains("scene: MAIN_MENU", s.Run("tap endTimedQuitButton", "tap Not Yet", "wait 2"));
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void J19_CompetitionRunIsJudgedAndTheScoreboardRevealed()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s, GAME_MODE.COMPETITION);
+			Assert.Contains("startCompetitionTitleText: Beach Competition", s.Run("wait 1.1"));
+			string run = s.Run("tap startCompetitionRunButton", "wait 9");
+			Assert.Contains("generalText: [#44ff88ff]Run 1\\n[#ffffffff]Go in 3", run);
+			Assert.Contains("panels: endCompetitionRunPanel\ncompetitionRunMessageText: Run 1 Scores", run);
+			string board = s.Run("tap endCompetitionRunContinueButton", "tap endCompetitionRunContinueButton");
+			Assert.Contains("competitorNamesMessageText: ", board);
+			Assert.Equal(5, board.Split('\n').Last(l => l.StartsWith("competitorNamesMessageText")).Split(new[] { "\\n" }, System.StringSplitOptions.RemoveEmptyEntries).Length);
+			Assert.Contains("generalText: [#44ff88ff]Run 2", s.Run("tap endCompetitionRunContinueButton"));
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void J20_FreeRideHasNoTimerAndACrashEndsTheRunWithItsStatistics()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s, GAME_MODE.FREERIDE);
+			Assert.Contains("startFreerideTitleText: Beach - Free Ride", s.Run("wait 1.1"));
+			string ride = s.Run("tap startFreerideButton", "wait 5");
+			Assert.DoesNotContain("timeMessageText", ride);
+			Assert.True(GameMasterX.Instance().IsGameOn());
+			Assert.Contains("pauseInformationText: \\nTotal Tricks: 0", s.Run("tap pauseButton"));
+			s.Run("tap pauseResumeButton");
+			string end = s.Run("tap endGameButton", "wait 4");
+			Assert.Contains("panels: endFreeridePanel\nendFreerideText: \\nTotal Tricks: 0", end);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void J22_HighscoreReplayPlaysTheSavedTimedRunThenTheEndPlaybackScreen()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s);
+			TimedRun(s, 3);
+			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, -1));
+			string replay = s.Run("tap endTimedPlayLiteHighscoreReplay", "wait 1");
+			Assert.Equal(GAME_MODE.PLAYBACK, GameMasterX.Instance().GetGameMode());
+			Assert.Contains("panels: ghostRunControlsPanel", replay);
+			Assert.Contains("panels: endPlaybackPanel", s.Run("wait 12"));
+			Assert.Contains("scene: MAIN_MENU", s.Run("tap endPlaybackQuitButton", "tap Not Yet", "wait 1"));
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void J24_NoneModeShowsTheLevelButNeverStartsNorTakesInput()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s);
+			// Nothing reaches GAME_MODE.NULL through the options, so the test puts the master in the scene.
+			new GameObject("GameMaster").AddComponent<GameMasterNone>();
+			string shown = s.Run("wait 5");
+			Assert.Contains("shown: School(Clone)", shown);
+			Assert.Empty(EZHost.Panels());
+			Assert.False(GameMasterX.Instance().IsGameOn());
+			Assert.False(GameMasterX.Instance().CanAcceptPlayerInput());
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void J25_BannerOnTheEndScreenAndTheHouseInterstitialOnRestart()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s);
+			string end = TimedRun(s, 3);
+			Assert.Contains("MoPub: banner", end);
+			Assert.Contains("interstitialAdPanel: Buy Now, Not Yet", s.Run("tap endTimedRestartButton", "show"));
+			Assert.True(GameMasterX.Instance().IsPaused());
+			string buy = s.Run("tap Buy Now");
+			Assert.Contains("OpenURL: " + Constants.GetBuyFullVersionURL(), buy);
+			Assert.Contains("panels: startTimedPanel", buy);
+			Assert.False(GameMasterX.Instance().IsPaused());
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void J26_TheRunIsLoggedToAnalytics()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s);
+			string run = TimedRun(s, 3);
+			Assert.Contains("Flurry: LoadLevel", run);
+			Assert.Contains("Flurry: TimedSession", run);
+			Assert.Contains("Flurry: EndTimedRun", run);
+			Assert.Contains("Flurry: end TimedSession", s.Run("tap endTimedQuitButton", "tap Not Yet", "wait 1"));
+		}
+	}
+
+	[Fact]
+	public void J27_AchievementEarnedInPlayIsShownAtTheEndSavedListedAndSent()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s);
+			string end = TimedRun(s, 21);
+			Assert.Contains("panels: achievementListInGamePanel", end);
+			Assert.Contains("achievementListInGameTallyText: [#44ff00ff]Achievement Earned!", end);
+			Assert.Contains("panels: endTimedPanel", end);
+			Assert.Contains("CgkIpp_Z0v8dEAIQAQ", PlayGameServices.Achievements);
+			Assert.Empty(Host.Exceptions);
+			s.Start();
+			Assert.True(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.HIGH_JUMPER));
+		}
+	}
+
+	// What the bike does on a crash: the crash body in its place, the rider hidden, the game master told.
+	static void Crash(Bicycle rider)
+	{
+		GameMasterX.Instance().deadPlayer.Show(rider.transform.position, rider.transform.rotation);
+		rider.Disable();
+		GameMasterX.Instance().OnPlayerDie();
+	}
+
+	[Fact]
+	public void ACrashCostsALifeAndRespawnsAtTheCheckpointHealthGivesOneBackAndNoLivesEndTheRun()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s, runLength: 60);
+			s.Run("wait 1.1", "tap startTimedLiteButton", "wait 4");
+			GameMaster gm = GameMasterX.Instance();
+			Bicycle rider = Find<Bicycle>();
+			CheckPointPH checkPoint = Host.AllLive<CheckPointPH>().First();
+			rider.transform.position = checkPoint.transform.position;
+			Assert.Contains("tallyTextQueue: 1/1", s.Run("wait 0.1"));
+			Assert.True(gm.IsCheckPointCurrent(checkPoint));
+			Assert.False(gm.CanAddLife());
+
+			rider.transform.position = new Vector3(90f, 0f, 0f);
+			Crash(rider);
+			Assert.True(gm.CanAddLife());
+			s.Run("wait 3.1");
+			Assert.True(rider.gameObject.activeSelf);
+			Assert.Equal(checkPoint.transform.position.x, rider.transform.position.x, 1);
+			rider.transform.position = Host.AllLive<CollectablePiecePH>().First().transform.position;
+			s.Run("wait 0.1");
+			Assert.False(gm.CanAddLife());
+
+			Crash(rider);
+			s.Run("wait 3.1");
+			Crash(rider);
+			s.Run("wait 3.1");
+			Crash(rider);
+			Assert.False(gm.IsGameOn());
+			Assert.Contains("panels: endTimedPanel", s.Run("wait 4", "tap achievementListInGameContinueButton"));
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void CompetitionRoundsGoOneTwoThreeThenThePodium()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s, GAME_MODE.COMPETITION, runLength: 1);
+			s.Run("wait 1.1", "tap startCompetitionRunButton", "wait 8");
+			string rounds = "";
+			for (int i = 0; i < 3; i++)
+				rounds += s.Run("tap endCompetitionRunContinueButton", "tap endCompetitionRunContinueButton", "tap endCompetitionRunContinueButton", "wait 8");
+			Assert.Contains("Run 2\\n[#ffffffff]Go in 3", rounds);
+			Assert.Contains("competitionRunMessageText: Run 3 Scores", rounds);
+			Assert.Contains("panels: endCompetitionPodiumPanel", rounds);
+			Assert.Empty(Host.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TrickAchievementsNeedTheirThresholdAndABankedCombo()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s, runLength: 60);
+			s.Run("wait 1.1", "tap startTimedLiteButton", "wait 4");
+			GameMaster gm = GameMasterX.Instance();
+			gm.OnTrickPerformed(BIKE_TRICK.BIGAIR, BIKE_TRICK_FAMILY.AMPLITUDE, 19.9f, 100, 1);
+			gm.OnTrickPerformed(BIKE_TRICK.FAKIEMANUAL, BIKE_TRICK_FAMILY.MANUAL, 10f, 100, 9);
+			gm.OnTrickPerformed(BIKE_TRICK.FEEBLEGRIND, BIKE_TRICK_FAMILY.FEEBLEGRIND, 10f, 100, 10);
+			gm.OnTrickPerformed(BIKE_TRICK.BACKFLIP, BIKE_TRICK_FAMILY.BACKFLIP, 2f, 100, 20);
+			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.LONG_MANUAL));
+			gm.OnComboAwarded();
+			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.HIGH_JUMPER));
+			foreach (ACHIEVEMENT a in new[] { ACHIEVEMENT.LONG_MANUAL, ACHIEVEMENT.LONG_GRIND, ACHIEVEMENT.DOUBLE_BACKFLIP, ACHIEVEMENT.BIG_COMBO_1, ACHIEVEMENT.BIG_COMBO_2 })
+				Assert.True(Scoreboard.instance.IsAchievementDone(a));
+			gm.OnTrickPerformed(BIKE_TRICK.POGO, BIKE_TRICK_FAMILY.POGO, 5f, 100, 1);
+			Crash(Find<Bicycle>());
+			gm.OnComboAwarded();
+			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.POGO));
+		}
+	}
+
+	[Fact]
+	public void TheNewScoreIsPlacedAmongTheTopFiveAndTheLowestDrops()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s);
+			foreach (int score in new[] { 500, 400, 200, 100, 50 })
+				Scoreboard.instance.UpdateTimedScores(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, score);
+			string end = TimedRun(s, 3);
+			Assert.Contains("endTimedScoreTopListText: \\t1.\\t500\\n\\t2.\\t400\\n\\t3.\\t300\\n\\t4.\\t200\\n\\t5.\\t100\\n", end);
+			Assert.Contains("endTimedScoreTopListNewScoreText: \\n\\n\\t3.\\t300\\n", end);
+		}
+	}
+
+	[Fact]
+	public void BigScoreAchievementsAt100kAnd300kAndTheGhostIsKeptOnlyWhenBeaten()
+	{
+		using (Session s = new Session())
+		{
+			InGame(s);
+			TimedRun(s, 2999);
+			Assert.True(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_1));
+			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_2));
+			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 299900));
+			s.Run("tap endTimedRestartButton", "tap Not Yet");
+			TimedRun(s, 3000);
+			Assert.True(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_2));
+			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_3));
+			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 300000));
+			s.Run("tap endTimedRestartButton");
+			TimedRun(s, 1);
+			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 300000));
+		}
+	}
+}
