@@ -5,7 +5,8 @@
 // list-row prefab, the particle effects as ParticleManager children, and the trick values (100 points a flip,
 // second or metre). Each map's level is a blank placeholder prefab at Resources path Constants.GetMapFilename(map):
 // LevelAttributes, LevelBounds (floor y = 0, x from -10 to 1000), PlayerSpawnPoint at the origin, the Items holders
-// with one health piece (x = 30) and a checkpoint (x = 60).
+// with one health piece (x = 30) and a checkpoint (x = 60). The pieces a story level's placeholders spawn (star, ticket,
+// the BMX Ninja of a challenge) are assets named after their class.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -35,6 +36,7 @@ public static class InGameScene
 		CheckPoint checkPoint = Piece<CheckPoint>("CheckPoint");
 		for (MAP_ID m = MAP_ID.BEACH; m < MAP_ID.COUNT; m++)
 			Host.RegisterAsset(Constants.GetMapFilename(m), Level(m, health, checkPoint));
+		StoryPieces();
 		Host.RegisterScene((int)SCENES.IN_GAME, Build);
 	}
 
@@ -188,6 +190,18 @@ public static class InGameScene
 		checkPointPH.AddComponent<CheckPointPH>().prefab = checkPoint;
 		checkPointPH.SetActive(false);
 		return level;
+	}
+
+	// Story levels (GameMasterChallenge): the pieces their placeholders spawn. The BMX Ninja is collected by the game
+	// master when its challenge is completed, not on contact.
+	static void StoryPieces()
+	{
+		Host.RegisterAsset("StarPiece", Piece<StarPiece>("StarPiece"));
+		Host.RegisterAsset("TicketPiece", Piece<TicketPiece>("TicketPiece"));
+		ChallengePiece ninja = Piece<ChallengePiece>("ChallengePiece");
+		ninja.collectOnContact = false;
+		ninja.sprite = ninja.gameObject.AddComponent<PackedSprite>();
+		Host.RegisterAsset("ChallengePiece", ninja);
 	}
 
 	// A pooled piece: a trigger the rider's rigidbody runs into.

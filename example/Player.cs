@@ -112,17 +112,11 @@ public class Player
 		}
 	}
 
-	// A control whose PRESS handler hides it gets no TAP (EZHost.Tap is then false); that is no failed tap.
 	void Tap(string name)
 	{
-		bool before = Live(EZHost.Find(name)), tapped = EZHost.Tap(name);
+		bool tapped = EZHost.Tap(name);
 		Frame();
-		if (!tapped && (!before || Live(EZHost.Find(name)))) Missing(name);
-	}
-
-	static bool Live(EZControl c)
-	{
-		return c != null && c.controlIsEnabled && c.gameObject.activeInHierarchy;
+		if (!tapped) Missing(name);
 	}
 
 	// Frames until that much game time has passed (real time while the game's clock is stopped).

@@ -659,7 +659,7 @@ public class GameMaster : MonoBehaviour
 	/// Marks the trick achievements whose thresholds Constants.GetAchievementInstructions states; they are
 	/// committed when the combo is banked and dropped on a crash.
 	/// </summary>
-	public void OnTrickPerformed(BIKE_TRICK trick, BIKE_TRICK_FAMILY family, float param, int score, int comboLength)
+	public virtual void OnTrickPerformed(BIKE_TRICK trick, BIKE_TRICK_FAMILY family, float param, int score, int comboLength)
 	{
 		Scoreboard scoreboard = Scoreboard.instance;
 		if (trick == BIKE_TRICK.BIGAIR && param >= 20)
@@ -715,7 +715,7 @@ public class GameMaster : MonoBehaviour
 	/// <summary>
 	/// A banked combo earns its pending achievements and updates the score, or the best combo where that is shown.
 	/// </summary>
-	public void OnComboAwarded()
+	public virtual void OnComboAwarded()
 	{
 		Scoreboard.instance.CommitPendingAchievements();
 		if (ShouldShowBestComboScore())

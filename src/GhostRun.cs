@@ -8,11 +8,14 @@ using System.Reflection;
 /// <summary>
 /// Records a run and plays it back as a ghost.
 /// A run is plain text, one sample line every sampleTime seconds of real time:
-/// "x y z rotX rotY rotZ frontWheel rearWheel tilt state" (state: 1 pedal, 2 jump, 4 compress, 8 trick).
+/// "x y z rotX rotY rotZ frontWheel rearWheel tilt state" (state: 1 pedal, 2 jump, 4 compress, 8 trick,
+/// 16 crashed).
 /// Before a sample come "name value" lines for what changed since the one before: a GhostRunData
 /// text, a GhostRunData effect flag that was set, or a COLLECTABLE_PIECE visibility mask.
-/// Saved runs are files GhostRuns/NAME.txt under Application.persistentDataPath (their score is kept
-/// in the prefs under GhostRuns/NAME); the runs the game ships are the same files under Resources.
+/// Saved runs are files GhostRuns/NAME.txt under Application.persistentDataPath, NAME being
+/// MODE_DIFFICULTY_MAP or the recorder's TrickReference/ChallengeReference (the score is kept in the
+/// prefs under GhostRuns/NAME). The game ships such files under Resources: the timed demos by their
+/// level name and one reference run per trick family as Trick_FAMILY.
 /// </summary>
 public class GhostRun : MonoBehaviour
 {
@@ -36,7 +39,7 @@ public class GhostRun : MonoBehaviour
 	public float fastSpeed = 4.0f;
 	
 	private const string folder = "GhostRuns/";
-	private const string header = "# x y z rotX rotY rotZ frontWheel rearWheel tilt state(1 pedal 2 jump 4 compress 8 trick)";
+	private const string header = "# x y z rotX rotY rotZ frontWheel rearWheel tilt state(1 pedal 2 jump 4 compress 8 trick 16 crashed)";
 	private static FieldInfo[] dataFields = typeof(GhostRunData).GetFields();
 	private static CultureInfo invariant = CultureInfo.InvariantCulture;
 	
@@ -156,6 +159,7 @@ public class GhostRun : MonoBehaviour
 		
 		if (recording != null)
 		{
+			Sample();
 			latest = recording;
 			recording = null;
 			
@@ -197,9 +201,16 @@ public class GhostRun : MonoBehaviour
 		Bicycle bmx = guiManager.playerBMX;
 		Vector3 p = bmx.transform.position;
 		Vector3 r = bmx.transform.eulerAngles;
-		int state = (bmx.IsPedaling() ? 1 : 0) | (bmx.IsJumping() ? 2 : 0) | (bmx.IsCompressing() ? 4 : 0) | (bmx.IsTricking() ? 8 : 0);
-		recording.Add(string.Format(invariant, "{0:0.##} {1:0.##} {2:0.##} {3:0} {4:0} {5:0} {6:0} {7:0} {8:0.##} {9}",
-			p.x, p.y, p.z, r.x, r.y, r.z, bmx.frontWheel.localEulerAngles.z, bmx.rearWheel.localEulerAngles.z, bmx.GetLean(), state));
+		int state = (bmx.IsPedaling() ? 1 : 0) | (bmx.IsJumping() ? 2 : 0) | (bmx.IsCompressing() ? 4 : 0) | (bmx.IsTricking() ? 8 : 0)
+			| (bmx.gameObject.active ? 0 : 16);
+		recording.Add(string.Format(invariant, "{0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", Round(p.x), Round(p.y), Round(p.z),
+			Mathf.RoundToInt(r.x), Mathf.RoundToInt(r.y), Mathf.RoundToInt(r.z), Mathf.RoundToInt(bmx.frontWheel.localEulerAngles.z),
+			Mathf.RoundToInt(bmx.rearWheel.localEulerAngles.z), Round(bmx.GetLean()), state));
+	}
+	
+	private static float Round(float v)
+	{
+		return Mathf.RoundToInt(v * 100) / 100f;
 	}
 	
 	private void RecordChange(string name, string value)
@@ -329,12 +340,11 @@ public class GhostRun : MonoBehaviour
 		{
 			playbackCamera = guiManager.playerCamera;
 		}
-		ghost.SetActiveRecursively(true);
 		GlobalGameOptions.SetUseGhostRunItemVisibilityMasks(true);
 		ApplyEvents(0, 0, false);
 		ShowFrame();
 		cameraPreviousTarget = playbackCamera.target;
-		playbackCamera.SetTarget(ghost.transform, true);
+		playbackCamera.SetTarget(ghost.transform);
 		
 		// The player's controls are shown taking no input, while the ghost's input is announced.
 		switch (GameMasterX.Instance().GetPlayerControlsMode())
@@ -470,7 +480,9 @@ public class GhostRun : MonoBehaviour
 		int state = (int)a[9];
 		if (state != shownState)
 		{
+			// The ghost is away while the rider was crashed.
 			shownState = state;
+			ghost.SetActiveRecursively((state & 16) == 0);
 			string input = string.Empty;
 			string[] names = { "Pedal", "Jump", "Compress", "Trick" };
 			for (int bit = 0; bit < names.Length; bit++)
@@ -637,7 +649,7 @@ public class GhostRun : MonoBehaviour
 		
 		if (cameraPreviousTarget)
 		{
-			playbackCamera.SetTarget(cameraPreviousTarget, true);
+			playbackCamera.SetTarget(cameraPreviousTarget);
 		}
 		
 		Announcer.instance.AnnounceSimulationButtonInput(string.Empty, Color.white);

@@ -45,9 +45,12 @@ public static class EZHost
 		return c != null && Tap(c, down, up);
 	}
 
+	// True when the PRESS was taken; a control that hides itself on PRESS gets no TAP.
 	static bool Tap(EZControl c, Vector3 down, Vector3 up)
 	{
-		return Send(c, POINTER_INFO.INPUT_EVENT.PRESS, down, down) && Send(c, POINTER_INFO.INPUT_EVENT.TAP, down, up);
+		if (!Send(c, POINTER_INFO.INPUT_EVENT.PRESS, down, down)) return false;
+		Send(c, POINTER_INFO.INPUT_EVENT.TAP, down, up);
+		return true;
 	}
 
 	// Touch down on the control (PRESS); Release ends it.
