@@ -32,6 +32,10 @@ public static class MenuScene
 		rate.panelManager = scene.Named<UIPanelManager>("ratePanelManager");
 		rate.minRequiredLaunches = 3;
 		rate.minRequiredSigEvents = 0;
+		// The highscore replay button is wired in the scene, through EZ GUI's method to invoke.
+		UIButton replay = scene.Get<LiteHighscoreReplayBtn>().GetComponent<UIButton>();
+		replay.scriptWithMethodToInvoke = scene.Get<LevelSelectMenu>();
+		replay.methodToInvoke = "PlayLiteHighscoreReplay";
 		scene.Fill();
 	}
 }

@@ -45,11 +45,7 @@ public class GhostRunTests
 			string menu = s.Run("wait 2", "show");
 			Assert.Contains("LiteHighscoreReplayBtn", menu);
 			Assert.DoesNotContain("LiteHighscoreReplayBtn (disabled)", menu);
-			// The same button in the pause menu (GuiManager wires it; the main menu's is wired by its scene) replays it.
-			s.Run("tap playButton", "tap chooseNormalDifficultyButton");
-			GlobalGameOptions.hasShownButtonRef = true;
-			s.Run("wait 1.1", "tap startTimedLiteButton", "wait 1", "tap pauseButton");
-			string replay = s.Run("tap pausePlayLiteHighscoreReplay", "wait 4");
+			string replay = s.Run("tap LiteHighscoreReplayBtn", "wait 4");
 			Assert.Equal(GAME_MODE.PLAYBACK, GameMasterX.Instance().GetGameMode());
 			Assert.Contains("panels: ghostRunControlsPanel", replay);
 			Assert.Contains("lastComboStringMessageText: 3.0m Big Air", replay);

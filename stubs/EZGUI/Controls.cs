@@ -5,6 +5,9 @@ using UnityEngine;
 public abstract class EZControl : AutoSpriteBase, IUIObject
 {
 	public bool controlIsEnabled = true;
+	// Set in a scene's inspector: the script and method a tap invokes, besides the input delegate.
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke = "";
 
 	EZInputDelegate inputDelegate;
 
@@ -30,6 +33,10 @@ public abstract class EZControl : AutoSpriteBase, IUIObject
 	internal virtual void OnInput(ref POINTER_INFO ptr)
 	{
 		if (inputDelegate != null) inputDelegate(ref ptr);
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP && scriptWithMethodToInvoke != null && methodToInvoke != "")
+		{
+			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
+		}
 	}
 }
 
