@@ -831,11 +831,16 @@ public class GlobalGameOptions : MonoBehaviour
 	{
 		if (numUnlockedTricks > 0)
 		{
-			if (nextChosenTrick >= numUnlockedTricks)
+			// Each unlocked one sits in its own fixed slot, so the empty slots are stepped over.
+			do
 			{
-				nextChosenTrick = 0;
+				if (nextChosenTrick >= unlockedTricks.Length)
+				{
+					nextChosenTrick = 0;
+				}
 			}
-			return unlockedTricks[nextChosenTrick++];
+			while (unlockedTricks[nextChosenTrick++] == BIKE_TRICK.NONE);
+			return unlockedTricks[nextChosenTrick - 1];
 		}
 		return BIKE_TRICK.NONE;
 	}
@@ -843,11 +848,16 @@ public class GlobalGameOptions : MonoBehaviour
 	{
 		if (numUnlockedGrinds > 0)
 		{
-			if (nextChosenGrind >= numUnlockedGrinds)
+			// Each unlocked one sits in its own fixed slot, so the empty slots are stepped over.
+			do
 			{
-				nextChosenGrind = 0;
+				if (nextChosenGrind >= unlockedGrinds.Length)
+				{
+					nextChosenGrind = 0;
+				}
 			}
-			return unlockedGrinds[nextChosenGrind++];
+			while (unlockedGrinds[nextChosenGrind++] == BIKE_TRICK.NONE);
+			return unlockedGrinds[nextChosenGrind - 1];
 		}
 		return BIKE_TRICK.NONE;
 	}

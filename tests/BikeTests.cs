@@ -172,4 +172,17 @@ public class BikeTests
 			Assert.True(gui.bulletTimeButtonGO.active && !gui.powerUpTimeIndicatorGO.active);
 		}
 	}
+
+	// The lite edition unlocks the 50-50 and the rail ride, in grind slots 0 and 3.
+	[Fact]
+	public void TheGrindButtonTakesTurnsOverTheUnlockedGrinds()
+	{
+		using (Session s = new Session())
+		{
+			s.Start();
+			Assert.Equal(BIKE_TRICK.FIFTYFIFTYGRIND, GlobalGameOptions.ChooseUnlockedGrind());
+			Assert.Equal(BIKE_TRICK.RAILRIDE, GlobalGameOptions.ChooseUnlockedGrind());
+			Assert.Equal(BIKE_TRICK.FIFTYFIFTYGRIND, GlobalGameOptions.ChooseUnlockedGrind());
+		}
+	}
 }
