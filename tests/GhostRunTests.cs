@@ -35,10 +35,12 @@ public class GhostRunTests
 	}
 
 	[Fact]
-	public void J11_HighscoreReplayButtonTurnsOnOnceATimedRunIsSavedAndReplaysItAfterRestart()
+	public void J11_HighscoreReplayButtonIsOffUntilATimedRunIsSavedThenReplaysItAfterRestart()
 	{
 		using (Session s = new Session())
 		{
+			s.Start();
+			Assert.Contains("LiteHighscoreReplayBtn (disabled)", s.Run("wait 2", "show"));
 			InGame(s);
 			TimedRun(s);
 			s.Start();

@@ -1,4 +1,4 @@
-// One test a job of the menu scene (../shared/JOBS.md J1-J12), through example's scenes and the game's own code.
+// One test a job of the menu scene (../shared/JOBS.md J1-J12; J11 is in GhostRunTests), through example's scenes and the game's own code.
 using System.Linq;
 using MelraLia;
 using UnityEngine;
@@ -161,17 +161,6 @@ public class MenuTests
 			s.Start();
 			Assert.Contains("panels: askToRatePanel, mainMenuPanel", s.Run("wait 2"));
 			Assert.Contains("OpenURL: " + Constants.GetRateAppStoreURL() + "\npanels: mainMenuPanel", s.Run("tap rateNowBtn"));
-		}
-	}
-
-	[Fact]
-	public void J11_LiteHighscoreReplayButtonIsDisabledWithoutATimedGhostRun()
-	{
-		using (Session s = new Session())
-		{
-			s.Start();
-			Assert.Contains("LiteHighscoreReplayBtn (disabled)", s.Run("wait 2", "show"));
-			Assert.Empty(Host.Exceptions);
 		}
 	}
 
