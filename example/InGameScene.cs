@@ -30,8 +30,8 @@ public static class InGameScene
 		listItem.AddComponent<UIListItemContainer>();
 		GameObject label = Child(listItem, "ListItemButton", 0f, 0f);
 		label.AddComponent<UIButton>();
-		label.AddComponent<SpriteText>().font = new TextAsset("") { name = "BD_CartoonShout24_txt" };
-		label.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "BD_CartoonShout24" };
+		label.AddComponent<SpriteText>();
+		SceneBuilder.SetFont(label);
 		HealthPiece health = Piece<HealthPiece>("HealthPiece");
 		CheckPoint checkPoint = Piece<CheckPoint>("CheckPoint");
 		for (MAP_ID m = MAP_ID.BEACH; m < MAP_ID.COUNT; m++)

@@ -37,5 +37,18 @@ public static class MenuScene
 		replay.scriptWithMethodToInvoke = scene.Get<LevelSelectMenu>();
 		replay.methodToInvoke = "PlayLiteHighscoreReplay";
 		scene.Fill();
+		// The main menu's own buttons and texts are in its panel; credits and reset data in the More panel.
+		MainMenu menu = scene.Get<MainMenu>();
+		Nest(menu.mainMenuPanel, menu.gamecenterButton, menu.leaderboardButton, menu.localscoresButton, menu.buyNowButton,
+			menu.shopButton, menu.facebookNameText, menu.twitterNameText, menu.facebookButton, menu.twitterButton,
+			menu.playButton, menu.optionsButton, menu.moreButton, replay);
+		Nest(menu.morePanel, menu.creditsButton, menu.resetDataButton);
+		Nest(menu.resetDataConfirmationPanel, menu.resetDataBackButton, menu.resetDataConfirmButton);
+	}
+
+	static void Nest(UIPanel panel, params Component[] parts)
+	{
+		foreach (Component c in parts)
+			c.transform.parent = panel.transform;
 	}
 }

@@ -62,7 +62,7 @@ public class Player
 		{
 			case "tap":
 				if (EZHost.Find(arg) != null) Tap(arg);
-				else if (Host.GuiLabels.Any(l => Regex.Replace(l, @"\s+", " ").Trim() == arg))
+				else if (Host.GuiLabels.Any(l => Label(l) == arg))
 				{
 					Host.ClickGui(arg);
 					Frame();
@@ -169,7 +169,7 @@ public class Player
 			Print(p.Key + ": " + string.Join(", ", p.Value));
 		foreach (string s in texts)
 			Print(s);
-		if (Host.GuiLabels.Count > 0) Print("gui: " + string.Join(", ", Host.GuiLabels));
+		if (Host.GuiLabels.Count > 0) Print("gui: " + string.Join(", ", Host.GuiLabels.Select(Label)));
 	}
 
 	static string Describe(EZControl c)
@@ -183,6 +183,12 @@ public class Player
 	static string Text(KeyValuePair<string, string> t)
 	{
 		return t.Key + ": " + t.Value.Replace("\n", "\\n").Replace("\t", "\\t");
+	}
+
+	// An OnGUI button's label on one line, as `tap` takes it.
+	static string Label(string l)
+	{
+		return Regex.Replace(l, @"\s+", " ").Trim();
 	}
 
 	static float Number(string s)

@@ -48,8 +48,8 @@ public class SceneBuilder
 	readonly List<Component> listed = new List<Component>();
 	readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 	readonly List<KeyValuePair<GameObject, Type>> made = new List<KeyValuePair<GameObject, Type>>();
-	readonly TextAsset font = new TextAsset("") { name = "BD_CartoonShout24_txt" };
-	readonly Material fontMaterial = new Material { name = "BD_CartoonShout24" };
+	static readonly TextAsset font = new TextAsset("") { name = "BD_CartoonShout24_txt" };
+	static readonly Material fontMaterial = new Material { name = "BD_CartoonShout24" };
 
 	public void Add(params Type[] types)
 	{
@@ -188,7 +188,7 @@ public class SceneBuilder
 		return i == k.Length && n[0] == k[0];
 	}
 
-	void SetFont(GameObject go)
+	public static void SetFont(GameObject go)
 	{
 		SpriteText st = go.GetComponent<SpriteText>();
 		if (st == null) return;

@@ -67,8 +67,6 @@ public class Bicycle : MonoBehaviour
 	private List<BIKE_TRICK> airTricks = new List<BIKE_TRICK>();
 	private BIKE_TRICK chosenGrind;
 	private BIKE_TRICK grind;
-	private BIKE_TRICK grindTrick;
-	private float grindTime;
 	private int groundBox = -1;
 	private int leftRail = -1;
 	
@@ -339,8 +337,11 @@ public class Bicycle : MonoBehaviour
 		leftRail = grind != BIKE_TRICK.NONE ? groundBox : -1;
 		EndGrind();
 		TakeOff(p);
-		specialFX.DoJumpRearFX(rearWheel.position);
-		if (wheel == 0)
+		if (wheel >= 0)
+		{
+			specialFX.DoJumpRearFX(rearWheel.position);
+		}
+		if (wheel <= 0)
 		{
 			specialFX.DoJumpFrontFX(frontWheel.position);
 		}
@@ -419,7 +420,14 @@ public class Bicycle : MonoBehaviour
 		{
 			angle = a;
 			wheel = hopWheel;
-			specialFX.DoTyreTouchRearFX(rearWheel.position);
+			if (wheel > 0)
+			{
+				specialFX.DoTyreTouchRearFX(rearWheel.position);
+			}
+			else
+			{
+				specialFX.DoTyreTouchFrontFX(frontWheel.position);
+			}
 			bikeTrick.AddIncrementalTrickToCombo(wheel > 0 ? BIKE_TRICK.POGO : BIKE_TRICK.FRONTPOGO);
 			ReportAir(p);
 			return;
@@ -451,8 +459,8 @@ public class Bicycle : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Big air, long air and big drop by their measure, then the air tricks done in this jump; a trick done several
-	/// times in a row is reported once with its count.
+	/// Big air, long air and big drop by their measure, then the air tricks done in this jump; BikeTrick counts a
+	/// trick done several times in a row.
 	/// </summary>
 	private void ReportAir(Vector3 p)
 	{
@@ -468,13 +476,9 @@ public class Bicycle : MonoBehaviour
 		{
 			bikeTrick.AddDistanceTrickToCombo(BIKE_TRICK.BIGDROP, takeOffY - p.y);
 		}
-		for (int i = 0, count = 1; i < airTricks.Count; i++, count++)
+		foreach (BIKE_TRICK trick in airTricks)
 		{
-			if (i == airTricks.Count - 1 || airTricks[i + 1] != airTricks[i])
-			{
-				bikeTrick.AddDistanceTrickToCombo(airTricks[i], count);
-				count = 0;
-			}
+			bikeTrick.AddTrickToCombo(trick);
 		}
 		airTricks.Clear();
 	}
@@ -486,9 +490,7 @@ public class Bicycle : MonoBehaviour
 	private void StartGrind()
 	{
 		grind = chosenGrind;
-		grindTrick = BIKE_TRICK.NONE;
 		chosenGrind = BIKE_TRICK.NONE;
-		grindTime = 0f;
 		if (!GameMasterX.Instance().GetUseAutoBalance() && lean != 0f)
 		{
 			if (grind == BIKE_TRICK.FIFTYFIFTYGRIND)
@@ -503,19 +505,13 @@ public class Bicycle : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Times the grind; its stalled and fakie forms count as their own tricks, so a change reports the part done.
+	/// Times the grind; its stalled and fakie forms count as their own tricks.
 	/// </summary>
 	private void Grind(float dt)
 	{
 		bool stalled = Mathf.Abs(velocity.x) < stallSpeed;
 		// Only the peg grinds, from the 50-50 on, have a stalled form, two values on.
-		BIKE_TRICK trick = stalled && grind >= BIKE_TRICK.FIFTYFIFTYGRIND ? grind + 2 : Fakie(grind);
-		if (trick != grindTrick)
-		{
-			ReportGrind();
-			grindTrick = trick;
-		}
-		grindTime += dt;
+		bikeTrick.AddTimedTrickToCombo(stalled && grind >= BIKE_TRICK.FIFTYFIFTYGRIND ? grind + 2 : Fakie(grind), dt);
 		if (grind == BIKE_TRICK.FIFTYFIFTYGRIND || grind == BIKE_TRICK.SMITHGRIND || grind == BIKE_TRICK.TOOTHPICKGRIND)
 		{
 			specialFX.DoGrindFrontFX(frontWheel, !stalled);
@@ -526,23 +522,10 @@ public class Bicycle : MonoBehaviour
 		}
 	}
 	
-	private void ReportGrind()
-	{
-		if (grindTime > 0f)
-		{
-			bikeTrick.AddDistanceTrickToCombo(grindTrick, grindTime);
-		}
-		grindTime = 0f;
-	}
-	
 	private void EndGrind()
 	{
-		if (grind != BIKE_TRICK.NONE)
-		{
-			ReportGrind();
-			grind = BIKE_TRICK.NONE;
-			specialFX.StopGrindFX();
-		}
+		grind = BIKE_TRICK.NONE;
+		specialFX.StopGrindFX();
 	}
 	
 	/// <summary>
@@ -616,7 +599,7 @@ public class Bicycle : MonoBehaviour
 		}
 		crashed = true;
 		bikeTrick.CancelCombo();
-		grind = BIKE_TRICK.NONE;
+		EndGrind();
 		EndPowerUp();
 		GameMaster gameMaster = GameMasterX.Instance();
 		gameMaster.deadPlayer.Show(transform.position, transform.rotation);
@@ -631,7 +614,6 @@ public class Bicycle : MonoBehaviour
 			guiManager.ShowDamageOverlay();
 			gameMaster.cameraMan.SetTarget(body, false);
 		}
-		specialFX.StopGrindFX();
 		specialFX.StopBikeSprocketFX();
 		balanceBar.SetVisible(false);
 		gameObject.SetActiveRecursively(false);

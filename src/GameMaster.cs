@@ -17,11 +17,6 @@ public class GameMaster : MonoBehaviour
 	public GameObject map;
 	public bool doMapLoading = true;
 	
-	/// <summary>
-	/// The same 3 s the subclasses leave an end-of-run popup up: the crash body stays in view for it.
-	/// </summary>
-	public float respawnDelay = 3;
-	
 	protected LevelAttributes levelAttributes;
 	protected int numLives;
 	protected int numCrashes;
@@ -31,6 +26,8 @@ public class GameMaster : MonoBehaviour
 	
 	// The life bar shows up to three lives.
 	private const int maxLives = 3;
+	// The same 3 s the subclasses leave an end-of-run popup up: the crash body stays in view for it.
+	private const float respawnDelay = 3;
 	
 	private GAME_MODE gameMode;
 	private MAP_ID mapId;
@@ -91,15 +88,14 @@ public class GameMaster : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Lives, crashes and rounds start again, the map is (re)loaded and its collectables and checkpoints spawned,
-	/// and the rider, camera, tricks, HUD and scoreboard restarted at the spawn point.
+	/// Lives and rounds start again, the map is (re)loaded and its collectables and checkpoints spawned,
+	/// and the camera, announcer and scoreboard restarted.
 	/// </summary>
 	protected virtual void PrepareGame()
 	{
 		CancelInvoke("RespawnPlayer");
 		round = 1;
 		numLives = maxLives;
-		numCrashes = 0;
 		isGameOn = false;
 		SetPaused(false);
 		SetSpeedToNormal();
@@ -117,11 +113,10 @@ public class GameMaster : MonoBehaviour
 		mapId = levelAttributes.mapId;
 		
 		GlobalGameOptions.InitRealItemVisibilityMasks(mapId);
-		RefreshVisibleCollectables(COLLECTABLE_PIECE.HEALTH, false);
-		RefreshVisibleCollectables(COLLECTABLE_PIECE.TICKET, false);
-		RefreshVisibleCollectables(COLLECTABLE_PIECE.STAR, false);
-		RefreshVisibleCollectables(COLLECTABLE_PIECE.EASY_CHALLENGE, false);
-		RefreshVisibleCollectables(COLLECTABLE_PIECE.NORMAL_CHALLENGE, false);
+		foreach (COLLECTABLE_PIECE type in System.Enum.GetValues(typeof(COLLECTABLE_PIECE)))
+		{
+			RefreshVisibleCollectables(type, false);
+		}
 		checkPoints = map.GetComponentsInChildren<CheckPointPH>(true);
 		foreach (CheckPointPH cp in checkPoints)
 		{
@@ -131,18 +126,25 @@ public class GameMaster : MonoBehaviour
 		{
 			b.Spawn();
 		}
-		currentCheckPoint = null;
 		
 		cameraMan.Restart();
 		Scoreboard.instance.Restart();
 		Announcer.instance.Restart();
-		deadPlayer.Hide();
-		RestartPlayer();
 	}
 	
+	/// <summary>
+	/// The rider back at the spawn point for a new run or round, with tricks, HUD and camera restarted.
+	/// </summary>
 	protected virtual void PrepareRound()
 	{
+		numCrashes = 0;
 		bestComboScore = 0;
+		currentCheckPoint = null;
+		guiManager.Restart();
+		bikeTrick.Restart();
+		playerBMX.transform.position = playerSpawnPoint.position;
+		playerBMX.Restart();
+		cameraMan.SetTarget(playerBMX.transform, true);
 	}
 	
 	/// <summary>
@@ -218,16 +220,8 @@ public class GameMaster : MonoBehaviour
 	public virtual void NextRound()
 	{
 		round++;
-		numCrashes = 0;
 		PrepareRound();
-		currentCheckPoint = null;
-		RestartPlayer();
-		if (CanAcceptPlayerInput())
-		{
-			guiManager.ShowGameControls();
-			guiManager.ShowNumLives(numLives);
-		}
-		OnReadyToBegin();
+		ContinueStartup();
 	}
 	
 	/// <summary>
@@ -385,18 +379,6 @@ public class GameMaster : MonoBehaviour
 	//**********************************************************************
 	
 	/// <summary>
-	/// The rider back at the spawn point for a new run or round, with tricks, HUD and camera restarted.
-	/// </summary>
-	private void RestartPlayer()
-	{
-		guiManager.Restart();
-		bikeTrick.Restart();
-		playerBMX.transform.position = playerSpawnPoint.position;
-		playerBMX.Restart();
-		cameraMan.SetTarget(playerBMX.transform, true);
-	}
-	
-	/// <summary>
 	/// Called by the bike after its crash. A life is lost with the combo's pending achievements; while lives are
 	/// left the rider comes back at the current checkpoint.
 	/// </summary>
@@ -418,7 +400,12 @@ public class GameMaster : MonoBehaviour
 		{
 			return;
 		}
-		playerBMX.transform.position = (currentCheckPoint ? currentCheckPoint.transform : playerSpawnPoint).position;
+		RespawnPlayerAt(currentCheckPoint ? currentCheckPoint.transform : playerSpawnPoint);
+	}
+	
+	protected void RespawnPlayerAt(Transform at)
+	{
+		playerBMX.transform.position = at.position;
 		playerBMX.Respawn();
 		cameraMan.SetTarget(playerBMX.transform, true);
 	}
@@ -475,9 +462,9 @@ public class GameMaster : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// A barrier only stops the bike in a mode without objectives.
+	/// The bike crashes on a barrier by itself.
 	/// </summary>
-	public virtual void OnBarrierReached(BarrierPH barrier)
+	public void OnBarrierReached(BarrierPH barrier)
 	{
 	}
 	

@@ -268,10 +268,7 @@ public class GameMasterChallenge : GameMaster
 		base.OnChallengeRetry();
 		
 		CancelInvoke("RespawnPlayer");
-		deadPlayer.Hide();
-		playerBMX.transform.position = challengePlaceholder.transform.position;
-		playerBMX.Respawn();
-		cameraMan.SetTarget(playerBMX.transform, true);
+		RespawnPlayerAt(challengePlaceholder.transform);
 		OfferChallenge();
 	}
 	
@@ -378,6 +375,6 @@ public class GameMasterChallenge : GameMaster
 	
 	private bool HasChallengeReference()
 	{
-		return challengePlaceholder.combo.Length > 0 && Resources.Load("GhostRuns/Trick_" + GetChallengeReference()) != null;
+		return Resources.Load("GhostRuns/Trick_" + GetChallengeReference()) != null;
 	}
 }

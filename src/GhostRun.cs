@@ -203,14 +203,8 @@ public class GhostRun : MonoBehaviour
 		Vector3 r = bmx.transform.eulerAngles;
 		int state = (bmx.IsPedaling() ? 1 : 0) | (bmx.IsJumping() ? 2 : 0) | (bmx.IsCompressing() ? 4 : 0) | (bmx.IsTricking() ? 8 : 0)
 			| (bmx.gameObject.active ? 0 : 16);
-		recording.Add(string.Format(invariant, "{0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", Round(p.x), Round(p.y), Round(p.z),
-			Mathf.RoundToInt(r.x), Mathf.RoundToInt(r.y), Mathf.RoundToInt(r.z), Mathf.RoundToInt(bmx.frontWheel.localEulerAngles.z),
-			Mathf.RoundToInt(bmx.rearWheel.localEulerAngles.z), Round(bmx.GetLean()), state));
-	}
-	
-	private static float Round(float v)
-	{
-		return Mathf.RoundToInt(v * 100) / 100f;
+		recording.Add(string.Format(invariant, "{0:0.##} {1:0.##} {2:0.##} {3:0} {4:0} {5:0} {6:0} {7:0} {8:0.##} {9}", p.x, p.y, p.z,
+			r.x, r.y, r.z, bmx.frontWheel.localEulerAngles.z, bmx.rearWheel.localEulerAngles.z, bmx.GetLean(), state));
 	}
 	
 	private void RecordChange(string name, string value)

@@ -12,14 +12,7 @@ public class ParticleManager : TimedEffects
 	{
 		get
 		{
-			if (s_Instance == null)
-			{
-				s_Instance = FindObjectOfType(typeof(ParticleManager)) as ParticleManager;
-				if (s_Instance == null && Application.isEditor)
-				{
-					Debug.LogWarning("Could not locate a ParticleManager object.");
-				}
-			}
+			Exists();
 			return s_Instance;
 		}
 	}

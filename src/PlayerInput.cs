@@ -190,10 +190,7 @@ public abstract class PlayerInput : MonoBehaviour
 		touchId = -1;
 		simulationMode = false;
 		StopHint(hintedButton);
-		if (playerBMX)
-		{
-			playerBMX.SetInput(false, false, false, 0f);
-		}
+		playerBMX.SetInput(false, false, false, 0f);
 	}
 	
 	public bool IsSimulationMode()

@@ -10,7 +10,6 @@ public class PooledObject : MonoBehaviour
 	private static Dictionary<PooledObject, Stack<PooledObject>> pools = new Dictionary<PooledObject, Stack<PooledObject>>();
 	
 	private PooledObject prefab;
-	private bool isPooled = false;
 	
 	public virtual void Awake()
 	{
@@ -51,23 +50,18 @@ public class PooledObject : MonoBehaviour
 		
 		if (p == null)
 		{
-			p = (PooledObject)Instantiate(prefab, at.position, at.rotation);
+			p = (PooledObject)Instantiate(prefab);
 			p.prefab = prefab;
 		}
-		else
-		{
-			p.transform.position = at.position;
-			p.transform.rotation = at.rotation;
-		}
-		p.isPooled = false;
+		p.transform.position = at.position;
+		p.transform.rotation = at.rotation;
 		return p;
 	}
 	
 	public void Release()
 	{
-		if (isPooled) return;
+		if (!gameObject.activeSelf) return;
 		
-		isPooled = true;
 		TearDown();
 		gameObject.SetActive(false);
 		pools[prefab].Push(this);

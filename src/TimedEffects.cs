@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class TimedEffects : MonoBehaviour
 {
-	public float effectTime = 0.25f;
+	private const float effectTime = 0.25f;
 	
 	private Dictionary<string, float> shownUntil = new Dictionary<string, float>();
 	private List<string> expired = new List<string>();

@@ -4,14 +4,10 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class BikeTests
 {
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-	}
-
 	// A timed run on School at normal difficulty with the button controls, tilt calibrated on the x axis;
 	// 'level' may add to the School level first.
 	static Bicycle Ride(Session s, Action<GameObject> level = null)

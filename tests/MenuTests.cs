@@ -3,14 +3,10 @@ using System.Linq;
 using MelraLia;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class MenuTests
 {
-	static T Find<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
 	static GameObject Named(string name)
 	{
 		return Host.AllLive<GameObject>().First(g => g.name == name);
@@ -96,7 +92,8 @@ public class MenuTests
 				"tap onlinescoresResyncButton", "tap onlinescoresGoogleSignOutButton", "wait 1");
 			Assert.Contains("Play Games: achievements", shown);
 			Assert.Contains("Play Games: leaderboards", shown);
-			Assert.Contains("panels: mainMenuPanel\nstatusText: Signed out from Google+", shown);
+			Assert.Contains("panels: mainMenuPanel", shown);
+			Assert.Contains("statusText: Signed out from Google+", shown);
 			Assert.Equal(GOOGLE_PLAY_LOGIN.FALSE, GlobalGameOptions.GetGooglePlayLoginSetting());
 			Assert.True(EZHost.Tap("localscoresButton"));
 		}

@@ -3,6 +3,7 @@ using System;
 using MelraLia;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class RuleTests
 {
@@ -34,7 +35,7 @@ public class RuleTests
 			Assert.Equal(0, PlayerPrefs.GetInt("SFX", 1));
 			Assert.False(GlobalGameOptions.GetSoundState());
 			s.Run("wait 1");
-			Assert.False(((MenuMusic)UnityEngine.Object.FindObjectOfType(typeof(MenuMusic))).audio.isPlaying);
+			Assert.False(Find<MenuMusic>().audio.isPlaying);
 		}
 	}
 

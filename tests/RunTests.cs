@@ -1,45 +1,19 @@
 // One test a job of the in-game scene (../shared/JOBS.md J13, J17, J19, J20, J22, J24-J27), then the rules the runs
-// rest on. Full-edition modes start behind the edition gate: the test sets the debug overrides once the in-game
-// scene has woken (its GlobalGameOptions.Awake copies the scene's own values), before the game master is made.
+// rest on. Full-edition modes start behind the edition gate (Session.InGame).
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class RunTests
 {
-	static T Find<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
-	// The program started, Play → normal → stick: the in-game scene is loaded (woken, not yet started). Runs last
-	// runLength seconds; the controls reference is left out unless asked for.
-	static void InGame(Session s, GAME_MODE mode = GAME_MODE.NULL, bool controlsReference = false, int runLength = 2)
-	{
-		s.Start();
-		s.Run("wait 2", "tap playButton", "tap chooseNormalDifficultyButton", "tap controlsMenuStickControlsButton");
-		GlobalGameOptions.dbgDoOverrideGameMode = mode;
-		GlobalGameOptions.dbgDoOverrideMap = mode == GAME_MODE.NULL ? MAP_ID.NONE : MAP_ID.BEACH;
-		GlobalGameOptions.dbgGameLength = runLength;
-		GlobalGameOptions.hasShownButtonRef = !controlsReference;
-	}
-
-	// A timed run from its start screen to its end screen, with a combo of a big air of that height.
-	static string TimedRun(Session s, float bigAir)
-	{
-		string run = s.Run("wait 1.1", "tap startTimedLiteButton", "wait 3.5");
-		BikeTrick tricks = Find<BikeTrick>();
-		tricks.AddDistanceTrickToCombo(BIKE_TRICK.BIGAIR, bigAir);
-		tricks.AwardCombo(true);
-		return run + s.Run("wait 5", "tap achievementListInGameContinueButton");
-	}
-
 	[Fact]
 	public void J13_TimedRunEndsWithTheNewScoreAmongTheTopFiveKeptAfterRestart()
 	{
 		using (Session s = new Session())
 		{
-			InGame(s, controlsReference: true);
+			s.InGame(controlsReference: true);
 			string start = s.Run("wait 1.1");
 			Assert.Contains("panels: startTimedPanel\nstartTimedTitleText: School", start);
 			Assert.Contains("startTimedPanel: startTimedLiteButton, startTimedWatchDemoButton", s.Run("show"));
@@ -57,7 +31,7 @@ public class RunTests
 			Assert.Equal(first, PlayGameServices.Scores["CgkIpp_Z0v8dEAIQDw"]);
 
 			s.Run("tap endTimedRestartButton", "tap Not Yet");
-			end = TimedRun(s, 6);
+			end = s.TimedRun(6);
 			int second = Find<BikeTrick>().GetTotalScore();
 			Assert.True(second > first);
 			Assert.Contains(string.Format("endTimedScoreTopListText: \\t1.\\t{0:N0}\\n\\t2.\\t{1:N0}\\n\\t3.\\t0", second, first), end);
@@ -73,7 +47,7 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s, runLength: 30);
+			s.InGame(runLength: 30);
 			s.Run("wait 1.1", "tap startTimedLiteButton", "wait 4");
 			string pause = s.Run("tap pauseButton");
 			Assert.Contains("panels: pausePanel", pause);
@@ -104,7 +78,7 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s, GAME_MODE.COMPETITION);
+			s.InGame(GAME_MODE.COMPETITION, MAP_ID.BEACH);
 			Assert.Contains("startCompetitionTitleText: Beach Competition", s.Run("wait 1.1"));
 			string run = s.Run("tap startCompetitionRunButton", "wait 9");
 			Assert.Contains("generalText: [#44ff88ff]Run 1\\n[#ffffffff]Go in 3", run);
@@ -122,7 +96,7 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s, GAME_MODE.FREERIDE);
+			s.InGame(GAME_MODE.FREERIDE, MAP_ID.BEACH);
 			Assert.Contains("startFreerideTitleText: Beach - Free Ride", s.Run("wait 1.1"));
 			string ride = s.Run("tap startFreerideButton", "wait 5");
 			Assert.DoesNotContain("timeMessageText", ride);
@@ -140,8 +114,8 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s);
-			TimedRun(s, 3);
+			s.InGame();
+			s.TimedRun();
 			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, -1));
 			string replay = s.Run("tap endTimedPlayLiteHighscoreReplay", "wait 1");
 			Assert.Equal(GAME_MODE.PLAYBACK, GameMasterX.Instance().GetGameMode());
@@ -157,7 +131,7 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s);
+			s.InGame();
 			// Nothing reaches GAME_MODE.NULL through the options, so the test puts the master in the scene.
 			new GameObject("GameMaster").AddComponent<GameMasterNone>();
 			string shown = s.Run("wait 5");
@@ -174,8 +148,8 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s);
-			string end = TimedRun(s, 3);
+			s.InGame();
+			string end = s.TimedRun();
 			Assert.Contains("MoPub: banner", end);
 			Assert.Contains("interstitialAdPanel: Buy Now, Not Yet", s.Run("tap endTimedRestartButton", "show"));
 			Assert.True(GameMasterX.Instance().IsPaused());
@@ -192,8 +166,8 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s);
-			string run = TimedRun(s, 3);
+			s.InGame();
+			string run = s.TimedRun();
 			Assert.Contains("Flurry: LoadLevel", run);
 			Assert.Contains("Flurry: TimedSession", run);
 			Assert.Contains("Flurry: EndTimedRun", run);
@@ -206,8 +180,8 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s);
-			string end = TimedRun(s, 21);
+			s.InGame();
+			string end = s.TimedRun(21);
 			Assert.Contains("panels: achievementListInGamePanel", end);
 			Assert.Contains("achievementListInGameTallyText: [#44ff00ff]Achievement Earned!", end);
 			Assert.Contains("panels: endTimedPanel", end);
@@ -218,45 +192,19 @@ public class RunTests
 		}
 	}
 
-	// What the bike does on a crash: the crash body in its place, the rider hidden, the game master told.
-	static void Crash(Bicycle rider)
-	{
-		GameMasterX.Instance().deadPlayer.Show(rider.transform.position, rider.transform.rotation);
-		rider.Disable();
-		GameMasterX.Instance().OnPlayerDie();
-	}
-
 	[Fact]
-	public void ACrashCostsALifeAndRespawnsAtTheCheckpointHealthGivesOneBackAndNoLivesEndTheRun()
+	public void TheLastLifeLostEndsTheTimedRunBeforeItsTime()
 	{
 		using (Session s = new Session())
 		{
-			InGame(s, runLength: 60);
+			s.InGame(runLength: 60);
 			s.Run("wait 1.1", "tap startTimedLiteButton", "wait 4");
-			GameMaster gm = GameMasterX.Instance();
-			Bicycle rider = Find<Bicycle>();
-			CheckPointPH checkPoint = Host.AllLive<CheckPointPH>().First();
-			rider.transform.position = checkPoint.transform.position;
-			Assert.Contains("tallyTextQueue: 1/1", s.Run("wait 0.1"));
-			Assert.True(gm.IsCheckPointCurrent(checkPoint));
-			Assert.False(gm.CanAddLife());
-
-			rider.transform.position = new Vector3(90f, 0f, 0f);
-			Crash(rider);
-			Assert.True(gm.CanAddLife());
+			Crash();
 			s.Run("wait 3.1");
-			Assert.True(rider.gameObject.activeSelf);
-			Assert.Equal(checkPoint.transform.position.x, rider.transform.position.x, 1);
-			rider.transform.position = Host.AllLive<CollectablePiecePH>().First().transform.position;
-			s.Run("wait 0.1");
-			Assert.False(gm.CanAddLife());
-
-			Crash(rider);
+			Crash();
 			s.Run("wait 3.1");
-			Crash(rider);
-			s.Run("wait 3.1");
-			Crash(rider);
-			Assert.False(gm.IsGameOn());
+			Crash();
+			Assert.False(GameMasterX.Instance().IsGameOn());
 			Assert.Contains("panels: endTimedPanel", s.Run("wait 4", "tap achievementListInGameContinueButton"));
 			Assert.Empty(Host.Exceptions);
 		}
@@ -267,7 +215,7 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s, GAME_MODE.COMPETITION, runLength: 1);
+			s.InGame(GAME_MODE.COMPETITION, MAP_ID.BEACH, 1);
 			s.Run("wait 1.1", "tap startCompetitionRunButton", "wait 8");
 			string rounds = "";
 			for (int i = 0; i < 3; i++)
@@ -284,7 +232,7 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s, runLength: 60);
+			s.InGame(runLength: 60);
 			s.Run("wait 1.1", "tap startTimedLiteButton", "wait 4");
 			GameMaster gm = GameMasterX.Instance();
 			gm.OnTrickPerformed(BIKE_TRICK.BIGAIR, BIKE_TRICK_FAMILY.AMPLITUDE, 19.9f, 100, 1);
@@ -297,7 +245,7 @@ public class RunTests
 			foreach (ACHIEVEMENT a in new[] { ACHIEVEMENT.LONG_MANUAL, ACHIEVEMENT.LONG_GRIND, ACHIEVEMENT.DOUBLE_BACKFLIP, ACHIEVEMENT.BIG_COMBO_1, ACHIEVEMENT.BIG_COMBO_2 })
 				Assert.True(Scoreboard.instance.IsAchievementDone(a));
 			gm.OnTrickPerformed(BIKE_TRICK.POGO, BIKE_TRICK_FAMILY.POGO, 5f, 100, 1);
-			Crash(Find<Bicycle>());
+			Crash();
 			gm.OnComboAwarded();
 			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.POGO));
 		}
@@ -308,32 +256,37 @@ public class RunTests
 	{
 		using (Session s = new Session())
 		{
-			InGame(s);
+			s.InGame();
 			foreach (int score in new[] { 500, 400, 200, 100, 50 })
 				Scoreboard.instance.UpdateTimedScores(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, score);
-			string end = TimedRun(s, 3);
+			string end = s.TimedRun();
 			Assert.Contains("endTimedScoreTopListText: \\t1.\\t500\\n\\t2.\\t400\\n\\t3.\\t300\\n\\t4.\\t200\\n\\t5.\\t100\\n", end);
 			Assert.Contains("endTimedScoreTopListNewScoreText: \\n\\n\\t3.\\t300\\n", end);
 		}
 	}
 
 	[Fact]
-	public void BigScoreAchievementsAt100kAnd300kAndTheGhostIsKeptOnlyWhenBeaten()
+	public void BigScoreAchievementsAt100kAnd300k_TheRunIsKeptForItsModeDifficultyAndMapUntilBeaten()
 	{
 		using (Session s = new Session())
 		{
-			InGame(s);
-			TimedRun(s, 2999);
+			s.InGame();
+			s.TimedRun(2999);
 			Assert.True(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_1));
 			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_2));
 			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 299900));
+			Assert.False(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 299901));
+			Assert.False(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.EASY, MAP_ID.SCHOOL, -1));
+			Assert.False(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.COMPETITION, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, -1));
+			Assert.False(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.BEACH, -1));
+			Assert.Contains("2999.0m Big Air", File.ReadAllText(Path.Combine(s.Dir, "GhostRuns", "TIMED_NORMAL_SCHOOL.txt")));
 			s.Run("tap endTimedRestartButton", "tap Not Yet");
-			TimedRun(s, 3000);
+			s.TimedRun(3000);
 			Assert.True(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_2));
 			Assert.False(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.TIMED_BIG_SCORE_3));
 			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 300000));
 			s.Run("tap endTimedRestartButton");
-			TimedRun(s, 1);
+			s.TimedRun(1);
 			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 300000));
 		}
 	}

@@ -15,12 +15,12 @@ using Xunit;
 public sealed class Session : IDisposable
 {
 	public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-	public Player Player;
+	Player player;
 
 	// A program start (quitting the running one first, so the prefs file carries over).
-	public Player Start(int width = 1024, int height = 768, string user = "Player")
+	public void Start(int width = 1024, int height = 768, string user = "Player")
 	{
-		if (Player != null && Player.Running) Player.Execute("quit");
+		if (player != null && player.Running) player.Execute("quit");
 		FreshStatics();
 		Directory.CreateDirectory(Dir);
 		Host.PrefsPath = Path.Combine(Dir, "prefs.txt");
@@ -28,18 +28,55 @@ public sealed class Session : IDisposable
 		Host.SetScreenSize(width, height);
 		PluginHost.UserName = user;
 		Host.Reset();
-		Player = new Player();
-		Player.Start();
-		return Player;
+		player = new Player();
+		player.Start();
 	}
 
 	// All the running program has printed.
-	public string Printed { get { return string.Join("\n", Player.Output); } }
+	public string Printed { get { return string.Join("\n", player.Output); } }
 
 	// Runs the commands; returns all they printed.
 	public string Run(params string[] commands)
 	{
-		return string.Join("\n", commands.Select(Player.Execute));
+		return string.Join("\n", commands.Select(player.Execute));
+	}
+
+	// A program start, then Play → normal → stick: the in-game scene is loaded (woken, not yet started). Its run then
+	// has that mode and map (the full edition's behind the gate: GlobalGameOptions' Awake has just copied the scene's
+	// debug overrides, and the game master is not yet made), lasts runLength seconds (timed, competition) and skips
+	// the controls reference unless asked for.
+	public void InGame(GAME_MODE mode = GAME_MODE.NULL, MAP_ID map = MAP_ID.NONE, int runLength = 2, bool controlsReference = false)
+	{
+		Start();
+		Run("wait 2", "tap playButton", "tap chooseNormalDifficultyButton", "tap controlsMenuStickControlsButton");
+		GlobalGameOptions.dbgDoOverrideGameMode = mode;
+		GlobalGameOptions.dbgDoOverrideMap = map;
+		GlobalGameOptions.dbgGameLength = runLength;
+		GlobalGameOptions.hasShownButtonRef = !controlsReference;
+	}
+
+	// A timed run from its start screen to its end screen, pedalling on the stick, with a combo of a big air that high.
+	public string TimedRun(float bigAir = 3f)
+	{
+		string run = Run("wait 1.1", "tap startTimedLiteButton", "wait 3.2", "touch 100 300", "drag 300 300", "wait 1");
+		BikeTrick tricks = Find<BikeTrick>();
+		tricks.AddDistanceTrickToCombo(BIKE_TRICK.BIGAIR, bigAir);
+		tricks.AwardCombo(true);
+		return run + "\n" + Run("lift", "wait 4", "tap achievementListInGameContinueButton");
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object
+	{
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
+	// What the bike does on a crash: the crash body in its place, the rider hidden, the game master told.
+	public static void Crash()
+	{
+		Bicycle rider = Find<Bicycle>();
+		GameMasterX.Instance().deadPlayer.Show(rider.transform.position, rider.transform.rotation);
+		rider.Disable();
+		GameMasterX.Instance().OnPlayerDie();
 	}
 
 	// What a new process has: every static field of the game and of the EZ GUI / plug-in stand-ins at its

@@ -4,20 +4,16 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class StoryTests
 {
-	static T Find<T>() where T : Object
-	{
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
-	// Beach's level gets a star (x 10), a ticket (x 20), a BMX Ninja asking for a 2x Back Flip (x 40) and the exit
-	// (x 80), beside the health piece (x 30) and checkpoint (x 60) of every level. Then Play → normal → stick, and the
-	// in-game scene runs that mode on Beach.
+	// Play → normal → stick (Session.InGame) to that mode on Beach, whose level gets a star (x 10), a ticket (x 20), a
+	// BMX Ninja asking for a 2x Back Flip (x 40) and the exit (x 80), beside the health piece (x 30) and checkpoint
+	// (x 60) of every level.
 	static void Story(Session s, GAME_MODE mode = GAME_MODE.STORY)
 	{
-		s.Start();
+		s.InGame(mode, MAP_ID.BEACH);
 		GameObject level = (GameObject)Resources.Load(Constants.GetMapFilename(MAP_ID.BEACH));
 		Transform items = level.transform.Find("Items");
 		Placeholder<CollectablePiecePH>(items.Find("StarPHs"), "StarPH", 10f).prefab = (StarPiece)Resources.Load("StarPiece");
@@ -31,10 +27,6 @@ public class StoryTests
 		exit.transform.localPosition = new Vector3(80f, 0.5f, 0f);
 		exit.AddComponent<BoxCollider>().isTrigger = true;
 		exit.AddComponent<LevelExit>();
-		s.Run("wait 2", "tap playButton", "tap chooseNormalDifficultyButton", "tap controlsMenuStickControlsButton");
-		GlobalGameOptions.dbgDoOverrideGameMode = mode;
-		GlobalGameOptions.dbgDoOverrideMap = MAP_ID.BEACH;
-		GlobalGameOptions.hasShownButtonRef = true;
 	}
 
 	static T Placeholder<T>(Transform holder, string name, float x) where T : Component
@@ -47,10 +39,9 @@ public class StoryTests
 	}
 
 	// The story level started from its start screen.
-	static Bicycle Play(Session s)
+	static void Play(Session s)
 	{
 		s.Run("wait 1.1", "tap startStoryButton", "wait 0.5");
-		return Find<Bicycle>();
 	}
 
 	static string RideTo(Session s, float x)
@@ -59,22 +50,13 @@ public class StoryTests
 		return s.Run("wait 0.1");
 	}
 
-	static string Flips(Session s, int flips)
+	static void Flips(Session s, int flips)
 	{
 		BikeTrick tricks = Find<BikeTrick>();
 		for (int i = 0; i < flips; i++)
 			tricks.AddIncrementalTrickToCombo(BIKE_TRICK.BACKFLIP);
 		tricks.AwardCombo(true);
-		return s.Run("wait 0.1");
-	}
-
-	// What the bike does on a crash.
-	static void Crash()
-	{
-		Bicycle rider = Find<Bicycle>();
-		GameMasterX.Instance().deadPlayer.Show(rider.transform.position, rider.transform.rotation);
-		rider.Disable();
-		GameMasterX.Instance().OnPlayerDie();
+		s.Run("wait 0.1");
 	}
 
 	[Fact]

@@ -11,12 +11,6 @@ public abstract class EZControl : AutoSpriteBase, IUIObject
 
 	EZInputDelegate inputDelegate;
 
-	bool IUIObject.controlIsEnabled
-	{
-		get { return controlIsEnabled; }
-		set { controlIsEnabled = value; }
-	}
-
 	public void SetInputDelegate(EZInputDelegate del)
 	{
 		inputDelegate = del;
@@ -72,7 +66,6 @@ public class UIButton : EZControl
 
 public class UIStateToggleBtn : EZControl
 {
-	public int stateCount = 2;
 	public int stateNum;
 
 	public int StateNum { get { return stateNum; } }
@@ -86,7 +79,7 @@ public class UIStateToggleBtn : EZControl
 	internal override void OnInput(ref POINTER_INFO ptr)
 	{
 		base.OnInput(ref ptr);
-		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP) stateNum = (stateNum + 1) % stateCount;
+		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP) stateNum = 1 - stateNum;
 	}
 }
 

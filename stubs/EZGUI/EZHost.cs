@@ -57,21 +57,10 @@ public static class EZHost
 	public static bool Press(string name)
 	{
 		EZControl c = Find(name);
-		return c != null && Press(c, c.transform.position);
-	}
-
-	public static bool Press(string name, Vector3 at)
-	{
-		EZControl c = Find(name);
-		return c != null && Press(c, at);
-	}
-
-	static bool Press(EZControl c, Vector3 at)
-	{
 		pressed = null;
-		if (!Send(c, POINTER_INFO.INPUT_EVENT.PRESS, at, at)) return false;
+		if (c == null || !Send(c, POINTER_INFO.INPUT_EVENT.PRESS, c.transform.position, c.transform.position)) return false;
 		pressed = c;
-		pressPos = at;
+		pressPos = c.transform.position;
 		return true;
 	}
 
@@ -79,16 +68,11 @@ public static class EZHost
 	// RELEASE_OFF when off it.
 	public static bool Release(bool off = false)
 	{
-		return Release(pressPos, off);
-	}
-
-	public static bool Release(Vector3 at, bool off = false)
-	{
 		EZControl c = pressed;
 		pressed = null;
 		if (c == null) return false;
-		if (!off) return Send(c, POINTER_INFO.INPUT_EVENT.RELEASE, pressPos, at);
-		return Send(c, POINTER_INFO.INPUT_EVENT.MOVE_OFF, pressPos, at) && Send(c, POINTER_INFO.INPUT_EVENT.RELEASE_OFF, pressPos, at);
+		if (!off) return Send(c, POINTER_INFO.INPUT_EVENT.RELEASE, pressPos, pressPos);
+		return Send(c, POINTER_INFO.INPUT_EVENT.MOVE_OFF, pressPos, pressPos) && Send(c, POINTER_INFO.INPUT_EVENT.RELEASE_OFF, pressPos, pressPos);
 	}
 
 	// Types text into the named UITextField with the on-screen keyboard and commits it.

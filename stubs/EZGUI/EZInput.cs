@@ -26,8 +26,6 @@ public interface IUIObject
 {
 	Transform transform { get; }
 	GameObject gameObject { get; }
-	bool controlIsEnabled { get; set; }
-	void SetInputDelegate(EZInputDelegate del);
 }
 
 public interface IUIListObject : IUIObject

@@ -7,13 +7,7 @@ public class UIListItemContainer : EZControl, IUIListObject
 {
 	public string text = "";
 
-	object data;
-
-	public object Data
-	{
-		get { return data; }
-		set { data = value; }
-	}
+	public object Data { get; set; }
 
 	// The row's label: kept here and shown by the row's first SpriteText.
 	public string Text
@@ -30,11 +24,7 @@ public class UIListItemContainer : EZControl, IUIListObject
 
 public class UIScrollList : MonoBehaviour
 {
-	public float itemSpacing = 1f;
-
 	readonly List<IUIListObject> items = new List<IUIListObject>();
-	float scrollPos;
-	int selectedIndex = -1;
 
 	public int Count { get { return items.Count; } }
 
@@ -48,14 +38,8 @@ public class UIScrollList : MonoBehaviour
 
 	public void ClearList(bool destroy)
 	{
-		foreach (IUIListObject item in items)
-		{
-			if (destroy) Object.Destroy(item.gameObject);
-			else item.transform.parent = null;
-		}
+		foreach (IUIListObject item in items) Object.Destroy(item.gameObject);
 		items.Clear();
-		selectedIndex = -1;
-		scrollPos = 0f;
 	}
 
 	public void RepositionItems()
@@ -65,23 +49,19 @@ public class UIScrollList : MonoBehaviour
 
 	void Place(int i)
 	{
-		items[i].transform.localPosition = new Vector3(0f, -i * itemSpacing, 0f);
+		items[i].transform.localPosition = new Vector3(0f, -i, 0f);
 	}
 
-	// 0 = top, 1 = bottom.
+	// Nothing is drawn here, so scrolling and selecting change nothing the game or the host reads.
 	public void ScrollListTo(float pos)
 	{
-		scrollPos = Mathf.Clamp01(pos);
 	}
 
 	public void ScrollToItem(IUIListObject item, float scrollTime)
 	{
-		int i = items.IndexOf(item);
-		if (i >= 0) ScrollListTo(items.Count > 1 ? (float)i / (items.Count - 1) : 0f);
 	}
 
 	public void SetSelectedItem(int index)
 	{
-		selectedIndex = index >= 0 && index < items.Count ? index : -1;
 	}
 }

@@ -1,12 +1,12 @@
 // Small working replacement for EZ GUI: SpriteText, a text drawn with a bitmap font (font TextAsset + Material).
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public class SpriteText : MonoBehaviour
 {
 	public string text = "";
 	public Color color = Color.white;
 	public TextAsset font;
-	public float characterSize = 1f;
 	public bool pixelPerfect;
 
 	public string Text
@@ -15,15 +15,9 @@ public class SpriteText : MonoBehaviour
 		set { text = value ?? ""; }
 	}
 
-	// Safe to call more than once (the game calls it by hand to force its setup).
-	public virtual void Start()
+	// The game calls it by hand to force the text's setup; the renderer it needs is already there.
+	public void Start()
 	{
-		if (GetComponent<Renderer>() == null) gameObject.AddComponent<MeshRenderer>();
-	}
-
-	protected virtual void Awake()
-	{
-		Start();
 	}
 
 	public void SetColor(Color c)
@@ -33,17 +27,15 @@ public class SpriteText : MonoBehaviour
 
 	public void SetFont(TextAsset newFont, Material fontMaterial)
 	{
-		Start();
 		font = newFont;
 		renderer.sharedMaterial = fontMaterial;
 	}
 
+	// Nothing is laid out on a screen here, so size and camera fit change nothing the game or the host reads.
 	public void SetCharacterSize(float size)
 	{
-		characterSize = size;
 	}
 
-	// Re-fits the text to the UI camera; nothing is laid out on a screen here, so only pixelPerfect is kept.
 	public void UpdateCamera()
 	{
 	}

@@ -1,6 +1,8 @@
 // Small working replacement for EZ GUI: the sprite classes (SpriteBase, AutoSpriteBase, SimpleSprite, PackedSprite, UVAnimation).
 using UnityEngine;
 
+// A sprite draws through a Renderer (the game switches renderer.enabled and reads its material).
+[RequireComponent(typeof(MeshRenderer))]
 public abstract class SpriteBase : MonoBehaviour
 {
 	public Color color = Color.white;
@@ -15,37 +17,25 @@ public abstract class SpriteBase : MonoBehaviour
 	{
 		color = c;
 	}
-
-	// A sprite draws through a Renderer (the game switches renderer.enabled and reads its material).
-	protected virtual void Awake()
-	{
-		if (GetComponent<Renderer>() == null) gameObject.AddComponent<MeshRenderer>();
-	}
 }
 
 public abstract class AutoSpriteBase : SpriteBase
 {
 }
 
+// Nothing is drawn here, so what the sprite shows of its texture changes nothing the game or the host reads.
 public class SimpleSprite : SpriteBase
 {
-	public Vector2 pixelDimensions;
-	public Vector2 lowerLeftPixel;
-	public Texture2D texture;
-
 	public void SetPixelDimensions(Vector2 size)
 	{
-		pixelDimensions = size;
 	}
 
 	public void SetTexture(Texture2D tex)
 	{
-		texture = tex;
 	}
 
 	public void SetLowerLeftPixel(int x, int y)
 	{
-		lowerLeftPixel = new Vector2(x, y);
 	}
 }
 
@@ -54,7 +44,6 @@ public class SimpleSprite : SpriteBase
 public class UVAnimation
 {
 	public int index;
-	public string name;
 	public int frameCount = 1;
 	public float framerate = 15f;
 	public bool loop;

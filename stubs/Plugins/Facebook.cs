@@ -74,8 +74,8 @@ public class Facebook
 {
 	public static readonly Facebook instance = new Facebook();
 	// every post as "PATH content", and each user id's score
-	public static readonly List<string> Posts = new List<string>();
-	public static readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
+	static readonly List<string> Posts = new List<string>();
+	static readonly Dictionary<string, int> Scores = new Dictionary<string, int>();
 
 	const string NoSession = "no Facebook session";
 	public string appAccessToken;

@@ -28,7 +28,7 @@ public static class TwitterManager
 
 public static class TwitterAndroid
 {
-	public static readonly List<string> Posts = new List<string>();
+	static readonly List<string> Posts = new List<string>();
 	static bool loggedIn;
 
 	public static void init(string consumerKey, string consumerSecret)

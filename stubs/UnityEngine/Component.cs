@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
@@ -43,7 +42,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Engine.invokes.Add(new Engine.Pending { target = this, method = methodName, time = Time.time + time, seq = Engine.seq++ });
+			Engine.invokes.Add(new Engine.Pending { target = this, method = methodName, time = Time.time + time });
 		}
 
 		public void CancelInvoke(string methodName)

@@ -15,18 +15,16 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public float time;
-			public long seq;
 		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Pending> invokes = new List<Pending>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-		static readonly List<Object> destroys = new List<Object>();
+		internal static readonly List<Object> destroys = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 		internal static int suspend;
-		internal static long seq;
 		static bool building;
 		static int endPhase;
 		static float fixedTime;
@@ -102,7 +100,7 @@ namespace UnityEngine
 		static void Each(string name, bool needStart)
 		{
 			foreach (MonoBehaviour b in Live())
-				if (b.isOn && (b.started || !needStart) && !b.destroyed) Call(b, name);
+				if (b.isOn && (b.started || !needStart)) Call(b, name);
 		}
 
 		// Brings the Awake/OnEnable/OnDisable state of the behaviours under go (or just one) up to date.
@@ -148,11 +146,6 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
 		{
-			if (!b.gameObject.activeInHierarchy)
-			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
-				return null;
-			}
 			Coroutine co = new Coroutine { owner = b, routine = routine };
 			coroutines.Add(co);
 			Step(co);
@@ -185,32 +178,17 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in coroutines.ToArray())
 			{
+				if (co.owner.destroyed) co.done = true;
 				if (co.done) continue;
-				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy)
-				{
-					co.done = true;
-					continue;
-				}
 				if (endOfFrame != co.wait is WaitForEndOfFrame) continue;
 				if (endOfFrame ? co.endPhase >= endPhase : co.frame >= Time.frameCount) continue;
 				if (co.wait is WaitForSeconds && Time.time < co.resumeAt) continue;
-				if (co.wait is Coroutine inner && !inner.done) continue;
 				Step(co);
 			}
 			coroutines.RemoveAll(c => c.done);
 		}
 
 		// ---- destroy ----
-
-		internal static void QueueDestroy(Object obj)
-		{
-			if (obj is Transform)
-			{
-				Debug.LogError("Destroying the transform component is not permitted.");
-				return;
-			}
-			destroys.Add(obj);
-		}
 
 		static void DestroyNow(Object obj)
 		{
@@ -249,11 +227,6 @@ namespace UnityEngine
 
 		internal static void LoadScene(int index)
 		{
-			if (!scenes.TryGetValue(index, out Action build))
-			{
-				Debug.LogError("Level '" + index + "' couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && !go.asset && !go.dontDestroy) DestroyNow(go);
 			Application.loadedLevel = index;
@@ -261,7 +234,7 @@ namespace UnityEngine
 			building = true;
 			try
 			{
-				build();
+				scenes[index]();
 			}
 			finally
 			{
@@ -283,7 +256,7 @@ namespace UnityEngine
 			Time.timeSinceLevelLoad += dt;
 
 			foreach (MonoBehaviour b in Live())
-				if (b.isOn && !b.started && !b.destroyed)
+				if (b.isOn && !b.started)
 				{
 					b.started = true;
 					Call(b, "Start");
@@ -301,7 +274,7 @@ namespace UnityEngine
 			Time.time = time;
 			Time.deltaTime = dt;
 
-			List<Pending> due = invokes.Where(p => p.time <= time).OrderBy(p => p.time).ThenBy(p => p.seq).ToList();
+			List<Pending> due = invokes.Where(p => p.time <= time).OrderBy(p => p.time).ToList();
 			invokes.RemoveAll(due.Contains);
 			foreach (Pending p in due)
 				if (!p.target.destroyed) Call(p.target, p.method);
@@ -309,14 +282,6 @@ namespace UnityEngine
 			Each("Update", true);
 			RunCoroutines(false);
 			Each("LateUpdate", true);
-
-			foreach (GameObject go in objects.ToArray())
-			{
-				Camera cam = go.GetComponent<Camera>();
-				if (cam != null && cam.enabled && go.activeInHierarchy && !go.IsAsset)
-					foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
-						if (b.isOn) Call(b, "OnPreRender");
-			}
 
 			GUI.labels.Clear();
 			GUI.click = Host.pendingClick;
@@ -338,8 +303,8 @@ namespace UnityEngine
 			for (int i = Input.list.Count - 1; i >= 0; i--)
 			{
 				Touch t = Input.list[i];
-				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) Input.list.RemoveAt(i);
-				else Input.list[i] = new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary };
+				if (t.phase == TouchPhase.Ended) Input.list.RemoveAt(i);
+				else Input.list[i] = new Touch { position = t.position, phase = TouchPhase.Stationary };
 			}
 		}
 
@@ -389,7 +354,8 @@ namespace UnityEngine
 
 		static void Box(Collider c, out Vector3 min, out Vector3 max)
 		{
-			Vector3 h = c.Size / 2f, cc = c.Center;
+			BoxCollider box = c as BoxCollider;
+			Vector3 h = (box ? box.size : Vector3.one) / 2f, cc = box ? box.center : Vector3.zero;
 			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 			max = -min;
 			for (int k = 0; k < 8; k++)

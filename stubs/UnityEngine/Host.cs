@@ -11,31 +11,24 @@ namespace UnityEngine
 
 		public static string PrefsPath;
 		public static string PersistentDataPath = "";
-		public static float FrameTime = 1f / 30f;
+		internal const float FrameTime = 1f / 30f;
 		public static Action<string> Log = Console.WriteLine;
 		public static List<string> OpenedUrls = new List<string>();
 		public static List<string> GuiLabels = new List<string>();
 		public static List<Exception> Exceptions = new List<Exception>();
-		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static Vector3 Acceleration { get { return Input.acceleration; } set { Input.acceleration = value; } }
-		public static DeviceOrientation DeviceOrientation { get { return Input.deviceOrientation; } set { Input.deviceOrientation = value; } }
 
 		public static void Reset()
 		{
 			Engine.Reset();
-			Resources.registered.Clear();
-			Resources.loaded.Clear();
+			Resources.assets.Clear();
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
 			Input.list.Clear();
 			Input.acceleration = Vector3.zero;
-			Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
-			Screen.orientation = ScreenOrientation.LandscapeLeft;
-			Screen.autorotateToPortrait = Screen.autorotateToPortraitUpsideDown = true;
-			Screen.autorotateToLandscapeLeft = Screen.autorotateToLandscapeRight = true;
 			Application.loadedLevel = Application.pendingLevel = -1;
 			Random.rng = new System.Random(0);
 			pendingClick = null;
@@ -52,7 +45,7 @@ namespace UnityEngine
 
 		public static void RegisterAsset(string path, Object asset)
 		{
-			Resources.registered[path] = asset;
+			Resources.assets[path] = asset;
 		}
 
 		public static GameObject NewPrefab(string name)
@@ -70,11 +63,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Engine.Frame();
-		}
-
-		public static void Run(float realSeconds)
-		{
-			for (int n = (int)Math.Ceiling(realSeconds / FrameTime - 1e-3); n > 0; n--) Engine.Frame();
 		}
 
 		public static void Pause(bool paused)
@@ -95,18 +83,13 @@ namespace UnityEngine
 			pendingClick = label;
 		}
 
-		public static void SetTouch(TouchPhase phase, Vector2 position, int fingerId = 0)
+		// The one finger's touch.
+		public static void SetTouch(TouchPhase phase, Vector2 position)
 		{
-			int i = Input.list.FindIndex(t => t.fingerId == fingerId);
-			Touch touch = new Touch { fingerId = fingerId, position = position, phase = phase };
-			if (i >= 0) touch.deltaPosition = position - Input.list[i].position;
-			if (i >= 0) Input.list[i] = touch;
-			else Input.list.Add(touch);
-		}
-
-		public static void ClearTouches()
-		{
+			Touch touch = new Touch { position = position, phase = phase };
+			if (Input.list.Count > 0) touch.deltaPosition = position - Input.list[0].position;
 			Input.list.Clear();
+			Input.list.Add(touch);
 		}
 
 		public static void SetScreenSize(int width, int height)

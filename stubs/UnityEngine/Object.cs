@@ -64,7 +64,7 @@ namespace UnityEngine
 		// At the end of the frame, as in Unity.
 		public static void Destroy(Object obj)
 		{
-			if (obj) Engine.QueueDestroy(obj);
+			if (obj) Engine.destroys.Add(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -95,17 +95,10 @@ namespace UnityEngine
 		}
 
 		// Instantiate: copies the object (a component's whole GameObject) the way Unity's serializer would:
-		// public and [SerializeField] fields, engine state; references into the copied hierarchy point at the copies.
+		// public fields, engine state; references into the copied hierarchy point at the copies.
 		static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
 		{
-			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-			if (ReferenceEquals(srcGo, null))
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject srcGo = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<Component> pairs = new List<Component>();
 			Engine.suspend++;
@@ -162,7 +155,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (!engine && !f.IsPublic) continue;
 					object v = CopyValue(f.GetValue(src), map);
 					if (v != Skip) f.SetValue(dst, v);
 				}

@@ -5,42 +5,35 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float m_timeScale = 1f;
-
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
-
-		public static float timeScale
-		{
-			get { return m_timeScale; }
-			set { m_timeScale = value < 0f ? 0f : value; }
-		}
+		public static float timeScale { get; set; } = 1f;
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
+	public enum ScreenOrientation { LandscapeLeft, LandscapeRight, AutoRotation }
 
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum DeviceOrientation { LandscapeLeft, LandscapeRight }
 
 	public static class Screen
 	{
 		public static int width { get; internal set; } = 1024;
 		public static int height { get; internal set; } = 768;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait { get; set; } = true;
-		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
+		public static ScreenOrientation orientation { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
+		public int fingerId { get; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
@@ -52,7 +45,7 @@ namespace UnityEngine
 
 		public static int touchCount { get { return list.Count; } }
 		public static Vector3 acceleration { get; internal set; }
-		public static DeviceOrientation deviceOrientation { get; internal set; } = DeviceOrientation.LandscapeLeft;
+		public static DeviceOrientation deviceOrientation { get; } = DeviceOrientation.LandscapeLeft;
 
 		public static Touch GetTouch(int index)
 		{
@@ -60,9 +53,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -70,9 +61,8 @@ namespace UnityEngine
 
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string persistentDataPath { get { return Host.PersistentDataPath; } }
-		public static NetworkReachability internetReachability { get { return Host.InternetReachability; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static int loadedLevel { get; internal set; } = -1;
 
 		public static void LoadLevel(int index)

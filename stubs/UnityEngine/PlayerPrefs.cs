@@ -9,35 +9,23 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> prefs;
-
-		static Dictionary<string, object> Prefs
-		{
-			get
-			{
-				if (prefs == null) Reload();
-				return prefs;
-			}
-		}
+		static Dictionary<string, object> prefs = new Dictionary<string, object>();
 
 		internal static void Reload()
 		{
 			prefs = new Dictionary<string, object>();
 			if (Host.PrefsPath == null || !File.Exists(Host.PrefsPath)) return;
-			foreach (string line in File.ReadAllLines(Host.PrefsPath, Encoding.UTF8))
+			foreach (string line in File.ReadAllLines(Host.PrefsPath))
 			{
 				string[] p = line.Split('\t');
-				if (p.Length != 3) continue;
-				string key = Unescape(p[1]), v = Unescape(p[2]);
-				if (p[0] == "i" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) prefs[key] = i;
-				else if (p[0] == "f" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) prefs[key] = f;
-				else if (p[0] == "s") prefs[key] = v;
+				string v = Unescape(p[2]);
+				prefs[Unescape(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : v;
 			}
 		}
 
 		public static void Save()
 		{
-			if (Host.PrefsPath == null || prefs == null) return;
+			if (Host.PrefsPath == null) return;
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in prefs)
 			{
@@ -45,11 +33,7 @@ namespace UnityEngine
 				string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
-			string dir = Path.GetDirectoryName(Path.GetFullPath(Host.PrefsPath));
-			Directory.CreateDirectory(dir);
-			string tmp = Host.PrefsPath + ".tmp";
-			File.WriteAllText(tmp, sb.ToString(), new UTF8Encoding(false));
-			File.Move(tmp, Host.PrefsPath, true);
+			File.WriteAllText(Host.PrefsPath, sb.ToString());
 		}
 
 		static string Escape(string s)
@@ -69,14 +53,14 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
-		public static void SetInt(string key, int value) { Prefs[key] = value; }
-		public static void SetFloat(string key, float value) { Prefs[key] = value; }
-		public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
-		public static int GetInt(string key, int defaultValue) { return Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue) { return Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue) { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
+		public static void DeleteKey(string key) { prefs.Remove(key); }
+		public static void DeleteAll() { prefs.Clear(); }
+		public static void SetInt(string key, int value) { prefs[key] = value; }
+		public static void SetFloat(string key, float value) { prefs[key] = value; }
+		public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
+		public static int GetInt(string key, int defaultValue) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+		public static float GetFloat(string key, float defaultValue) { return prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
+		public static string GetString(string key, string defaultValue) { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 	}
 }

@@ -5,7 +5,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Texture
 	{
@@ -13,27 +13,14 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			this.format = format;
-			Resize(width, height);
-		}
-
-		public TextureFormat format { get; private set; }
-
-		void Resize(int width, int height)
-		{
-			base.width = width;
-			base.height = height;
+			this.width = width;
+			this.height = height;
 			pixels = new Color[width * height];
 		}
 
 		public Color[] GetPixels(int miplevel) { return (Color[])pixels.Clone(); }
 
-		public void SetPixels(Color[] colors, int miplevel)
-		{
-			if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-			for (int i = 0; i < colors.Length; i++)
-				pixels[i] = format == TextureFormat.RGB24 ? new Color(colors[i].r, colors[i].g, colors[i].b, 1f) : colors[i];
-		}
+		public void SetPixels(Color[] colors, int miplevel) { colors.CopyTo(pixels, 0); }
 
 		Color GetPixel(int x, int y)
 		{

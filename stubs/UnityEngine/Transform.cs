@@ -13,10 +13,6 @@ namespace UnityEngine
 		[NonSerialized] Transform m_parent;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
-		protected Transform()
-		{
-		}
-
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
@@ -45,11 +41,6 @@ namespace UnityEngine
 			set { lr = Quaternion.Euler(value); }
 		}
 
-		public Vector3 lossyScale
-		{
-			get { return m_parent == null ? ls : Vector3.Scale(m_parent.lossyScale, ls); }
-		}
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = lp + lr * Vector3.Scale(ls, p);
@@ -60,32 +51,23 @@ namespace UnityEngine
 		{
 			if (m_parent != null) p = m_parent.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(lr) * (p - lp);
-			return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+			return new Vector3(v.x / ls.x, v.y / ls.y, v.z / ls.z);
 		}
 
-		static float Div(float a, float b)
-		{
-			return b == 0f ? 0f : a / b;
-		}
-
-		// Unity 4: re-parenting keeps the world position, rotation and scale.
+		// Unity 4: re-parenting keeps the world position and rotation.
 		public Transform parent
 		{
 			get { return m_parent; }
 			set
 			{
 				if (value == m_parent) return;
-				for (Transform p = value; p != null; p = p.m_parent)
-					if (p == this) return;
-				Vector3 pos = position, scale = lossyScale;
+				Vector3 pos = position;
 				Quaternion rot = rotation;
 				bool wasActive = gameObject.activeInHierarchy;
 				Unlink();
 				if (value != null) Link(value);
 				position = pos;
 				rotation = rot;
-				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
-				ls = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 				if (wasActive != gameObject.activeInHierarchy) Engine.Refresh(gameObject);
 			}
 		}
