@@ -192,7 +192,7 @@ public static class InGameScene
 		return level;
 	}
 
-	// Story levels (GameMasterChallenge): the pieces their placeholders spawn. The BMX Ninja is collected by the game
+	// Story levels (GameMasterChallenge): the pieces their placeholders spawn, and the barrier that stops the rider. The BMX Ninja is collected by the game
 	// master when its challenge is completed, not on contact.
 	static void StoryPieces()
 	{
@@ -202,6 +202,9 @@ public static class InGameScene
 		ninja.collectOnContact = false;
 		ninja.sprite = ninja.gameObject.AddComponent<PackedSprite>();
 		Host.RegisterAsset("ChallengePiece", ninja);
+		GameObject barrier = Host.NewPrefab("Barrier");
+		barrier.AddComponent<BoxCollider>();
+		Host.RegisterAsset("Barrier", barrier.AddComponent<Barrier>());
 	}
 
 	// A pooled piece: a trigger the rider's rigidbody runs into.

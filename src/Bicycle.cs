@@ -579,19 +579,11 @@ public class Bicycle : MonoBehaviour
 		return x;
 	}
 	
-	void OnCollisionEnter(Collider other)
-	{
-		if (other.GetComponent(typeof(Barrier)))
-		{
-			Crash();
-		}
-	}
-	
 	/// <summary>
 	/// The crash body takes the rider's place with dust, and blood when the blood option is on; the combo is lost and
 	/// the GameMaster is told.
 	/// </summary>
-	private void Crash()
+	public void Crash()
 	{
 		if (crashed)
 		{

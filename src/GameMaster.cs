@@ -419,11 +419,8 @@ public class GameMaster : MonoBehaviour
 		{
 			return;
 		}
-		bikeTrick.CancelCombo();
-		deadPlayer.Show(playerBMX.transform.position, playerBMX.transform.rotation);
-		playerBMX.Disable();
 		numLives = 1;
-		OnPlayerDie();
+		playerBMX.Crash();
 	}
 	
 	public bool CanAddLife()
@@ -462,10 +459,11 @@ public class GameMaster : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The bike crashes on a barrier by itself.
+	/// A barrier stops the rider: the bike crashes into it.
 	/// </summary>
 	public void OnBarrierReached(BarrierPH barrier)
 	{
+		playerBMX.Crash();
 	}
 	
 	public virtual void OnLevelExit()

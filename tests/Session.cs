@@ -70,13 +70,10 @@ public sealed class Session : IDisposable
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
-	// What the bike does on a crash: the crash body in its place, the rider hidden, the game master told.
+	// The bike crashes where it is.
 	public static void Crash()
 	{
-		Bicycle rider = Find<Bicycle>();
-		GameMasterX.Instance().deadPlayer.Show(rider.transform.position, rider.transform.rotation);
-		rider.Disable();
-		GameMasterX.Instance().OnPlayerDie();
+		Find<Bicycle>().Crash();
 	}
 
 	// What a new process has: every static field of the game and of the EZ GUI / plug-in stand-ins at its

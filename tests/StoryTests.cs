@@ -9,8 +9,8 @@ using static Session;
 public class StoryTests
 {
 	// Play → normal → stick (Session.InGame) to that mode on Beach, whose level gets a star (x 10), a ticket (x 20), a
-	// BMX Ninja asking for a 2x Back Flip (x 40) and the exit (x 80), beside the health piece (x 30) and checkpoint
-	// (x 60) of every level.
+	// BMX Ninja asking for a 2x Back Flip (x 40), a barrier (x 70) and the exit (x 80), beside the health piece (x 30)
+	// and checkpoint (x 60) of every level.
 	static void Story(Session s, GAME_MODE mode = GAME_MODE.STORY)
 	{
 		s.InGame(mode, MAP_ID.BEACH);
@@ -22,6 +22,7 @@ public class StoryTests
 		ninja.prefab = (ChallengePiece)Resources.Load("ChallengePiece");
 		ninja.combo = new[] { BIKE_TRICK.BACKFLIP };
 		ninja.comboParams = new[] { 2f };
+		Placeholder<BarrierPH>(level.transform, "BarrierPH", 70f).prefab = (Barrier)Resources.Load("Barrier");
 		GameObject exit = new GameObject("LevelExit");
 		exit.transform.parent = level.transform;
 		exit.transform.localPosition = new Vector3(80f, 0.5f, 0f);
@@ -88,7 +89,8 @@ public class StoryTests
 			Assert.Equal(1, GlobalGameOptions.GetNumCompletedChallenges(MAP_ID.BEACH));
 
 			RideTo(s, 60f);
-			Crash();
+			RideTo(s, 70f);
+			Assert.True(gm.deadPlayer.gameObject.activeSelf);
 			s.Run("wait 3.1");
 			Assert.Equal(60f, Find<Bicycle>().transform.position.x, 1);
 			Assert.True(gm.CanAddLife());
