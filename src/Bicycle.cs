@@ -227,7 +227,7 @@ public class Bicycle : MonoBehaviour
 		float speed = velocity.x;
 		if (grind != BIKE_TRICK.NONE)
 		{
-			speed = Towards(speed, 0f, (brake ? brakeDeceleration : rollingDeceleration) * dt);
+			speed = Mathf.MoveTowards(speed, 0f, (brake ? brakeDeceleration : rollingDeceleration) * dt);
 		}
 		else if (pedal)
 		{
@@ -236,7 +236,7 @@ public class Bicycle : MonoBehaviour
 		else if (brake)
 		{
 			// Holding the brake at a standstill rolls the bike backwards, riding fakie.
-			speed = speed > 0f ? Towards(speed, 0f, brakeDeceleration * dt) : Mathf.Max(speed - pedalAcceleration * dt, -TopSpeed());
+			speed = speed > 0f ? Mathf.MoveTowards(speed, 0f, brakeDeceleration * dt) : Mathf.Max(speed - pedalAcceleration * dt, -TopSpeed());
 			if (speed > stallSpeed)
 			{
 				specialFX.DoTyreSkidRearFX(rearWheel.position);
@@ -244,7 +244,7 @@ public class Bicycle : MonoBehaviour
 		}
 		else
 		{
-			speed = Towards(speed, 0f, rollingDeceleration * dt);
+			speed = Mathf.MoveTowards(speed, 0f, rollingDeceleration * dt);
 		}
 		velocity = new Vector2(speed, 0f);
 		if (jump)
@@ -368,7 +368,7 @@ public class Bicycle : MonoBehaviour
 		velocity.y -= gravity * dt;
 		if (GameMasterX.Instance().GetUseAutoBalance())
 		{
-			angle = Towards(angle, 0f, airSpinSpeed * dt);
+			angle = Mathf.MoveTowards(angle, 0f, airSpinSpeed * dt);
 		}
 		else
 		{
@@ -776,10 +776,5 @@ public class Bicycle : MonoBehaviour
 	private static float Skill(float skill)
 	{
 		return (1f + skill) / 2f;
-	}
-	
-	private static float Towards(float value, float target, float step)
-	{
-		return value < target ? Mathf.Min(value + step, target) : Mathf.Max(value - step, target);
 	}
 }

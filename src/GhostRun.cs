@@ -465,9 +465,9 @@ public class GhostRun : MonoBehaviour
 		float[] b = frames[Mathf.Min(i + 1, frames.Count - 1)];
 		
 		ghost.transform.position = new Vector3(Mathf.Lerp(a[0], b[0], t), Mathf.Lerp(a[1], b[1], t), Mathf.Lerp(a[2], b[2], t));
-		ghost.transform.eulerAngles = new Vector3(LerpAngle(a[3], b[3], t), LerpAngle(a[4], b[4], t), LerpAngle(a[5], b[5], t));
-		ghostFrontWheel.localEulerAngles = new Vector3(0, 0, LerpAngle(a[6], b[6], t));
-		ghostRearWheel.localEulerAngles = new Vector3(0, 0, LerpAngle(a[7], b[7], t));
+		ghost.transform.eulerAngles = new Vector3(Mathf.LerpAngle(a[3], b[3], t), Mathf.LerpAngle(a[4], b[4], t), Mathf.LerpAngle(a[5], b[5], t));
+		ghostFrontWheel.localEulerAngles = new Vector3(0, 0, Mathf.LerpAngle(a[6], b[6], t));
+		ghostRearWheel.localEulerAngles = new Vector3(0, 0, Mathf.LerpAngle(a[7], b[7], t));
 		
 		guiManager.ShowGhostRunDeviceBalanceIndicator(a[8]);
 		
@@ -490,20 +490,6 @@ public class GhostRun : MonoBehaviour
 		}
 		
 		guiManager.SetGhostRunProgressValue(playhead / Mathf.Max(1, frames.Count - 1));
-	}
-	
-	private static float LerpAngle(float a, float b, float t)
-	{
-		float delta = (b - a) % 360;
-		if (delta > 180)
-		{
-			delta -= 360;
-		}
-		else if (delta < -180)
-		{
-			delta += 360;
-		}
-		return a + delta * Mathf.Clamp01(t);
 	}
 	
 	private void ApplyEvents(int from, int to, bool withEffects)

@@ -22,6 +22,12 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float MoveTowards(float v, float target, float step) { return v < target ? Math.Min(v + step, target) : Math.Max(v - step, target); }
+		public static float LerpAngle(float a, float b, float t)
+		{
+			float d = ((b - a) % 360f + 540f) % 360f - 180f;
+			return a + d * Clamp01(t);
+		}
 
 		public static float SmoothStep(float from, float to, float t)
 		{
