@@ -59,6 +59,7 @@ public class GhostRun : MonoBehaviour
 	private GhostRunData shown;
 	private Camera2D playbackCamera;
 	private Transform cameraPreviousTarget;
+	private string scoreTextBefore;
 	private GhostRunDelegate onStart;
 	private GhostRunDelegate onFinish;
 	private float lastRealtime;
@@ -329,6 +330,8 @@ public class GhostRun : MonoBehaviour
 		shownState = -1;
 		shown = new GhostRunData();
 		lastRealtime = Time.realtimeSinceStartup;
+		// The replayed score texts overwrite the player's; it is put back when playback stops.
+		scoreTextBefore = guiManager.scoreText.Text;
 		
 		if (!playbackCamera)
 		{
@@ -633,6 +636,7 @@ public class GhostRun : MonoBehaviour
 		}
 		
 		Announcer.instance.AnnounceSimulationButtonInput(string.Empty, Color.white);
+		guiManager.ShowScoreString(scoreTextBefore);
 		guiManager.HideDeviceBalanceIndicator();
 		guiManager.HidePlayerControls();
 		CallFinish();

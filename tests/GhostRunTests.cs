@@ -45,11 +45,12 @@ public class GhostRunTests
 			Assert.Contains("panels: endTimedPanel", s.Run("tap ghostrunMiniStopButton"));
 			Assert.False(ghost.ghost.activeSelf);
 
-			string demo = s.Run("tap endTimedRestartButton", "tap Not Yet", "tap startTimedWatchDemoButton", "wait 3");
+			string demo = s.Run("tap endTimedRestartButton", "tap Not Yet", "tap startTimedWatchDemoButton", "wait 5");
 			Assert.Contains("panels: ghostRunMiniControlsPanel", demo);
 			Assert.Contains("generalText: Demo", demo);
 			Assert.Contains("Table Top", demo);
 			Assert.Contains("panels: startTimedPanel", s.Run("tap ghostrunMiniStopButton"));
+			Assert.Equal("", Find<GuiManager>().scoreText.Text);
 			s.Run("tap startTimedLiteButton", "wait 4", "tap pauseButton", "tap pauseTrickRefButton");
 			string trick = s.Run("tap trickScrollList/ListItem(Clone)", "wait 2");
 			Assert.Contains("panels: trickCameraPanel", trick);

@@ -50,7 +50,9 @@ public class RuleTests
 			GlobalGameOptions.SetLevelCompetitionPlacing(MAP_ID.PARK, 2);
 			GlobalGameOptions.SetPlayerControlsType(PLAYER_CONTROLS_TYPE.STICK);
 			Scoreboard.instance.MarkAchievement(ACHIEVEMENT.POGO);
+			Scoreboard.instance.UpdateTimedScores(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 500);
 			s.Run("tap moreButton", "tap resetDataButton", "tap resetDataConfirmButton");
+			Assert.Equal(0, Scoreboard.instance.GetTimedScores(GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL)[0]);
 			Assert.False(GlobalGameOptions.IsLevelStoryComplete(MAP_ID.BEACH));
 			Assert.Equal(0, GlobalGameOptions.GetLevelCompetitionPlacing(GAME_DIFFICULTY.NORMAL, MAP_ID.PARK));
 			Assert.Equal(PLAYER_CONTROLS_TYPE.NONE, GlobalGameOptions.GetPlayerControlsType());
