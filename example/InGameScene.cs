@@ -2,8 +2,9 @@
 // scene would be (SceneBuilder), plus what a scene file would set by hand: the rider "Rider" with its box and
 // wheels, a ghost rider for each of the two GhostRuns, the controls of each scheme inside its own panel, the GUI's
 // "...GO" objects being those of its sprites and panels, the house interstitial with "Buy Now" / "Not Yet", the
-// list-row prefab, the particle effects as ParticleManager children, and the trick values (100 points a flip,
-// second or metre). Each map's level is a blank placeholder prefab at Resources path Constants.GetMapFilename(map):
+// list-row prefab, the particle effects as ParticleManager children, the popup titles as sprites, the full edition's
+// buttons switched off in lite (VersionSpecificEnabler), the end timed screen's lasting top five, the post fields'
+// lengths, and the trick values (100 points a flip, second or metre). Each map's level is a blank placeholder prefab at Resources path Constants.GetMapFilename(map):
 // LevelAttributes, LevelBounds (floor y = 0, x from -10 to 1000), PlayerSpawnPoint at the origin, the Items holders
 // with one health piece (x = 30) and a checkpoint (x = 60). The pieces a story level's placeholders spawn (star, ticket,
 // the BMX Ninja of a challenge) are assets named after their class.
@@ -119,17 +120,18 @@ public static class InGameScene
 
 		scene.Fill();
 
-		// A GUI panel holds the controls and texts declared after it, as the scene nests them.
+		// A GUI panel holds the controls and texts declared after it, as the scene nests them (a composer's
+		// screenshotSendToFacebookButton is in screenshotFacebookComposerPanel, not in screenshotPanel).
 		Transform panel = null;
 		foreach (FieldInfo f in typeof(GuiManager).GetFields())
 		{
 			Component c = f.GetValue(gui) as Component;
 			if (c is UIPanel) panel = c.transform;
-			else if (panel != null && (c is SpriteBase || c is SpriteText || c is TimedFadeText) && c.transform.parent == null)
+			else if (panel != null && (c is SpriteBase || c is SpriteText || c is TimedFadeText))
 				c.transform.parent = panel;
 		}
 
-		// The announcer's texts and icons are on screen; only the popup titles are in its popup panel.
+		// The announcer's texts and icons are on screen; only the popup titles, each a sprite, are in its popup panel.
 		Announcer announcer = scene.Get<Announcer>();
 		foreach (FieldInfo f in typeof(Announcer).GetFields())
 		{
@@ -137,11 +139,18 @@ public static class InGameScene
 			Transform t = v is GameObject ? ((GameObject)v).transform : v is Component ? ((Component)v).transform : null;
 			if (t == null || t.parent != announcer.popupSpritesPanel.transform || t == announcer.popupSpritesSubGO.transform) continue;
 			t.parent = f.Name.StartsWith("popupSprite") ? announcer.popupSpritesSubGO.transform : null;
+			if (t.parent != null) t.gameObject.AddComponent<PackedSprite>();
 		}
 
+		// The end timed screen's top five stay up (a zero live time); the post fields hold Facebook's 420 characters
+		// (GuiManager's length counter) and Twitter's 140.
+		gui.endTimedScoreTopListText.liveTime = gui.endTimedScoreTopListNewScoreText.liveTime = 0f;
+		gui.screenshotFacebookPostText.maxLength = gui.achievementListInGameFacebookPostText.maxLength = gui.scoreFacebookPostText.maxLength = 420;
+		gui.screenshotTwitterPostText.maxLength = 140;
+
 		scene.Named<UIButton>("startTimedLiteButton").gameObject.AddComponent<VersionSpecificEnabler>().showInLite = true;
-		scene.Named<UIButton>("startTimedFullButton").gameObject.AddComponent<VersionSpecificEnabler>().showInFull = true;
-		scene.Named<UIButton>("pauseSelectLevelButton").gameObject.AddComponent<VersionSpecificEnabler>().showInFull = true;
+		foreach (string full in new[] { "startTimedFullButton", "pauseSelectLevelButton", "endTimedSelectLevelButton", "endPlaybackSelectLevelButton" })
+			scene.Named<UIButton>(full).gameObject.AddComponent<VersionSpecificEnabler>().showInFull = true;
 		scene.Named<UIButton>("endTimedPlayLiteHighscoreReplay").gameObject.AddComponent<LiteHighscoreReplayBtn>();
 		scene.Named<UIButton>("pausePlayLiteHighscoreReplay").gameObject.AddComponent<LiteHighscoreReplayBtn>();
 

@@ -1,7 +1,7 @@
 // The Unity player's part, for a text console: registers the scenes and placeholder assets, loads the menu scene,
 // runs frames at a fixed step and turns the typed commands of ../shared/DESIGN.md into touches, taps and waits.
 // After every frame it prints what the screen shows that changed: the panels in, texts set (by field name),
-// prefab copies brought on screen; the game's and stand-ins' log lines and opened URLs come through Host.Log.
+// prefab copies and sprites shown or hidden; the game's and stand-ins' log lines and opened URLs come through Host.Log.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,9 +17,11 @@ public class Player
 	readonly Action<string> echo;
 	List<string> panels = new List<string>();
 	HashSet<string> texts = new HashSet<string>();
-	readonly HashSet<GameObject> shown = new HashSet<GameObject>();
+	HashSet<GameObject> shown = new HashSet<GameObject>();
+	readonly HashSet<GameObject> scenery = new HashSet<GameObject>();
 	Vector2 touch;
-	int level = -1;
+	bool touching;
+	int built;
 
 	public Player(Action<string> echo = null)
 	{
@@ -74,8 +76,8 @@ public class Player
 				else Missing(arg);
 				break;
 			case "release":
-				if (EZHost.Release()) Frame();
-				else Print("nothing pressed");
+				if (EZHost.Release(arg)) Frame();
+				else Print(arg == "" ? "nothing pressed" : arg + " is not pressed");
 				break;
 			case "tilt":
 				Host.Acceleration = new Vector3(Number(arg), -1f, 0f);
@@ -83,11 +85,22 @@ public class Player
 				break;
 			case "touch":
 			case "drag":
-				touch = new Vector2(Number(a[0]), Number(a[1]));
-				Host.SetTouch(command == "touch" ? TouchPhase.Began : TouchPhase.Moved, touch);
-				Frame();
+				string[] d = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				Vector2 to = new Vector2(Number(d[d.Length - 2]), Number(d[d.Length - 1]));
+				if (d.Length > (command == "drag" ? 3 : 2)) throw new FormatException();
+				// drag NAME X Y, or drag X Y with no screen touch down, moves the touch of a held control.
+				if (command == "drag" && (d.Length == 3 || !touching) && EZHost.Drag(d.Length == 3 ? d[0] : null, to)) Frame();
+				else if (d.Length == 3) Print(d[0] + " is not pressed");
+				else
+				{
+					touch = to;
+					touching = true;
+					Host.SetTouch(command == "touch" ? TouchPhase.Began : TouchPhase.Moved, touch);
+					Frame();
+				}
 				break;
 			case "lift":
+				touching = false;
 				Host.SetTouch(TouchPhase.Ended, touch);
 				Frame();
 				break;
@@ -135,8 +148,9 @@ public class Player
 
 	void Changes()
 	{
-		if (Application.loadedLevel != level) Print("scene: " + (SCENES)Application.loadedLevel);
-		level = Application.loadedLevel;
+		bool loaded = SceneBuilder.Built != built;
+		if (loaded) Print("scene: " + (SCENES)Application.loadedLevel);
+		built = SceneBuilder.Built;
 		List<string> now = EZHost.Panels();
 		if (!now.SequenceEqual(panels)) Print("panels: " + (now.Count == 0 ? "none" : string.Join(", ", now)));
 		panels = now;
@@ -144,10 +158,26 @@ public class Player
 		foreach (string s in t)
 			if (!texts.Contains(s)) Print(s);
 		texts = new HashSet<string>(t);
-		shown.RemoveWhere(g => !g || !g.activeInHierarchy);
+		// Prefab copies at the root, sprites that are not controls (popup titles, lives, overlays) and the crash
+		// body, as they come on screen and go (the sprites a scene starts with are its scenery until hidden).
+		if (loaded) scenery.Clear();
+		HashSet<GameObject> seen = new HashSet<GameObject>(Host.AllLive<GameObject>().Where(Visible));
 		foreach (GameObject go in Host.AllLive<GameObject>())
-			if (go.transform.parent == null && go.activeInHierarchy && go.name.EndsWith("(Clone)") && shown.Add(go))
-				Print("shown: " + go.name);
+			if (seen.Contains(go) && !shown.Contains(go))
+			{
+				if (loaded && !go.name.EndsWith("(Clone)")) scenery.Add(go);
+				else Print("shown: " + go.name);
+			}
+			else if (shown.Contains(go) && !seen.Contains(go) && !scenery.Remove(go)) Print("hidden: " + go.name);
+		shown = seen;
+	}
+
+	static bool Visible(GameObject go)
+	{
+		if (!go.activeInHierarchy || go.renderer != null && !go.renderer.enabled) return false;
+		if (go.transform.parent == null && go.name.EndsWith("(Clone)")) return true;
+		SpriteBase sprite = go.GetComponent<SpriteBase>();
+		return sprite != null && !(sprite is EZControl) || go.GetComponent<DeadPlayer>() != null;
 	}
 
 	// The current panels with their controls, the other controls on screen, every visible text and GUI button.
@@ -177,7 +207,7 @@ public class Player
 		string s = c.name;
 		if (c is UIStateToggleBtn) s += "[" + ((UIStateToggleBtn)c).StateNum + "]";
 		if (c is UIRadioBtn) s += ((UIRadioBtn)c).Value ? "[x]" : "[ ]";
-		return c.controlIsEnabled ? s : s + " (disabled)";
+		return EZHost.Takes(c) ? s : s + " (disabled)";
 	}
 
 	static string Text(KeyValuePair<string, string> t)

@@ -45,6 +45,14 @@ public class SceneBuilder
 		}
 	}
 
+	// Scenes built so far: a new one is a scene load, also of the scene already loaded.
+	public static int Built;
+
+	public SceneBuilder()
+	{
+		Built++;
+	}
+
 	readonly List<Component> listed = new List<Component>();
 	readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 	readonly List<KeyValuePair<GameObject, Type>> made = new List<KeyValuePair<GameObject, Type>>();

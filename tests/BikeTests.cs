@@ -55,7 +55,7 @@ public class BikeTests
 			UIButton trick = Find<PlayerInputStandard>().trickButton;
 			Assert.Contains(Color.red, new[] { "wait 0.5", "wait 0.5" }.Select(c => { s.Run(c); return trick.color; }));
 			s.Run("press jumpButton", "wait 0.3", "release", "wait 0.1");
-			EZHost.Tap("trickButton", Vector3.zero, new Vector3(-50f, 0f, 0f));
+			Assert.DoesNotContain("pressed", s.Run("press pedalButton", "press trickButton", "drag -50 0", "release trickButton", "release pedalButton"));
 			Assert.Contains("CanCan", s.Run("wait 2"));
 			Assert.Equal(Color.white, trick.color);
 			Jump(s, 1f, 0.5f);

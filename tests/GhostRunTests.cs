@@ -57,6 +57,7 @@ public class GhostRunTests
 			Assert.Contains("Back Flip", trick);
 			Assert.True(Find<GuiManager>().trickReferenceGhost.IsPlaying());
 			Assert.Contains("panels: trickListPanel", s.Run("wait 8"));
+			Assert.Contains("trickCameraInstructionsText: [#ff4400ff]Barspin", s.Run("tap Barspin"));
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -120,6 +120,7 @@ public class RunTests
 			string replay = s.Run("tap endTimedPlayLiteHighscoreReplay", "wait 1");
 			Assert.Equal(GAME_MODE.PLAYBACK, GameMasterX.Instance().GetGameMode());
 			Assert.Contains("panels: ghostRunControlsPanel", replay);
+			Assert.Contains("Facebook: POST me/photos", s.Run("wait 1", "tap ghostrunScreenShotButton", "wait 0.1", "tap screenshotShowFacebookComposerButton", "tap screenshotSendToFacebookButton", "tap screenshotCancelScreenshotButton"));
 			Assert.Contains("panels: endPlaybackPanel", s.Run("wait 12"));
 			Assert.Contains("scene: MAIN_MENU", s.Run("tap endPlaybackQuitButton", "tap Not Yet", "wait 1"));
 			Assert.Empty(Host.Exceptions);

@@ -1,5 +1,7 @@
 // Small working replacement for EZ GUI: EZHost, what the host (example program, tests) uses to touch and read the UI.
+using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class EZHost
@@ -7,17 +9,30 @@ public static class EZHost
 	// The game's Layers.NOTHING (src/Layers.cs): controls on it take no input.
 	public const int NothingLayer = 31;
 
-	static EZControl pressed;
-	static Vector3 pressPos;
+	// A control held down (Press): where its touch went down and where it is now.
+	class Hold
+	{
+		public EZControl control;
+		public Vector3 down, at;
+	}
 
-	// The live control named so (or "Parent/Child" for a child of that parent); one that takes input,
-	// else one active in the hierarchy, is preferred. Null if none.
+	// The controls held, in press order.
+	static readonly List<Hold> held = new List<Hold>();
+
+	// The live control named so (or "Parent/Child" for a child of that parent), else the list row whose title
+	// (its text's first line, colour tags left out) is that; one that takes input, else one active in the
+	// hierarchy, is preferred. Null if none.
 	public static EZControl Find(string name)
 	{
-		EZControl best = null;
-		foreach (EZControl c in Host.AllLive<EZControl>())
+		return Find<EZControl>(c => Named(c.transform, name)) ?? Find<UIListItemContainer>(r => Regex.Replace(r.Text.Split('\n')[0], @"\[#[0-9a-fA-F]{8}\]", "").Trim() == name);
+	}
+
+	static T Find<T>(Func<T, bool> match) where T : EZControl
+	{
+		T best = null;
+		foreach (T c in Host.AllLive<T>())
 		{
-			if (!Named(c.transform, name)) continue;
+			if (!match(c)) continue;
 			if (Takes(c)) return c;
 			if (best == null || (!best.gameObject.activeInHierarchy && c.gameObject.activeInHierarchy)) best = c;
 		}
@@ -53,26 +68,39 @@ public static class EZHost
 		return true;
 	}
 
-	// Touch down on the control (PRESS); Release ends it.
+	// Touch down on the control (PRESS) and hold it; Release lets it go. Several can be held.
 	public static bool Press(string name)
 	{
 		EZControl c = Find(name);
-		pressed = null;
 		if (c == null || !Send(c, POINTER_INFO.INPUT_EVENT.PRESS, c.transform.position, c.transform.position)) return false;
-		pressed = c;
-		pressPos = c.transform.position;
+		held.RemoveAll(t => t.control == c);
+		held.Add(new Hold { control = c, down = c.transform.position, at = c.transform.position });
 		return true;
 	}
 
-	// Lifts the touch of the last Press where it went down: RELEASE over the control, or MOVE_OFF then
-	// RELEASE_OFF when off it.
-	public static bool Release(bool off = false)
+	// Moves the touch of the held control named so (null: the one held last) 'by' from where it went down.
+	// False if none is held.
+	public static bool Drag(string name, Vector2 by)
 	{
-		EZControl c = pressed;
-		pressed = null;
-		if (c == null) return false;
-		if (!off) return Send(c, POINTER_INFO.INPUT_EVENT.RELEASE, pressPos, pressPos);
-		return Send(c, POINTER_INFO.INPUT_EVENT.MOVE_OFF, pressPos, pressPos) && Send(c, POINTER_INFO.INPUT_EVENT.RELEASE_OFF, pressPos, pressPos);
+		Hold t = Held(name);
+		if (t != null) t.at = t.down + (Vector3)by;
+		return t != null;
+	}
+
+	// Lifts the touch of the held control named so (null or "": the one held last) where it is now: RELEASE.
+	// False if none is held.
+	public static bool Release(string name)
+	{
+		Hold t = Held(name);
+		if (t == null) return false;
+		held.Remove(t);
+		Send(t.control, POINTER_INFO.INPUT_EVENT.RELEASE, t.down, t.at);
+		return true;
+	}
+
+	static Hold Held(string name)
+	{
+		return held.FindLast(t => t.control && (string.IsNullOrEmpty(name) || Named(t.control.transform, name)));
 	}
 
 	// Types text into the named UITextField with the on-screen keyboard and commits it.
@@ -108,8 +136,9 @@ public static class EZHost
 		return texts;
 	}
 
-	// Enabled, active, not on NOTHING, and on a layer a UIManager camera casts rays into (when there is a UIManager).
-	static bool Takes(EZControl c)
+	// Takes input: enabled (a button not drawn disabled), active, not on NOTHING, and on a layer a UIManager
+	// camera casts rays into (when there is a UIManager).
+	public static bool Takes(EZControl c)
 	{
 		if (!c.TakesInput) return false;
 		bool any = false;
