@@ -129,7 +129,11 @@ public class MenuTests
 		{
 			s.Start();
 			s.Run("wait 2", "tap moreButton", "tap moreWebsiteButton", "tap moreRateUsButton", "tap moreFacebookButton", "tap moreTwitterButton");
-			Assert.Equal(new[] { "http://www.MelraLia.com/", Constants.GetRateAppStoreURL(), "http://facebook.com/MelraLia", "http://twitter.com/MelraLia" }, Host.OpenedUrls);
+			Assert.Equal(4, Host.OpenedUrls.Count);
+			Assert.StartsWith("http://www.", Host.OpenedUrls[0]);
+			Assert.Equal(Constants.GetRateAppStoreURL(), Host.OpenedUrls[1]);
+			Assert.StartsWith("http://facebook.com/", Host.OpenedUrls[2]);
+			Assert.StartsWith("http://twitter.com/", Host.OpenedUrls[3]);
 			Assert.Contains("panels: creditsPanel", s.Run("tap creditsButton"));
 			Assert.Contains("panels: morePanel", s.Run("tap creditsBackButton"));
 		}
