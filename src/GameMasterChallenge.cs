@@ -375,6 +375,6 @@ public class GameMasterChallenge : GameMaster
 	
 	private bool HasChallengeReference()
 	{
-		return Resources.Load("GhostRuns/Trick_" + GetChallengeReference()) != null;
+		return GhostRun.HasTrickReferenceGhostRun(GetChallengeReference());
 	}
 }

@@ -254,7 +254,17 @@ public class GhostRun : MonoBehaviour
 	/// </summary>
 	public void PlayTrickReferenceGhostRun(GAME_DIFFICULTY difficulty, string trickFamily)
 	{
-		PlayShipped("Trick_" + trickFamily);
+		PlayShipped(TrickRunName(trickFamily));
+	}
+	
+	public static bool HasTrickReferenceGhostRun(string trickFamily)
+	{
+		return Resources.Load(folder + TrickRunName(trickFamily)) != null;
+	}
+	
+	private static string TrickRunName(string trickFamily)
+	{
+		return "Trick_" + trickFamily;
 	}
 	
 	/// <summary>
