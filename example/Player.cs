@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class Player
@@ -64,7 +63,7 @@ public class Player
 		{
 			case "tap":
 				if (EZHost.Find(arg) != null) Tap(arg);
-				else if (Host.GuiLabels.Any(l => Label(l) == arg))
+				else if (Host.GuiLabels.Contains(arg))
 				{
 					Host.ClickGui(arg);
 					Frame();
@@ -161,8 +160,9 @@ public class Player
 		// Prefab copies at the root, sprites that are not controls (popup titles, lives, overlays) and the crash
 		// body, as they come on screen and go (the sprites a scene starts with are its scenery until hidden).
 		if (loaded) scenery.Clear();
-		HashSet<GameObject> seen = new HashSet<GameObject>(Host.AllLive<GameObject>().Where(Visible));
-		foreach (GameObject go in Host.AllLive<GameObject>())
+		GameObject[] all = Host.AllLive<GameObject>();
+		HashSet<GameObject> seen = new HashSet<GameObject>(all.Where(Visible));
+		foreach (GameObject go in all)
 			if (seen.Contains(go) && !shown.Contains(go))
 			{
 				if (loaded && !go.name.EndsWith("(Clone)")) scenery.Add(go);
@@ -199,7 +199,7 @@ public class Player
 			Print(p.Key + ": " + string.Join(", ", p.Value));
 		foreach (string s in texts)
 			Print(s);
-		if (Host.GuiLabels.Count > 0) Print("gui: " + string.Join(", ", Host.GuiLabels.Select(Label)));
+		if (Host.GuiLabels.Count > 0) Print("gui: " + string.Join(", ", Host.GuiLabels));
 	}
 
 	static string Describe(EZControl c)
@@ -213,12 +213,6 @@ public class Player
 	static string Text(KeyValuePair<string, string> t)
 	{
 		return t.Key + ": " + t.Value.Replace("\n", "\\n").Replace("\t", "\\t");
-	}
-
-	// An OnGUI button's label on one line, as `tap` takes it.
-	static string Label(string l)
-	{
-		return Regex.Replace(l, @"\s+", " ").Trim();
 	}
 
 	static float Number(string s)

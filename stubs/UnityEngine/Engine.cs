@@ -288,7 +288,7 @@ namespace UnityEngine
 			Host.pendingClick = null;
 			Each("OnGUI", false);
 			GUI.click = null;
-			Host.GuiLabels = GUI.labels.ToList();
+			Host.GuiLabels = GUI.labels.Select(GUI.Normalise).ToList();
 
 			endPhase++;
 			RunCoroutines(true);

@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal const float FrameTime = 1f / 30f;
 		public static Action<string> Log = Console.WriteLine;
 		public static List<string> OpenedUrls = new List<string>();
-		public static List<string> GuiLabels = new List<string>();
+		public static List<string> GuiLabels = new List<string>();	// drawn in the last OnGUI pass, on one line each
 		public static List<Exception> Exceptions = new List<Exception>();
 
 		public static Vector3 Acceleration { get { return Input.acceleration; } set { Input.acceleration = value; } }
@@ -80,7 +80,7 @@ namespace UnityEngine
 
 		public static void ClickGui(string label)
 		{
-			pendingClick = label;
+			pendingClick = GUI.Normalise(label);
 		}
 
 		// The one finger's touch.

@@ -49,7 +49,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text)
 		{
 			labels.Add(text);
-			if (click == null || Normalise(click) != Normalise(text)) return false;
+			if (click == null || click != Normalise(text)) return false;
 			click = null;
 			return true;
 		}
