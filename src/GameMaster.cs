@@ -189,8 +189,12 @@ public class GameMaster : MonoBehaviour
 		isGameOn = true;
 	}
 	
+	/// <summary>
+	/// A combo still waiting is banked first, so the score is what the run earned.
+	/// </summary>
 	protected virtual void EndGame()
 	{
+		bikeTrick.AwardCombo(true);
 		isGameOn = false;
 		CancelInvoke("RespawnPlayer");
 		SetSpeedToNormal();

@@ -134,13 +134,12 @@ public class GameMasterTimed : GameMaster
 	}
 	
 	/// <summary>
-	/// Runs once per run. A combo still waiting is banked first, so the score is what the run earned.
+	/// Runs once per run.
 	/// </summary>
 	protected override void EndGame()
 	{
 		if (IsGameOn())
 		{
-			bikeTrick.AwardCombo(true);
 			base.EndGame();
 			
 			Announcer.instance.ClearTimeRemaining();

@@ -144,7 +144,7 @@ public class GhostRun : MonoBehaviour
 		recordingName = name;
 		recordedValues.Clear();
 		sampleTimer = 0;
-		ClearFlags();
+		dataHolder = new GhostRunData();
 	}
 	
 	/// <summary>

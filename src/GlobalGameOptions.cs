@@ -1963,7 +1963,6 @@ public class GlobalGameOptions : MonoBehaviour
 		realNormalChallengePieceVisibilityMaskIsChanged = false;
 		
 		Scoreboard.instance.ResetAchievements();
-		Scoreboard.instance.ResetScores();
 		
 		SetGameDifficulty(GAME_DIFFICULTY.EASY);
 		for (MAP_ID i = MAP_ID.NONE + 1; i < MAP_ID.COUNT; i++)

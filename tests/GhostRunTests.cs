@@ -33,10 +33,18 @@ public class GhostRunTests
 		using (Session s = new Session())
 		{
 			s.InGame();
+			string demo = s.Run("wait 1.1", "tap startTimedWatchDemoButton", "wait 5");
+			Assert.Contains("panels: ghostRunMiniControlsPanel", demo);
+			Assert.Contains("generalText: Demo", demo);
+			Assert.Contains("Table Top", demo);
+			Assert.Contains("panels: startTimedPanel", s.Run("tap ghostrunMiniStopButton"));
+			Assert.Equal("", Find<GuiManager>().scoreText.Text);
+
 			s.TimedRun();
 			string replay = s.Run("tap endTimedReplayButton", "wait 3");
 			Assert.Contains("panels: ghostRunMiniControlsPanel", replay);
 			Assert.Contains("lastComboStringMessageText: 3.0m Big Air", replay);
+			Assert.DoesNotContain("Table Top", replay);
 			GhostRun ghost = Find<GuiManager>().ghostRun;
 			Vector3 at = ghost.ghost.transform.position;
 			s.Run("press ghostrunMiniSpeedBackwardButton", "wait 0.5", "release");
@@ -44,13 +52,7 @@ public class GhostRunTests
 			Assert.True(ghost.ghost.transform.position.x < at.x);
 			Assert.Contains("panels: endTimedPanel", s.Run("tap ghostrunMiniStopButton"));
 			Assert.False(ghost.ghost.activeSelf);
-
-			string demo = s.Run("tap endTimedRestartButton", "tap Not Yet", "tap startTimedWatchDemoButton", "wait 5");
-			Assert.Contains("panels: ghostRunMiniControlsPanel", demo);
-			Assert.Contains("generalText: Demo", demo);
-			Assert.Contains("Table Top", demo);
-			Assert.Contains("panels: startTimedPanel", s.Run("tap ghostrunMiniStopButton"));
-			Assert.Equal("", Find<GuiManager>().scoreText.Text);
+			s.Run("tap endTimedRestartButton", "tap Not Yet");
 			s.Run("tap startTimedLiteButton", "wait 4", "tap pauseButton", "tap pauseTrickRefButton");
 			string trick = s.Run("tap trickScrollList/ListItem(Clone)", "wait 2");
 			Assert.Contains("panels: trickCameraPanel", trick);

@@ -52,7 +52,8 @@ public class RuleTests
 			Scoreboard.instance.MarkAchievement(ACHIEVEMENT.POGO);
 			Scoreboard.instance.UpdateTimedScores(GAME_MODE.TIMED, GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL, 500);
 			s.Run("tap moreButton", "tap resetDataButton", "tap resetDataConfirmButton");
-			Assert.Equal(0, Scoreboard.instance.GetTimedScores(GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL)[0]);
+			// The scores stay with the saved run they replay.
+			Assert.Equal(500, Scoreboard.instance.GetTimedScores(GAME_DIFFICULTY.NORMAL, MAP_ID.SCHOOL)[0]);
 			Assert.False(GlobalGameOptions.IsLevelStoryComplete(MAP_ID.BEACH));
 			Assert.Equal(0, GlobalGameOptions.GetLevelCompetitionPlacing(GAME_DIFFICULTY.NORMAL, MAP_ID.PARK));
 			Assert.Equal(PLAYER_CONTROLS_TYPE.NONE, GlobalGameOptions.GetPlayerControlsType());

@@ -80,10 +80,18 @@ public class RunTests
 		{
 			s.InGame(GAME_MODE.COMPETITION, MAP_ID.BEACH);
 			Assert.Contains("startCompetitionTitleText: Beach Competition", s.Run("wait 1.1"));
-			string run = s.Run("tap startCompetitionRunButton", "wait 9");
+			string run = s.Run("tap startCompetitionRunButton", "wait 4");
+			Find<BikeTrick>().AddDistanceTrickToCombo(BIKE_TRICK.BIGAIR, 3f);
+			run += s.Run("wait 5");
+			// The combo still open when the time runs out is in the score shown, revealed and saved.
+			string judged = run.Split('\n').Last(l => l.StartsWith("competitionScoreFinalMessageText")).Split(' ')[1];
+			Assert.NotEqual("0.00", judged);
+			Assert.Contains("lastTrickStringMessageText: Score: " + judged, run);
+			Assert.True(GhostRun.HasExistingGhostRunForLevel(GAME_MODE.COMPETITION, GAME_DIFFICULTY.NORMAL, MAP_ID.BEACH, float.Parse(judged)));
 			Assert.Contains("generalText: [#44ff88ff]Run 1\\n[#ffffffff]Go in 3", run);
 			Assert.Contains("panels: endCompetitionRunPanel\ncompetitionRunMessageText: Run 1 Scores", run);
 			string board = s.Run("tap endCompetitionRunContinueButton", "tap endCompetitionRunContinueButton");
+			Assert.Contains("[#ff4400ff]" + judged + "\\n", board);
 			Assert.Contains("competitorNamesMessageText: ", board);
 			Assert.Equal(5, board.Split('\n').Last(l => l.StartsWith("competitorNamesMessageText")).Split(new[] { "\\n" }, System.StringSplitOptions.RemoveEmptyEntries).Length);
 			Assert.Contains("generalText: [#44ff88ff]Run 2", s.Run("tap endCompetitionRunContinueButton"));
