@@ -118,6 +118,8 @@ public static class InGameScene
 		foreach (MethodInfo m in typeof(ParticleManager).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(m => m.ReturnType == typeof(void)))
 			Child(particles.gameObject, m.Name, 0f, 0f).SetActive(false);
 
+		// The list-row prefab is an asset, not an object of the scene.
+		gui.achievementListInGameItemPrefab = listItem;
 		scene.Fill();
 
 		// A GUI panel holds the controls and texts declared after it, as the scene nests them (a composer's
@@ -161,9 +163,8 @@ public static class InGameScene
 		foreach (FieldInfo f in typeof(GuiManager).GetFields().Where(f => f.FieldType == typeof(GameObject)))
 		{
 			GameObject go = (GameObject)f.GetValue(gui);
-			if (go.GetComponent<Renderer>() == null) go.AddComponent<MeshRenderer>();
+			if (go != listItem && go.GetComponent<Renderer>() == null) go.AddComponent<MeshRenderer>();
 		}
-		gui.achievementListInGameItemPrefab = listItem;
 		scene.Get<TrickListMenu>().listItemPrefab = listItem;
 		scene.Get<AchievementListMenu>().achievementListPausedItemPrefab = listItem;
 	}

@@ -113,6 +113,11 @@ public class Player
 			case "show":
 				Show();
 				break;
+			case "leave":
+			case "return":
+				Host.Pause(command == "leave");
+				Changes();
+				break;
 			case "quit":
 				Host.Quit();
 				Running = false;
@@ -126,7 +131,7 @@ public class Player
 
 	void Tap(string name)
 	{
-		bool tapped = EZHost.Tap(name);
+		bool tapped = EZHost.Tap(name, Frame);
 		Frame();
 		if (!tapped) Missing(name);
 	}
@@ -157,8 +162,9 @@ public class Player
 		foreach (string s in t)
 			if (!texts.Contains(s)) Print(s);
 		texts = new HashSet<string>(t);
-		// Prefab copies at the root, sprites that are not controls (popup titles, lives, overlays) and the crash
-		// body, as they come on screen and go (the sprites a scene starts with are its scenery until hidden).
+		// Prefab copies at the root, sprites that are not controls (popup titles, lives, overlays), what the GUI draws
+		// through a renderer alone (the podium's medals) and the crash body, as they come on screen and go (the
+		// sprites a scene starts with are its scenery until hidden).
 		if (loaded) scenery.Clear();
 		GameObject[] all = Host.AllLive<GameObject>();
 		HashSet<GameObject> seen = new HashSet<GameObject>(all.Where(Visible));
@@ -177,7 +183,9 @@ public class Player
 		if (!go.activeInHierarchy || go.renderer != null && !go.renderer.enabled) return false;
 		if (go.transform.parent == null && go.name.EndsWith("(Clone)")) return true;
 		SpriteBase sprite = go.GetComponent<SpriteBase>();
-		return sprite != null && !(sprite is EZControl) || go.GetComponent<DeadPlayer>() != null;
+		if (sprite != null) return !(sprite is EZControl);
+		// The crash body, and what the GUI draws through its renderer alone (the balance bar, the podium's medals).
+		return go.GetComponent<DeadPlayer>() != null || go.renderer != null && go.GetComponent<SpriteText>() == null && go.GetComponent<UIPanelBase>() == null;
 	}
 
 	// The current panels with their controls, the other controls on screen, every visible text and GUI button.

@@ -14,7 +14,7 @@ static class Program
 			string value = i + 1 < args.Length ? args[i + 1] : null;
 			string[] size = (value ?? "").Split('x');
 			if (args[i] == "--prefs" && value != null) Host.PrefsPath = Path.GetFullPath(value);
-			else if (args[i] == "--screen" && size.Length == 2) Host.SetScreenSize(int.Parse(size[0]), int.Parse(size[1]));
+			else if (args[i] == "--screen" && size.Length == 2 && int.TryParse(size[0], out int width) && int.TryParse(size[1], out int height)) Host.SetScreenSize(width, height);
 			else if (args[i] == "--user" && value != null) PluginHost.UserName = value;
 			else
 			{

@@ -11,7 +11,8 @@
 //   Any other object made for a field goes inside the panel or list row (UIListItemContainer) whose field name,
 //   less "Panel"/"Container", begins its own name (the longest; NAME+"Button" is the button that opens panel NAME and
 //   stays out), or else whose words come in its name in that order (chooseDifficulty: chooseEasyDifficultyButton);
-//   failing that, inside the only panel of the component whose field made it; else at the root.
+//   failing that, inside the only panel of the component whose field made it; else at the root. The level select's
+//   map rows are inside its main or bonus scroll list.
 // - Every SpriteText gets the placeholder font (TextAsset "BD_CartoonShout24_txt") and font material.
 using System;
 using System.Collections;
@@ -106,6 +107,10 @@ public class SceneBuilder
 			}
 		}
 		Place();
+		// The level select's rows are inside its scroll lists, the bonus maps' (Beach2 ... BMXGames4) in the bonus list.
+		foreach (LevelSelectMenu menu in listed.OfType<LevelSelectMenu>())
+			foreach (FieldInfo f in typeof(LevelSelectMenu).GetFields().Where(f => f.FieldType == typeof(UIListItemContainer)))
+				((Component)f.GetValue(menu)).transform.parent = (Regex.IsMatch(f.Name, "[0-9]") ? menu.bonusLevelScrollList : menu.mainLevelScrollList).transform;
 		foreach (KeyValuePair<GameObject, Type> m in made)
 			SetFont(m.Key);
 		foreach (Component c in listed)

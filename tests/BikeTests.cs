@@ -50,6 +50,8 @@ public class BikeTests
 				Assert.True(bike.IsJumping());
 				s.Run("wait 2");
 			}
+			s.Run("tap jumpButton", "wait 0.05");
+			Assert.True(bike.IsJumping());
 			schemes[0]();
 			gui.HintTrickButtonPress(BIKE_TRICK.TABLETOP);
 			UIButton trick = Find<PlayerInputStandard>().trickButton;

@@ -17,6 +17,7 @@ public class MenuTests
 	{
 		using (Session s = new Session())
 		{
+			Assert.Equal(2, typeof(Player).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "--screen", "10xab" } }));
 			s.Start(960, 640);
 			s.Run("wait 2");
 			Assert.Contains("shown: SplashScreen-960x640(Clone)\n", s.Printed);
@@ -61,6 +62,7 @@ public class MenuTests
 			Assert.False(Find<MenuMusic>().audio.isPlaying);
 			Assert.Equal(PLAYER_CONTROLS_TYPE.SLIDING, GlobalGameOptions.GetPlayerControlsType());
 			Assert.Equal(ACCELEROMETER_AXIS.X, GlobalGameOptions.GetAccelerometerAxis());
+			Assert.Contains("controlsMenuSlideControlsButton[ ], controlsMenuStickControlsButton[ ], controlsMenuHardwareControlsButton[x]", s.Run("tap optionMenuControlsButton", "tap controlsMenuHardwareControlsButton", "show"));
 		}
 	}
 
@@ -162,6 +164,9 @@ public class MenuTests
 			s.Start();
 			Assert.Contains("panels: askToRatePanel, mainMenuPanel", s.Run("wait 2"));
 			Assert.Contains("OpenURL: " + Constants.GetRateAppStoreURL() + "\npanels: mainMenuPanel", s.Run("tap rateNowBtn"));
+			s.Run("leave", "return", "leave", "return");
+			Assert.Equal(2, Find<RateThisApp>().GetAllVersionsNumSessions());
+			Assert.Equal("1.0", HashPrefs.GetString("RTA_FirstVersion"));
 		}
 	}
 
@@ -174,6 +179,7 @@ public class MenuTests
 			s.Run("wait 2");
 			Find<LevelSelectMenu>().Show(true);
 			Assert.Equal(new[] { "selectLevelPanel" }, EZHost.Panels());
+			Assert.DoesNotContain("selectLevelBeach2List", s.Run("show"));
 			Assert.Equal(EZHost.NothingLayer, Named("selectLevelParkListButton").layer);
 			s.Run("tap selectLevelDifficultyButton", "tap bonusLevelsButton");
 			Assert.True(Named("bonusLevelScrollList").activeInHierarchy);

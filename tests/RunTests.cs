@@ -224,6 +224,7 @@ public class RunTests
 			Assert.Contains("Run 2\\n[#ffffffff]Go in 3", rounds);
 			Assert.Contains("competitionRunMessageText: Run 3 Scores", rounds);
 			Assert.Contains("panels: endCompetitionPodiumPanel", rounds);
+			Assert.Contains("shown: endCompetitionPodiumNoMedal", rounds);
 			Assert.Empty(Host.Exceptions);
 		}
 	}

@@ -41,14 +41,15 @@ public sealed class Session : IDisposable
 		return string.Join("\n", commands.Select(player.Execute));
 	}
 
-	// A program start, then Play → normal → stick: the in-game scene is loaded (woken, not yet started). Its run then
+	// A program start, then Play → normal → stick (a press: the button loads the scene on it, and the frame of the
+	// press loads it): the in-game scene is loaded (woken, not yet started). Its run then
 	// has that mode and map (the full edition's behind the gate: GlobalGameOptions' Awake has just copied the scene's
 	// debug overrides, and the game master is not yet made), lasts runLength seconds (timed, competition) and skips
 	// the controls reference unless asked for.
 	public void InGame(GAME_MODE mode = GAME_MODE.NULL, MAP_ID map = MAP_ID.NONE, int runLength = 2, bool controlsReference = false)
 	{
 		Start();
-		Run("wait 2", "tap playButton", "tap chooseNormalDifficultyButton", "tap controlsMenuStickControlsButton");
+		Run("wait 2", "tap playButton", "tap chooseNormalDifficultyButton", "press controlsMenuStickControlsButton");
 		GlobalGameOptions.dbgDoOverrideGameMode = mode;
 		GlobalGameOptions.dbgDoOverrideMap = map;
 		GlobalGameOptions.dbgGameLength = runLength;

@@ -104,7 +104,7 @@ public class StoryTests
 			Assert.Contains("endStoryRestartOrResumeButton[0]", s.Run("show"));
 			Assert.True(Find<GuiManager>().endStoryNextLevelButton.renderer.enabled);
 			// The new scene is behind the gate again: it is given the map the button stored.
-			s.Run("tap endStoryNextLevelButton");
+			s.Run("press endStoryNextLevelButton");
 			GlobalGameOptions.dbgDoOverrideGameMode = GAME_MODE.STORY;
 			GlobalGameOptions.dbgDoOverrideMap = (MAP_ID)MelraLia.HashPrefs.GetInt("Map-H");
 			Assert.Contains("startStoryTitleText: Park", s.Run("wait 1.1"));

@@ -85,7 +85,23 @@ public class UIStateToggleBtn : EZControl
 
 public class UIRadioBtn : EZControl
 {
-	public bool Value;
+	bool on;
+
+	// The buttons of a group (those of one parent object, as EZ GUI groups them) are exclusive: setting one clears the others.
+	public bool Value
+	{
+		get { return on; }
+		set
+		{
+			on = value;
+			if (on && transform.parent != null)
+				foreach (Transform t in transform.parent)
+				{
+					UIRadioBtn other = t.GetComponent<UIRadioBtn>();
+					if (other != null && other != this) other.on = false;
+				}
+		}
+	}
 
 	// A tap checks the button; the delegate runs after and may set the buttons as it likes.
 	internal override void OnInput(ref POINTER_INFO ptr)

@@ -46,11 +46,12 @@ public static class EZHost
 		return t.gameObject.name == path.Substring(slash + 1) && t.parent != null && Named(t.parent, path.Substring(0, slash));
 	}
 
-	// A tap on the control's position: PRESS then TAP. False if there is no such control or it takes no input.
-	public static bool Tap(string name)
+	// A tap on the control's position: PRESS, the finger held while 'held' runs (the host's frame, so the game sees
+	// the press, as on a device), then TAP. False if there is no such control or it takes no input.
+	public static bool Tap(string name, Action held = null)
 	{
 		EZControl c = Find(name);
-		return c != null && Tap(c, c.transform.position, c.transform.position);
+		return c != null && Tap(c, c.transform.position, c.transform.position, held);
 	}
 
 	// A tap that went down at 'down' and came up at 'up' (a drag if they are far apart).
@@ -61,9 +62,10 @@ public static class EZHost
 	}
 
 	// True when the PRESS was taken; a control that hides itself on PRESS gets no TAP.
-	static bool Tap(EZControl c, Vector3 down, Vector3 up)
+	static bool Tap(EZControl c, Vector3 down, Vector3 up, Action held = null)
 	{
 		if (!Send(c, POINTER_INFO.INPUT_EVENT.PRESS, down, down)) return false;
+		if (held != null) held();
 		Send(c, POINTER_INFO.INPUT_EVENT.TAP, down, up);
 		return true;
 	}
