@@ -129,9 +129,12 @@ public class Player
 		}
 	}
 
+	// A finger's tap: the control is held down about this long before it is let go, as on a device.
+	const float tapTime = 0.15f;
+
 	void Tap(string name)
 	{
-		bool tapped = EZHost.Tap(name, Frame);
+		bool tapped = EZHost.Tap(name, () => Wait(tapTime));
 		Frame();
 		if (!tapped) Missing(name);
 	}

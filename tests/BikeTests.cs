@@ -50,8 +50,7 @@ public class BikeTests
 				Assert.True(bike.IsJumping());
 				s.Run("wait 2");
 			}
-			s.Run("tap jumpButton", "wait 0.05");
-			Assert.True(bike.IsJumping());
+			Assert.Contains("currentTrickStringMessageTextR", s.Run("tap jumpButton", "wait 0.1", "tap trickButton", "wait 2"));
 			schemes[0]();
 			gui.HintTrickButtonPress(BIKE_TRICK.TABLETOP);
 			UIButton trick = Find<PlayerInputStandard>().trickButton;
