@@ -46,7 +46,7 @@ public static class EZHost
 		return t.gameObject.name == path.Substring(slash + 1) && t.parent != null && Named(t.parent, path.Substring(0, slash));
 	}
 
-	// A tap on the control's position: PRESS, the finger held while 'held' runs (the host's frame, so the game sees
+	// A tap on the control's position: PRESS, the finger held while 'held' runs (the host's frames, so the game sees
 	// the press, as on a device), then TAP. False if there is no such control or it takes no input.
 	public static bool Tap(string name, Action held = null)
 	{
