@@ -47,26 +47,16 @@ public static class EZHost
 	}
 
 	// A tap on the control's position: PRESS, the finger held while 'held' runs (the host's frames, so the game sees
-	// the press, as on a device), then TAP. False if there is no such control or it takes no input.
+	// the press, as on a device), then TAP. False if there is no such control or it takes no input; a control that
+	// hides itself on PRESS gets no TAP.
 	public static bool Tap(string name, Action held = null)
 	{
 		EZControl c = Find(name);
-		return c != null && Tap(c, c.transform.position, c.transform.position, held);
-	}
-
-	// A tap that went down at 'down' and came up at 'up' (a drag if they are far apart).
-	public static bool Tap(string name, Vector3 down, Vector3 up)
-	{
-		EZControl c = Find(name);
-		return c != null && Tap(c, down, up);
-	}
-
-	// True when the PRESS was taken; a control that hides itself on PRESS gets no TAP.
-	static bool Tap(EZControl c, Vector3 down, Vector3 up, Action held = null)
-	{
-		if (!Send(c, POINTER_INFO.INPUT_EVENT.PRESS, down, down)) return false;
+		if (c == null) return false;
+		Vector3 at = c.transform.position;
+		if (!Send(c, POINTER_INFO.INPUT_EVENT.PRESS, at, at)) return false;
 		if (held != null) held();
-		Send(c, POINTER_INFO.INPUT_EVENT.TAP, down, up);
+		Send(c, POINTER_INFO.INPUT_EVENT.TAP, at, at);
 		return true;
 	}
 
