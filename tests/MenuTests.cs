@@ -165,7 +165,8 @@ public class MenuTests
 			Assert.Contains("panels: askToRatePanel, mainMenuPanel", s.Run("wait 2"));
 			Assert.Contains("OpenURL: " + Constants.GetRateAppStoreURL() + "\npanels: mainMenuPanel", s.Run("tap rateNowBtn"));
 			s.Run("leave", "return", "leave", "return");
-			Assert.Equal(2, Find<RateThisApp>().GetAllVersionsNumSessions());
+			Assert.Equal(5, Find<RateThisApp>().GetAllVersionsNumSessions());
+			Assert.Equal(3, Find<RateThisApp>().GetCurrentVersionNumLaunches());
 			Assert.Equal("1.0", HashPrefs.GetString("RTA_FirstVersion"));
 		}
 	}

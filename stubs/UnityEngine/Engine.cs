@@ -125,6 +125,7 @@ namespace UnityEngine
 				b.awoken = true;
 				Call(b, "Awake");
 				if (b.destroyed) return;
+				Call(b, "OnApplicationPause", false);
 			}
 			bool on = go.activeInHierarchy && b.enabled && b.awoken;
 			if (on && !b.isOn)
