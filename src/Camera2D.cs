@@ -322,9 +322,9 @@ public class Camera2D : MonoBehaviour
 			// changing.
 			if (updateBoundsOnZoom)	DetermineBounds();
 			
-			// With smoothZoomIn off, a growing orthographic size is applied at once and only
-			// shrinking is damped.
-			if (!smoothZoomIn && (targetZoom - currentZoom) > 0)
+			// With smoothZoomIn off, a shrinking orthographic size (zooming in) is applied at once
+			// and only growing is damped.
+			if (!smoothZoomIn && (targetZoom - currentZoom) < 0)
 			{
 				currentZoom = targetZoom;
 			}
@@ -440,8 +440,8 @@ public class Camera2D : MonoBehaviour
 		
 		for (int i = 0; i < parallaxBackgrounds.Length; i++)
 		{
-			// A destroyed layer stops updating of all layers after it.
-			if (parallaxBackgroundTransforms[i] == null) return;
+			// A destroyed layer is skipped.
+			if (parallaxBackgroundTransforms[i] == null) continue;
 			
 			vector3.x = parallaxBackgroundPositionBoundary[i].xMin + (parallaxBackgroundPositionBoundary[i].width * positionPercent.x);
 			vector3.y = parallaxBackgroundPositionBoundary[i].yMin + (parallaxBackgroundPositionBoundary[i].height * positionPercent.y);

@@ -1935,19 +1935,19 @@ public class GlobalGameOptions : MonoBehaviour
 			InitRealItemVisibilityMasks(mapId);
 		
 		for (int i = 0; i < numTickets; i++)
-			CollectCollectable(COLLECTABLE_PIECE.TICKET, i);
+			CollectCollectable(COLLECTABLE_PIECE.TICKET, i, true);
 		if (gameDifficulty == GAME_DIFFICULTY.EASY)
 		{
 			for (int i = 0; i < numChallenges; i++)
-				CollectCollectable(COLLECTABLE_PIECE.EASY_CHALLENGE, i);
+				CollectCollectable(COLLECTABLE_PIECE.EASY_CHALLENGE, i, true);
 		}
 		else
 		{
 			for (int i = 0; i < numChallenges; i++)
-				CollectCollectable(COLLECTABLE_PIECE.NORMAL_CHALLENGE, i);
+				CollectCollectable(COLLECTABLE_PIECE.NORMAL_CHALLENGE, i, true);
 		}
 		for (int i = 0; i < numStars; i++)
-			CollectCollectable(COLLECTABLE_PIECE.STAR, i);
+			CollectCollectable(COLLECTABLE_PIECE.STAR, i, true);
 		
 		if (GameMasterX.HasInstance() && (lastActiveMapId != MAP_ID.NONE))
 			InitRealItemVisibilityMasks(lastActiveMapId);

@@ -357,8 +357,8 @@ public class OptionsMenu : MonoBehaviour
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
 		{
 			this.soundFXManager.PlayMenuButtonFX();
-			// The toggle's state has already changed on tap, so state 1 here means the user just
-			// switched help on.
+			// The toggle's state changes after this delegate, so state 1 (off) here means the user
+			// is switching help on.
 			if (this.optionMenuShowExtraHelpButton.StateNum == 1)
 			{
 				GlobalGameOptions.SetShowExtraHelp(true);

@@ -59,10 +59,9 @@ public class TimedTextQueue : MonoBehaviour {
 		myText.SetColor(myTextColor);
 		
 		activeSprite = sprite;
-		// sprite.color is read before the null test below, so a null sprite fails here.
-		activeSpriteColor = sprite.color;
-		activeSpriteColor.a = 1.0f;
 		if (activeSprite != null) {
+			activeSpriteColor = sprite.color;
+			activeSpriteColor.a = 1.0f;
 			activeSprite.gameObject.active = true;
 			activeSprite.SetColor(activeSpriteColor);
 		}

@@ -141,7 +141,7 @@ public class UniversalSpriteTextSizer : MonoBehaviour {
 			return false;
 		}
 		else {
-			Debug.LogError("Unexpected Font '"+spriteText.font.name+"' in \""+spriteText.transform.parent.name+" > "+spriteText.name+"\"");
+			Debug.LogError("Unexpected Font '"+spriteText.font.name+"' in \""+(spriteText.transform.parent != null ? spriteText.transform.parent.name+" > " : "")+spriteText.name+"\"");
 			return false;
 		}
 	}

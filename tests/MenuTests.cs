@@ -24,6 +24,9 @@ public class MenuTests
 			Assert.Contains("panels: mainMenuPanel\nVersionText: v1.0", s.Printed);
 			Assert.True(Find<MenuMusic>().audio.isPlaying);
 			Assert.Equal(1, RateThisApp.GetAllVersionsNumLaunches());
+			// A text of another font at the scene's root is reported and the sizing goes on.
+			new GameObject("rootText").AddComponent<SpriteText>().font = new TextAsset("") { name = "Other_txt" };
+			UniversalSpriteTextSizer.instance.SizeSpriteTexts();
 		}
 	}
 

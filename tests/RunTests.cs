@@ -195,6 +195,8 @@ public class RunTests
 			Assert.Contains("achievementListInGameTallyText: [#44ff00ff]Achievement Earned!", end);
 			Assert.Contains("panels: endTimedPanel", end);
 			Assert.Contains("CgkIpp_Z0v8dEAIQAQ", PlayGameServices.Achievements);
+			Find<Announcer>().tallyTextQueue.AddMessage(null, "Text only", 1000);
+			Assert.Contains("Text only", s.Run("wait 0.1"));
 			Assert.Empty(Host.Exceptions);
 			s.Start();
 			Assert.True(Scoreboard.instance.IsAchievementDone(ACHIEVEMENT.HIGH_JUMPER));
