@@ -783,16 +783,14 @@ public class GuiManager : MonoBehaviour
 					displayedScore++;
 				}
 				
-				String displayedThemString = String.Format(strScoreFormat, displayedScore);
-				UpdateScoreString(displayedThemString);
+				UpdateScoreString(String.Format(strScoreFormat, displayedScore));
 			}
 			else if (displayedScore > score)	// If we get a bonus outside of collect money.
 			{
 				// A score that dropped below the displayed value is shown at once rather than
 				// counted down.
 				displayedScore = score;
-				String displayedThemString = String.Format(strScoreFormat, displayedScore);
-				UpdateScoreString(displayedThemString);
+				UpdateScoreString(String.Format(strScoreFormat, displayedScore));
 			}
 		}
 		
@@ -2404,10 +2402,10 @@ public class GuiManager : MonoBehaviour
 	/// <summary>
 	/// Sets the target only. Update then counts the displayed score up toward it.
 	/// </summary>
-	public void ShowScore(int s)
+	public void ShowScore(int newScore)
 	{
 		updateScoreIncrementally = true;
-		score = s;
+		score = newScore;
 	}
 	
 	/// <summary>
@@ -2424,11 +2422,10 @@ public class GuiManager : MonoBehaviour
 	/// For example, 1500 over 4 tricks shows "Best: 1,500 (4)". N0 adds the current culture's digit
 	/// grouping.
 	/// </summary>
-	public void ShowBestComboScore(int s, int len)
+	public void ShowBestComboScore(int comboScore, int comboLength)
 	{
 		updateScoreIncrementally = false;
-		String nonIncrementingScoreString = String.Format(strBestComboScoreFormat, s, len);
-		UpdateScoreString(nonIncrementingScoreString);
+		UpdateScoreString(String.Format(strBestComboScoreFormat, comboScore, comboLength));
 	}
 	
 	/// <summary>
