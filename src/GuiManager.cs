@@ -957,7 +957,7 @@ public class GuiManager : MonoBehaviour
 	/// <summary>
 	/// The Show Me button is shown only when hasShowMe is set. Hidden, it also takes no input.
 	/// </summary>
-	public void ShowChallengeStartPanel(string topic, string str, bool hasShowMe)
+	public void ShowChallengeStartPanel(string topic, string challengeText, bool hasShowMe)
 	{
 		HideGameControls();
 		
@@ -973,7 +973,7 @@ public class GuiManager : MonoBehaviour
 		}
 		
 		challengeStartTopic.Text = topic;
-		challengeStartText.Text = str;
+		challengeStartText.Text = challengeText;
 	}
 	
 	/// <summary>
@@ -2797,13 +2797,13 @@ public class GuiManager : MonoBehaviour
 			panelManager.BringIn(achievementListInGamePanel);
 			
 			achievementListInGameScrollList.ClearList(true);
-			List<IUIListObject> addMeInABit = new List<IUIListObject>();
-			foreach (ACHIEVEMENT a in newAchievements)
+			List<IUIListObject> itemsToAdd = new List<IUIListObject>();
+			foreach (ACHIEVEMENT achievement in newAchievements)
 			{
-				GameObject g = Instantiate(achievementListInGameItemPrefab) as GameObject;
-				UIListItemContainer item = g.GetComponent<UIListItemContainer>();
-				item.Text = string.Concat("[#ff0044ff]", Constants.GetAchievementNameAndInstructions(a));
-				addMeInABit.Add(item);
+				GameObject itemGO = Instantiate(achievementListInGameItemPrefab) as GameObject;
+				UIListItemContainer item = itemGO.GetComponent<UIListItemContainer>();
+				item.Text = string.Concat("[#ff0044ff]", Constants.GetAchievementNameAndInstructions(achievement));
+				itemsToAdd.Add(item);
 			}
 			if (newAchievements.Count == 1)
 			{
@@ -2861,9 +2861,9 @@ public class GuiManager : MonoBehaviour
 			
 			// Since achievement names can be lengthy, it's important to re-size then add, rather than 1-by-1.
 			UniversalSpriteTextSizer.instance.SizeSpriteTexts();
-			foreach (IUIListObject g in addMeInABit)
+			foreach (IUIListObject item in itemsToAdd)
 			{
-				achievementListInGameScrollList.AddItem(g);
+				achievementListInGameScrollList.AddItem(item);
 			}
 			// The list is scrolled back to the top and the first item selected each time it is
 			// shown.
