@@ -499,7 +499,7 @@ public class GuiManager : MonoBehaviour
 			delegatesAreSet = true;
 			
 			pauseButton.SetInputDelegate(PauseButtonDelegate);
-			endGameButton.SetInputDelegate(InstantDeathButton);
+			endGameButton.SetInputDelegate(InstantDeathButtonDelegate);
 			resetButton.SetInputDelegate(RestartButtonDelegate);
 			pauseQuitButton.SetInputDelegate(QuitButtonDelegate);
 			pauseOptionsButton.SetInputDelegate(PauseOptionsButtonDelegate);
@@ -1169,7 +1169,7 @@ public class GuiManager : MonoBehaviour
 		}
 	}
 	
-	void InstantDeathButton(ref POINTER_INFO ptr)
+	void InstantDeathButtonDelegate(ref POINTER_INFO ptr)
 	{
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS)
 		{
@@ -3232,7 +3232,7 @@ public class GuiManager : MonoBehaviour
 				// targetWidth. For example, with targetWidth 1024, i = 1025 samples UV (1/1024,
 				// 1/768) on a 1024x768 target. Bilinear sampling blends the source pixels, so
 				// halving does not just drop every other one.
-				pixels[i] = screenshotTexture.GetPixelBilinear(incX*((float)i % targetWidth), incY*Mathf.Floor((float)(i / targetWidth)));
+				pixels[i] = screenshotTexture.GetPixelBilinear(incX*((float)i % targetWidth), incY*Mathf.Floor(i / targetWidth));
 			}
 			scaledTexture.SetPixels (pixels, 0);
 
