@@ -630,14 +630,14 @@ public class GlobalGameOptions : MonoBehaviour
 	public static bool GetShowExtraHelp() { return (showExtraHelp == 1); }
 	public static void SetShowExtraHelp(bool v)
 	{
-		showExtraHelp = ((v ? true : false) ? 1 : 0);
+		showExtraHelp = (v ? 1 : 0);
 		HashPrefs.SetInt(prefStringShowExtraHelp, showExtraHelp);
 	}
 	
 	public static bool GetUseBlood() { return (useBlood == 1); }
 	public static void SetUseBlood(bool v)
 	{
-		useBlood = ((v ? true : false) ? 1 : 0);
+		useBlood = (v ? 1 : 0);
 		HashPrefs.SetInt(prefStringUseBlood, useBlood);
 	}
 	
@@ -1075,22 +1075,22 @@ public class GlobalGameOptions : MonoBehaviour
 	
 	public static bool IsItemShowable(COLLECTABLE_PIECE type, int id, bool allowGhostRunVisibilityMask = true)
 	{
-		int arrayIdx = (int)(id / 8);
-		int bitIdx = (int)(id % 8);
+		int arrayIdx = id / 8;
+		int bitIdx = id % 8;
 		if (allowGhostRunVisibilityMask && GetUseGhostRunItemVisibilityMasks())
 		{
 			switch (type)
 			{
 			case COLLECTABLE_PIECE.HEALTH:
-				return ((ghostrunHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.TICKET:
-				return ((ghostrunTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.STAR:
-				return ((ghostrunStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.EASY_CHALLENGE:
-				return ((ghostrunEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.NORMAL_CHALLENGE:
-				return ((ghostrunNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			}
 		}
 		else
@@ -1098,15 +1098,15 @@ public class GlobalGameOptions : MonoBehaviour
 			switch (type)
 			{
 			case COLLECTABLE_PIECE.HEALTH:
-				return ((realHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.TICKET:
-				return ((realTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.STAR:
-				return ((realStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.EASY_CHALLENGE:
-				return ((realEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.NORMAL_CHALLENGE:
-				return ((realNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			}
 		}
 		return false;
@@ -1116,8 +1116,8 @@ public class GlobalGameOptions : MonoBehaviour
 		if (!IsItemShowable(type, id))
 			return;
 		
-		int arrayIdx = (int)(id / 8);
-		int bitIdx = (int)(id % 8);
+		int arrayIdx = id / 8;
+		int bitIdx = id % 8;
 		switch (type)
 		{
 		case COLLECTABLE_PIECE.HEALTH:
@@ -1568,7 +1568,7 @@ public class GlobalGameOptions : MonoBehaviour
 	}
 	public static bool IsLevelStoryComplete(GAME_DIFFICULTY difficulty, MAP_ID mapId)
 	{
-		return ((HashPrefs.GetInt(PrefStringStoryComplete(difficulty, mapId), 0) == 1) ? (true) : (false));
+		return (HashPrefs.GetInt(PrefStringStoryComplete(difficulty, mapId), 0) == 1);
 	}
 	
 	public static void SetObjectiveComplete(MAP_ID mapId, OBJECTIVE_TYPE type, bool complete = true)
@@ -1584,7 +1584,7 @@ public class GlobalGameOptions : MonoBehaviour
 	}
 	public static bool IsObjectiveComplete(GAME_DIFFICULTY difficulty, MAP_ID mapId, OBJECTIVE_TYPE type)
 	{
-		return ((HashPrefs.GetInt(PrefStringStoryObjectiveComplete(difficulty, mapId, type), 0) == 1) ? (true) : (false));
+		return (HashPrefs.GetInt(PrefStringStoryObjectiveComplete(difficulty, mapId, type), 0) == 1);
 	}
 	
 	public static void DbgPretendLevelCompleted(MAP_ID mapId)
