@@ -818,7 +818,7 @@ public class GlobalGameOptions : MonoBehaviour
 	{
 		return (soundState == 1);
 	}
-	public static void SetSoundState(bool b) { soundState = (b ? 1 : 0); HashPrefs.SetInt(prefStringSoundFx, soundState); }
+	public static void SetSoundState(bool on) { soundState = (on ? 1 : 0); HashPrefs.SetInt(prefStringSoundFx, soundState); }
 	
 	public static GAME_MODE GetGhostrunPlaybackGameMode() { return (dbgDoOverridePlaybackMode == GAME_MODE.NULL ? ghostrunPlaybackGameMode : dbgDoOverridePlaybackMode); }
 	public static void SetGhostrunPlaybackGameMode(GAME_MODE v)
@@ -1052,12 +1052,12 @@ public class GlobalGameOptions : MonoBehaviour
 		if (GameMasterX.HasInstance())
 			InitRealItemVisibilityMasks(mapId);
 		
-		bool ret = IsItemShowable(type, id, allowGhostRunVisibilityMask);
+		bool showable = IsItemShowable(type, id, allowGhostRunVisibilityMask);
 		
 		if (GameMasterX.HasInstance())
 			InitRealItemVisibilityMasks(lastActiveMapId);
 		
-		return ret;
+		return showable;
 	}
 	
 	public static void DbgCollectCollectable(MAP_ID mapId, COLLECTABLE_PIECE type, int id)
@@ -1254,16 +1254,16 @@ public class GlobalGameOptions : MonoBehaviour
 			return MAP_ID.MEGARAMP;
 		}
 		
-		MAP_ID ret = MAP_ID.BMXGAMES;
+		MAP_ID highestUnlocked = MAP_ID.BMXGAMES;
 		for (MAP_ID i = MAP_ID.BEACH2; i < MAP_ID.COUNT; i++)
 		{
 			if (!IsLevelUnlocked(GAME_DIFFICULTY.EASY, i) && !IsLevelUnlocked(GAME_DIFFICULTY.NORMAL, i))
 			{
-				return ret;
+				return highestUnlocked;
 			}
-			ret = i;
+			highestUnlocked = i;
 		}
-		return ret;
+		return highestUnlocked;
 	}
 	public static bool IsLevelUnlocked(GAME_DIFFICULTY difficulty, MAP_ID mapId)
 	{
@@ -2014,20 +2014,20 @@ public class GlobalGameOptions : MonoBehaviour
 		}
 	}
 	
-	private static void SetNumCollectedTicketTokens(MAP_ID mapId, int i)
+	private static void SetNumCollectedTicketTokens(MAP_ID mapId, int count)
 	{
-		numCollectedTicketTokens[(int)mapId] = i;
-		HashPrefs.SetInt(PrefStringNumCollectedTickets(gameDifficulty, mapId), i);
+		numCollectedTicketTokens[(int)mapId] = count;
+		HashPrefs.SetInt(PrefStringNumCollectedTickets(gameDifficulty, mapId), count);
 	}
-	private static void SetNumCollectedStars(MAP_ID mapId, int i)
+	private static void SetNumCollectedStars(MAP_ID mapId, int count)
 	{
-		numCollectedStars[(int)mapId] = i;
-		HashPrefs.SetInt(PrefStringNumCollectedStars(gameDifficulty, mapId), i);
+		numCollectedStars[(int)mapId] = count;
+		HashPrefs.SetInt(PrefStringNumCollectedStars(gameDifficulty, mapId), count);
 	}
-	private static void SetNumCollectedChallenges(MAP_ID mapId, int i)
+	private static void SetNumCollectedChallenges(MAP_ID mapId, int count)
 	{
-		numCollectedChallenges[(int)mapId] = i;
-		HashPrefs.SetInt(PrefStringNumCompletedChallenges(gameDifficulty, mapId), i);
+		numCollectedChallenges[(int)mapId] = count;
+		HashPrefs.SetInt(PrefStringNumCompletedChallenges(gameDifficulty, mapId), count);
 		UpdateUnlockedGrindsAndTricksAndXP();
 	}
 	public static int GetNumCollectedTicketTokens(MAP_ID mapId)
