@@ -29,8 +29,8 @@ public class LevelAttributes : MonoBehaviour {
 	public void Awake() {
 		if (Application.isEditor) {
 			// A name without a slash matches direct children only.
-			Transform playerSpawnPointParent = transform.Find("PlayerSpawnPoint");
-			if (playerSpawnPointParent == null) {
+			Transform playerSpawnPoint = transform.Find("PlayerSpawnPoint");
+			if (playerSpawnPoint == null) {
 				Debug.LogError("There needs to be one active PlayerSpawnPoint script in the level.");
 			}		
 			
