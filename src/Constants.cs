@@ -70,10 +70,10 @@ public static class Constants
 	private static int iOSVersion()
 	{
 		int version = 0;
-        string[] s = UnityEngine.SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty).Split('.');
-        if (s.Length > 0)
+        string[] versionParts = UnityEngine.SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty).Split('.');
+        if (versionParts.Length > 0)
         {
-            int.TryParse(s[0], out version);
+            int.TryParse(versionParts[0], out version);
         }
         return version;
 	}
