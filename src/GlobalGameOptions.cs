@@ -630,14 +630,14 @@ public class GlobalGameOptions : MonoBehaviour
 	public static bool GetShowExtraHelp() { return (showExtraHelp == 1); }
 	public static void SetShowExtraHelp(bool v)
 	{
-		showExtraHelp = ((v ? true : false) ? 1 : 0);
+		showExtraHelp = (v ? 1 : 0);
 		HashPrefs.SetInt(prefStringShowExtraHelp, showExtraHelp);
 	}
 	
 	public static bool GetUseBlood() { return (useBlood == 1); }
 	public static void SetUseBlood(bool v)
 	{
-		useBlood = ((v ? true : false) ? 1 : 0);
+		useBlood = (v ? 1 : 0);
 		HashPrefs.SetInt(prefStringUseBlood, useBlood);
 	}
 	
@@ -818,7 +818,7 @@ public class GlobalGameOptions : MonoBehaviour
 	{
 		return (soundState == 1);
 	}
-	public static void SetSoundState(bool b) { soundState = (b ? 1 : 0); HashPrefs.SetInt(prefStringSoundFx, soundState); }
+	public static void SetSoundState(bool on) { soundState = (on ? 1 : 0); HashPrefs.SetInt(prefStringSoundFx, soundState); }
 	
 	public static GAME_MODE GetGhostrunPlaybackGameMode() { return (dbgDoOverridePlaybackMode == GAME_MODE.NULL ? ghostrunPlaybackGameMode : dbgDoOverridePlaybackMode); }
 	public static void SetGhostrunPlaybackGameMode(GAME_MODE v)
@@ -1052,12 +1052,12 @@ public class GlobalGameOptions : MonoBehaviour
 		if (GameMasterX.HasInstance())
 			InitRealItemVisibilityMasks(mapId);
 		
-		bool ret = IsItemShowable(type, id, allowGhostRunVisibilityMask);
+		bool showable = IsItemShowable(type, id, allowGhostRunVisibilityMask);
 		
 		if (GameMasterX.HasInstance())
 			InitRealItemVisibilityMasks(lastActiveMapId);
 		
-		return ret;
+		return showable;
 	}
 	
 	public static void DbgCollectCollectable(MAP_ID mapId, COLLECTABLE_PIECE type, int id)
@@ -1075,22 +1075,22 @@ public class GlobalGameOptions : MonoBehaviour
 	
 	public static bool IsItemShowable(COLLECTABLE_PIECE type, int id, bool allowGhostRunVisibilityMask = true)
 	{
-		int arrayIdx = (int)(id / 8);
-		int bitIdx = (int)(id % 8);
+		int arrayIdx = id / 8;
+		int bitIdx = id % 8;
 		if (allowGhostRunVisibilityMask && GetUseGhostRunItemVisibilityMasks())
 		{
 			switch (type)
 			{
 			case COLLECTABLE_PIECE.HEALTH:
-				return ((ghostrunHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.TICKET:
-				return ((ghostrunTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.STAR:
-				return ((ghostrunStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.EASY_CHALLENGE:
-				return ((ghostrunEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.NORMAL_CHALLENGE:
-				return ((ghostrunNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (ghostrunNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			}
 		}
 		else
@@ -1098,15 +1098,15 @@ public class GlobalGameOptions : MonoBehaviour
 			switch (type)
 			{
 			case COLLECTABLE_PIECE.HEALTH:
-				return ((realHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realHealthPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.TICKET:
-				return ((realTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realTicketPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.STAR:
-				return ((realStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realStarPieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.EASY_CHALLENGE:
-				return ((realEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realEasyChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			case COLLECTABLE_PIECE.NORMAL_CHALLENGE:
-				return ((realNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) == 0) ? (false) : (true);
+				return (realNormalChallengePieceVisibilityMask[arrayIdx] & (1 << bitIdx)) != 0;
 			}
 		}
 		return false;
@@ -1116,8 +1116,8 @@ public class GlobalGameOptions : MonoBehaviour
 		if (!IsItemShowable(type, id))
 			return;
 		
-		int arrayIdx = (int)(id / 8);
-		int bitIdx = (int)(id % 8);
+		int arrayIdx = id / 8;
+		int bitIdx = id % 8;
 		switch (type)
 		{
 		case COLLECTABLE_PIECE.HEALTH:
@@ -1254,16 +1254,16 @@ public class GlobalGameOptions : MonoBehaviour
 			return MAP_ID.MEGARAMP;
 		}
 		
-		MAP_ID ret = MAP_ID.BMXGAMES;
+		MAP_ID highestUnlocked = MAP_ID.BMXGAMES;
 		for (MAP_ID i = MAP_ID.BEACH2; i < MAP_ID.COUNT; i++)
 		{
 			if (!IsLevelUnlocked(GAME_DIFFICULTY.EASY, i) && !IsLevelUnlocked(GAME_DIFFICULTY.NORMAL, i))
 			{
-				return ret;
+				return highestUnlocked;
 			}
-			ret = i;
+			highestUnlocked = i;
 		}
-		return ret;
+		return highestUnlocked;
 	}
 	public static bool IsLevelUnlocked(GAME_DIFFICULTY difficulty, MAP_ID mapId)
 	{
@@ -1568,7 +1568,7 @@ public class GlobalGameOptions : MonoBehaviour
 	}
 	public static bool IsLevelStoryComplete(GAME_DIFFICULTY difficulty, MAP_ID mapId)
 	{
-		return ((HashPrefs.GetInt(PrefStringStoryComplete(difficulty, mapId), 0) == 1) ? (true) : (false));
+		return (HashPrefs.GetInt(PrefStringStoryComplete(difficulty, mapId), 0) == 1);
 	}
 	
 	public static void SetObjectiveComplete(MAP_ID mapId, OBJECTIVE_TYPE type, bool complete = true)
@@ -1584,7 +1584,7 @@ public class GlobalGameOptions : MonoBehaviour
 	}
 	public static bool IsObjectiveComplete(GAME_DIFFICULTY difficulty, MAP_ID mapId, OBJECTIVE_TYPE type)
 	{
-		return ((HashPrefs.GetInt(PrefStringStoryObjectiveComplete(difficulty, mapId, type), 0) == 1) ? (true) : (false));
+		return (HashPrefs.GetInt(PrefStringStoryObjectiveComplete(difficulty, mapId, type), 0) == 1);
 	}
 	
 	public static void DbgPretendLevelCompleted(MAP_ID mapId)
@@ -2014,20 +2014,20 @@ public class GlobalGameOptions : MonoBehaviour
 		}
 	}
 	
-	private static void SetNumCollectedTicketTokens(MAP_ID mapId, int i)
+	private static void SetNumCollectedTicketTokens(MAP_ID mapId, int count)
 	{
-		numCollectedTicketTokens[(int)mapId] = i;
-		HashPrefs.SetInt(PrefStringNumCollectedTickets(gameDifficulty, mapId), i);
+		numCollectedTicketTokens[(int)mapId] = count;
+		HashPrefs.SetInt(PrefStringNumCollectedTickets(gameDifficulty, mapId), count);
 	}
-	private static void SetNumCollectedStars(MAP_ID mapId, int i)
+	private static void SetNumCollectedStars(MAP_ID mapId, int count)
 	{
-		numCollectedStars[(int)mapId] = i;
-		HashPrefs.SetInt(PrefStringNumCollectedStars(gameDifficulty, mapId), i);
+		numCollectedStars[(int)mapId] = count;
+		HashPrefs.SetInt(PrefStringNumCollectedStars(gameDifficulty, mapId), count);
 	}
-	private static void SetNumCollectedChallenges(MAP_ID mapId, int i)
+	private static void SetNumCollectedChallenges(MAP_ID mapId, int count)
 	{
-		numCollectedChallenges[(int)mapId] = i;
-		HashPrefs.SetInt(PrefStringNumCompletedChallenges(gameDifficulty, mapId), i);
+		numCollectedChallenges[(int)mapId] = count;
+		HashPrefs.SetInt(PrefStringNumCompletedChallenges(gameDifficulty, mapId), count);
 		UpdateUnlockedGrindsAndTricksAndXP();
 	}
 	public static int GetNumCollectedTicketTokens(MAP_ID mapId)
