@@ -1699,150 +1699,150 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	private int GetTrickValue(BIKE_TRICK trick, float paramTotal, float trickCurrentScore, float paramDelta)
 	{
-		float num = 0f;
-		float num2 = dynamicComboTrickValueFactors[(int)trick];
-		float num3 = 0f;
+		float trickValue = 0f;
+		float valueFactor = dynamicComboTrickValueFactors[(int)trick];
+		float heightFactor = 0f;
 		switch (trick)
 		{
 			case BIKE_TRICK.BACKFLIP:
-				num = num2 * paramTotal * (float)backflipValue;
+				trickValue = valueFactor * paramTotal * backflipValue;
 				break;
 			case BIKE_TRICK.FRONTFLIP:
-				num = num2 * paramTotal * (float)frontflipValue;
+				trickValue = valueFactor * paramTotal * frontflipValue;
 				break;
 			case BIKE_TRICK.MANUAL:
-				num = num2 * paramTotal * (float)manualValue;
+				trickValue = valueFactor * paramTotal * manualValue;
 				break;
 			case BIKE_TRICK.FAKIEMANUAL:
-				num = num2 * paramTotal * (float)fakieManualValue;
+				trickValue = valueFactor * paramTotal * fakieManualValue;
 				break;
 			case BIKE_TRICK.ENDO:
-				num = num2 * paramTotal * (float)endoValue;
+				trickValue = valueFactor * paramTotal * endoValue;
 				break;
 			case BIKE_TRICK.FAKIEENDO:
-				num = num2 * paramTotal * (float)fakieEndoValue;
+				trickValue = valueFactor * paramTotal * fakieEndoValue;
 				break;
 			case BIKE_TRICK.POGO:
-				num = num2 * paramTotal * (float)pogoValue;
+				trickValue = valueFactor * paramTotal * pogoValue;
 				break;
 			case BIKE_TRICK.FRONTPOGO:
-				num = num2 * paramTotal * (float)frontPogoValue;
+				trickValue = valueFactor * paramTotal * frontPogoValue;
 				break;
 			case BIKE_TRICK.BIGDROP:
-				num = num2 * paramTotal * (float)bigDropValue;
+				trickValue = valueFactor * paramTotal * bigDropValue;
 				break;
 			case BIKE_TRICK.BIGAIR:
-				num = num2 * paramTotal * (float)bigAirValue;
+				trickValue = valueFactor * paramTotal * bigAirValue;
 				break;
 			case BIKE_TRICK.LONGAIR:
-				num = num2 * paramTotal * (float)longAirValue;
+				trickValue = valueFactor * paramTotal * longAirValue;
 				break;
 			case BIKE_TRICK.GRINDTRANSFER:
-				num = num2 * paramTotal * (float)grindTransferValue;
+				trickValue = valueFactor * paramTotal * grindTransferValue;
 				break;
 			case BIKE_TRICK.RAILRIDE:
-				num = num2 * paramTotal * (float)railRideValue;
+				trickValue = valueFactor * paramTotal * railRideValue;
 				break;
 			case BIKE_TRICK.FAKIERAILRIDE:
-				num = num2 * paramTotal * (float)fakieRailRideValue;
+				trickValue = valueFactor * paramTotal * fakieRailRideValue;
 				break;
 			case BIKE_TRICK.RAILMANUAL:
-				num = num2 * paramTotal * (float)railManualValue;
+				trickValue = valueFactor * paramTotal * railManualValue;
 				break;
 			case BIKE_TRICK.FAKIERAILMANUAL:
-				num = num2 * paramTotal * (float)fakieRailManualValue;
+				trickValue = valueFactor * paramTotal * fakieRailManualValue;
 				break;
 			case BIKE_TRICK.RAILENDO:
-				num = num2 * paramTotal * (float)railEndoValue;
+				trickValue = valueFactor * paramTotal * railEndoValue;
 				break;
 			case BIKE_TRICK.FAKIERAILENDO:
-				num = num2 * paramTotal * (float)fakieRailEndoValue;
+				trickValue = valueFactor * paramTotal * fakieRailEndoValue;
 				break;
 			case BIKE_TRICK.FIFTYFIFTYGRIND:
-				num = num2 * paramTotal * (float)fiftyFiftyGrindValue;
+				trickValue = valueFactor * paramTotal * fiftyFiftyGrindValue;
 				break;
 			case BIKE_TRICK.FAKIEFIFTYFIFTYGRIND:
-				num = num2 * paramTotal * (float)fakieFiftyFiftyGrindValue;
+				trickValue = valueFactor * paramTotal * fakieFiftyFiftyGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDFIFTYFIFTYGRIND:
-				num = num2 * paramTotal * (float)stalledFiftyFiftyGrindValue;
+				trickValue = valueFactor * paramTotal * stalledFiftyFiftyGrindValue;
 				break;
 			case BIKE_TRICK.FEEBLEGRIND:
-				num = num2 * paramTotal * (float)feebleGrindValue;
+				trickValue = valueFactor * paramTotal * feebleGrindValue;
 				break;
 			case BIKE_TRICK.FAKIEFEEBLEGRIND:
-				num = num2 * paramTotal * (float)fakieFeebleGrindValue;
+				trickValue = valueFactor * paramTotal * fakieFeebleGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDFEEBLEGRIND:
-				num = num2 * paramTotal * (float)stalledFeebleGrindValue;
+				trickValue = valueFactor * paramTotal * stalledFeebleGrindValue;
 				break;
 			case BIKE_TRICK.SMITHGRIND:
-				num = num2 * paramTotal * (float)smithGrindValue;
+				trickValue = valueFactor * paramTotal * smithGrindValue;
 				break;
 			case BIKE_TRICK.FAKIESMITHGRIND:
-				num = num2 * paramTotal * (float)fakieSmithGrindValue;
+				trickValue = valueFactor * paramTotal * fakieSmithGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDSMITHGRIND:
-				num = num2 * paramTotal * (float)stalledSmithGrindValue;
+				trickValue = valueFactor * paramTotal * stalledSmithGrindValue;
 				break;
 			case BIKE_TRICK.ICEPICKGRIND:
-				num = num2 * paramTotal * (float)icepickGrindValue;
+				trickValue = valueFactor * paramTotal * icepickGrindValue;
 				break;
 			case BIKE_TRICK.FAKIEICEPICKGRIND:
-				num = num2 * paramTotal * (float)fakieIcepickGrindValue;
+				trickValue = valueFactor * paramTotal * fakieIcepickGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDICEPICKGRIND:
-				num = num2 * paramTotal * (float)stalledIcepickGrindValue;
+				trickValue = valueFactor * paramTotal * stalledIcepickGrindValue;
 				break;
 			case BIKE_TRICK.TOOTHPICKGRIND:
-				num = num2 * paramTotal * (float)toothpickGrindValue;
+				trickValue = valueFactor * paramTotal * toothpickGrindValue;
 				break;
 			case BIKE_TRICK.FAKIETOOTHPICKGRIND:
-				num = num2 * paramTotal * (float)fakieToothpickGrindValue;
+				trickValue = valueFactor * paramTotal * fakieToothpickGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDTOOTHPICKGRIND:
-				num = num2 * paramTotal * (float)stalledToothpickGrindValue;
+				trickValue = valueFactor * paramTotal * stalledToothpickGrindValue;
 				break;
 		}
 		// A positive result means a param-scaled trick matched the first switch, so the height
 		// lookup below is skipped.
-		if (num > 0f)
+		if (trickValue > 0f)
 		{
-			return Mathf.RoundToInt(num);
+			return Mathf.RoundToInt(trickValue);
 		}
-		num3 = bicycle.GetHeight();
+		heightFactor = bicycle.GetHeight();
 		// Half the bicycle height, never below 1, multiplies air tricks. Height 6 gives x3; any
 		// height under 2 gives x1.
-		num3 = Mathf.Max(num3 / 2f, 1f);
+		heightFactor = Mathf.Max(heightFactor / 2f, 1f);
 		switch (trick)
 		{
 			case BIKE_TRICK.SUPERMANSEATGRAB:
 				// Air tricks accumulate, so each increment is valued with the factor and height
 				// current at that moment.
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)supermanSeatGrabValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * supermanSeatGrabValue;
 				break;
 			case BIKE_TRICK.THREESIXTY:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)threesixtyValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * threesixtyValue;
 				break;
 			case BIKE_TRICK.TAILWHIP:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)tailwhipValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * tailwhipValue;
 				break;
 			case BIKE_TRICK.TABLETOP:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)tabletopValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * tabletopValue;
 				break;
 			case BIKE_TRICK.CANCAN:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)cancanValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * cancanValue;
 				break;
 			case BIKE_TRICK.BARSPIN:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)barspinValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * barspinValue;
 				break;
 			case BIKE_TRICK.NOHANDER:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)nohanderValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * nohanderValue;
 				break;
 			case BIKE_TRICK.DECADE:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)decadeValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * decadeValue;
 				break;
 		}
-		return Mathf.RoundToInt(num);
+		return Mathf.RoundToInt(trickValue);
 	}
 }
