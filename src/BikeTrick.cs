@@ -1557,139 +1557,139 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	private bool TrickParamMeetsMinimumRequiredToOvertake(BIKE_TRICK latest, BIKE_TRICK trick, float totalParam)
 	{
-		bool flag = false;
+		bool canOvertake = false;
 		switch (trick)
 		{
 			case BIKE_TRICK.BACKFLIP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.FRONTFLIP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.MANUAL:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.FAKIEMANUAL:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.ENDO:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.FAKIEENDO:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.POGO:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.FRONTPOGO:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.BIGDROP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.BIGAIR:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.LONGAIR:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.GRINDTRANSFER:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.RAILRIDE:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIERAILRIDE:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.RAILMANUAL:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIERAILMANUAL:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.RAILENDO:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIERAILENDO:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FIFTYFIFTYGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIEFIFTYFIFTYGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDFIFTYFIFTYGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FEEBLEGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIEFEEBLEGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDFEEBLEGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.SMITHGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIESMITHGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDSMITHGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.ICEPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIEICEPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDICEPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.TOOTHPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIETOOTHPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDTOOTHPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.SUPERMANSEATGRAB:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.THREESIXTY:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.TAILWHIP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.TABLETOP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.CANCAN:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.BARSPIN:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.NOHANDER:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.DECADE:
-				flag = true;
+				canOvertake = true;
 				break;
 			// Unknown tricks are allowed to overtake but print an error.
 			default:
-				flag = true;
+				canOvertake = true;
 				MonoBehaviour.print("ERROR! TrickParamMeetsMinimumRequired called for unknown trick " + trick);
 				break;
 		}
-		return flag;
+		return canOvertake;
 	}
 
 	/// <summary>
