@@ -826,86 +826,86 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	private string GetPopular(bool mostPopular, int howMany, bool wantUsageCount)
 	{
-		int[] array = new int[23];
-		ArrayList arrayList = new ArrayList();
+		int[] familyCounts = new int[23];
+		ArrayList sortedCounts = new ArrayList();
 		for (int i = 1; i < 23; i++)
 		{
-			array[i] = mainBikeTrickFamilyTally[i];
-			arrayList.Add(mainBikeTrickFamilyTally[i]);
+			familyCounts[i] = mainBikeTrickFamilyTally[i];
+			sortedCounts.Add(mainBikeTrickFamilyTally[i]);
 		}
-		arrayList.Sort();
+		sortedCounts.Sort();
 		if (mostPopular)
 		{
-			arrayList.Reverse();
+			sortedCounts.Reverse();
 		}
-		ArrayList arrayList2 = new ArrayList();
-		int num = -1;
-		for (int j = 0; j < arrayList.Count; j++)
+		ArrayList countGroups = new ArrayList();
+		int currentGroupCount = -1;
+		for (int j = 0; j < sortedCounts.Count; j++)
 		{
 			for (int k = 1; k < 23; k++)
 			{
 				// Setting the matched entry to -1 ensures each family is taken once, even when
 				// several share the same count.
-				if ((int)arrayList[j] == array[k])
+				if ((int)sortedCounts[j] == familyCounts[k])
 				{
 					// Tricks not possible right now are consumed but not listed. The most-popular
 					// list skips unused tricks, while the least-popular list includes zero counts.
-					if (IsTrickPossible((BIKE_TRICK_FAMILY)k) && (!mostPopular || array[k] > 0))
+					if (IsTrickPossible((BIKE_TRICK_FAMILY)k) && (!mostPopular || familyCounts[k] > 0))
 					{
 						// Sorted order puts equal counts next to each other, so a change in count
 						// starts a new group.
-						if (num != array[k])
+						if (currentGroupCount != familyCounts[k])
 						{
-							arrayList2.Add(new ArrayList());
-							num = array[k];
+							countGroups.Add(new ArrayList());
+							currentGroupCount = familyCounts[k];
 						}
-						(arrayList2[arrayList2.Count - 1] as ArrayList).Add(k);
+						(countGroups[countGroups.Count - 1] as ArrayList).Add(k);
 					}
-					array[k] = -1;
+					familyCounts[k] = -1;
 					break;
 				}
 			}
 		}
 		string result = emptyString;
-		int num2 = 0;
-		int num3 = 0;
-		while (num3 < arrayList2.Count && num2 < howMany)
+		int listedCount = 0;
+		int groupIndex = 0;
+		while (groupIndex < countGroups.Count && listedCount < howMany)
 		{
 			// Swaps each position with a random index in the whole group. This gives a random
 			// order, not a uniform shuffle.
-			for (int l = (arrayList2[num3] as ArrayList).Count - 1; l >= 0; l--)
+			for (int l = (countGroups[groupIndex] as ArrayList).Count - 1; l >= 0; l--)
 			{
-				int index = UnityEngine.Random.Range(0, (arrayList2[num3] as ArrayList).Count);
-				int value = (int)(arrayList2[num3] as ArrayList)[l];
-				(arrayList2[num3] as ArrayList)[l] = (arrayList2[num3] as ArrayList)[index];
-				(arrayList2[num3] as ArrayList)[index] = value;
+				int index = UnityEngine.Random.Range(0, (countGroups[groupIndex] as ArrayList).Count);
+				int value = (int)(countGroups[groupIndex] as ArrayList)[l];
+				(countGroups[groupIndex] as ArrayList)[l] = (countGroups[groupIndex] as ArrayList)[index];
+				(countGroups[groupIndex] as ArrayList)[index] = value;
 			}
-			// num2 counts across groups, so howMany limits the total number listed, not the number
+			// listedCount counts across groups, so howMany limits the total number listed, not the number
 			// per group.
-			for (int m = (arrayList2[num3] as ArrayList).Count - 1; m >= 0 && num2 < howMany; num2++, m--)
+			for (int m = (countGroups[groupIndex] as ArrayList).Count - 1; m >= 0 && listedCount < howMany; listedCount++, m--)
 			{
-				int num4 = (int)(arrayList2[num3] as ArrayList)[m];
-				if (num2 == 0)
+				int family = (int)(countGroups[groupIndex] as ArrayList)[m];
+				if (listedCount == 0)
 				{
 					if (wantUsageCount)
 					{
-						result = string.Format("{0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4), mainBikeTrickFamilyTally[num4]);
+						result = string.Format("{0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)family), mainBikeTrickFamilyTally[family]);
 					}
 					else
 					{
-						result = string.Format("{0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4));
+						result = string.Format("{0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)family));
 					}
 				}
 				else if (wantUsageCount)
 				{
-					result += string.Format(", {0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4), mainBikeTrickFamilyTally[num4]);
+					result += string.Format(", {0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)family), mainBikeTrickFamilyTally[family]);
 				}
 				else
 				{
-					result += string.Format(", {0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4));
+					result += string.Format(", {0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)family));
 				}
 			}
-			num3++;
+			groupIndex++;
 		}
 		return result;
 	}
