@@ -673,17 +673,17 @@ public class BikeTrick : MonoBehaviour
 				{
 					Debug.LogError("ERROR: Missing BIKE_TRICK<->BIKE_TRICK_FAMILY mapping for " + (BIKE_TRICK)i);
 				}
-				int num = 0;
+				int tricksInFamily = 0;
 				for (int j = 1; j < 42; j++)
 				{
 					if (bikeTrickFamilyMappings[j] == bikeTrickFamilyMappings[i])
 					{
-						num++;
+						tricksInFamily++;
 					}
 				}
 				// A family without variants must hold exactly one trick, and a family with
 				// variants must hold more than one.
-				if ((!GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && num != 1) || (GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && num <= 1))
+				if ((!GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && tricksInFamily != 1) || (GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && tricksInFamily <= 1))
 				{
 					Debug.LogError("ERROR: GetTrickFamilyHasVarient value is incorrect for " + bikeTrickFamilyMappings[i]);
 				}
@@ -912,17 +912,17 @@ public class BikeTrick : MonoBehaviour
 
 	public int GetNumberOfTricks()
 	{
-		int num = 0;
+		int trickCount = 0;
 		for (int i = 1; i < 23; i++)
 		{
-			num += mainBikeTrickFamilyTally[i];
+			trickCount += mainBikeTrickFamilyTally[i];
 		}
-		return num;
+		return trickCount;
 	}
 
-	public int GetTallyForBikeTrickFamily(BIKE_TRICK_FAMILY i)
+	public int GetTallyForBikeTrickFamily(BIKE_TRICK_FAMILY trickFamily)
 	{
-		return mainBikeTrickFamilyTally[(int)i];
+		return mainBikeTrickFamilyTally[(int)trickFamily];
 	}
 
 	/// <summary>
@@ -933,7 +933,7 @@ public class BikeTrick : MonoBehaviour
 	{
 		if (totalNumCombos > 0f)
 		{
-			return (float)GetNumberOfTricks() / totalNumCombos;
+			return GetNumberOfTricks() / totalNumCombos;
 		}
 		return 0f;
 	}
@@ -953,28 +953,28 @@ public class BikeTrick : MonoBehaviour
 
 	public int GetVarietyUsed()
 	{
-		int num = 0;
+		int familyCount = 0;
 		for (int i = 1; i < 23; i++)
 		{
 			if (mainBikeTrickFamilyTally[i] > 0)
 			{
-				num++;
+				familyCount++;
 			}
 		}
-		return num;
+		return familyCount;
 	}
 
 	public int GetVarietyPossible()
 	{
-		int num = 0;
+		int familyCount = 0;
 		for (int i = 1; i < 23; i++)
 		{
 			if (IsTrickPossible((BIKE_TRICK_FAMILY)i))
 			{
-				num++;
+				familyCount++;
 			}
 		}
-		return num;
+		return familyCount;
 	}
 
 	public int GetTotalScore()
