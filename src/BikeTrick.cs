@@ -1056,23 +1056,23 @@ public class BikeTrick : MonoBehaviour
 	private string GetComboString(bool shortStrings = false)
 	{
 		string[] strings = (shortStrings ? comboShortStrings : comboMediumStrings);
-		string text = (shortStrings ? comboPendingTrickShortString : comboPendingTrickMediumString);
+		string pendingString = (shortStrings ? comboPendingTrickShortString : comboPendingTrickMediumString);
 		if (shortStrings)
 		{
-			if (text.Length > 0)
+			if (pendingString.Length > 0)
 			{
 				switch (comboLength)
 				{
 					default:
 						// With a pending trick and three or more stored names, only the last two
 						// stored names precede it.
-						return string.Format(str_dot_p_0_p_1_p_2, strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1], text);
+						return string.Format(str_dot_p_0_p_1_p_2, strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1], pendingString);
 					case 1:
-						return string.Format(str_0_p_1, strings[0], text);
+						return string.Format(str_0_p_1, strings[0], pendingString);
 					case 2:
-						return string.Format(str_0_p_1_p_2, strings[0], strings[1], text);
+						return string.Format(str_0_p_1_p_2, strings[0], strings[1], pendingString);
 					case 0:
-						return text;
+						return pendingString;
 				}
 			}
 			switch (comboLength)
@@ -1089,20 +1089,20 @@ public class BikeTrick : MonoBehaviour
 					return emptyString;
 			}
 		}
-		if (text.Length > 0)
+		if (pendingString.Length > 0)
 		{
 			switch (comboLength)
 			{
 				default:
 					// The medium style with a pending trick shows only the newest stored name
 					// before it. Case 2 uses the second slot for the same reason.
-					return string.Format(str_dot_p_0_p_1, strings[comboStringsArraySize - 1], text);
+					return string.Format(str_dot_p_0_p_1, strings[comboStringsArraySize - 1], pendingString);
 				case 1:
-					return string.Format(str_0_p_1, strings[0], text);
+					return string.Format(str_0_p_1, strings[0], pendingString);
 				case 2:
-					return string.Format(str_dot_p_0_p_1, strings[1], text);
+					return string.Format(str_dot_p_0_p_1, strings[1], pendingString);
 				case 0:
-					return text;
+					return pendingString;
 			}
 		}
 		switch (comboLength)
@@ -1124,19 +1124,19 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	public string GetNonPendingComboString(bool shortStrings = false)
 	{
-		string[] array = (shortStrings ? comboShortStrings : comboMediumStrings);
+		string[] strings = (shortStrings ? comboShortStrings : comboMediumStrings);
 		if (comboPendingTrickMediumString.Length > 0)
 		{
 			switch (comboLength)
 			{
 				case 1:
-					return string.Format(str_0_p, array[0]);
+					return string.Format(str_0_p, strings[0]);
 				case 2:
-					return string.Format(str_0_p_1_p, array[0], array[1]);
+					return string.Format(str_0_p_1_p, strings[0], strings[1]);
 				case 3:
-					return string.Format(str_0_p_1_p_2_p, array[0], array[1], array[2]);
+					return string.Format(str_0_p_1_p_2_p, strings[0], strings[1], strings[2]);
 				default:
-					return string.Format(str_dot_p_0_p_1_p_2_p, array[comboStringsArraySize - 3], array[comboStringsArraySize - 2], array[comboStringsArraySize - 1]);
+					return string.Format(str_dot_p_0_p_1_p_2_p, strings[comboStringsArraySize - 3], strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1]);
 				case 0:
 					return emptyString;
 			}
@@ -1144,13 +1144,13 @@ public class BikeTrick : MonoBehaviour
 		switch (comboLength)
 		{
 			case 1:
-				return array[0];
+				return strings[0];
 			case 2:
-				return string.Format(str_0_p_1, array[0], array[1]);
+				return string.Format(str_0_p_1, strings[0], strings[1]);
 			case 3:
-				return string.Format(str_0_p_1_p_2, array[0], array[1], array[2]);
+				return string.Format(str_0_p_1_p_2, strings[0], strings[1], strings[2]);
 			default:
-				return string.Format(str_dot_p_0_p_1_p_2, array[comboStringsArraySize - 3], array[comboStringsArraySize - 2], array[comboStringsArraySize - 1]);
+				return string.Format(str_dot_p_0_p_1_p_2, strings[comboStringsArraySize - 3], strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1]);
 			case 0:
 				return emptyString;
 		}
