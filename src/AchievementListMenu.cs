@@ -32,13 +32,13 @@ public class AchievementListMenu : MonoBehaviour
 		// Clears earlier entries so that calling Show again does not duplicate the list.
 		achievementListPausedScrollList.ClearList(true);
 		
-		int remainingAchievementCount = 0;
+		int doneAchievementCount = 0;
 		int numAchievements = 0;
 		
 		List<IUIListObject> orderedList = new List<IUIListObject>();
 		IUIListObject item;
     
-    	for(int i = 0; i < 45; i++)
+    	for(int i = 0; i < (int)ACHIEVEMENT.length; i++)
     	{
     		if(!Constants.IsAchievementAllowed((ACHIEVEMENT)i))
     		{
@@ -55,7 +55,7 @@ public class AchievementListMenu : MonoBehaviour
     	}
     	// The second pass adds finished achievements, so every unfinished one is listed above
     	// every finished one.
-    	for(int i = 0; i < 45; i++)
+    	for(int i = 0; i < (int)ACHIEVEMENT.length; i++)
     	{
     		if(!Constants.IsAchievementAllowed((ACHIEVEMENT)i))
     		{
@@ -65,7 +65,7 @@ public class AchievementListMenu : MonoBehaviour
     		{
     			// This counter holds the number of finished achievements; the tally takes
     			// remaining as the allowed count minus it.
-    			remainingAchievementCount++;
+    			doneAchievementCount++;
 		    	GameObject listItemGO = Instantiate(achievementListPausedItemPrefab) as GameObject;
 				item = listItemGO.GetComponent<UIListItemContainer>();
 				item.Text = "[#44ff00ff]" + Constants.GetAchievementNameAndInstructions((ACHIEVEMENT)i);
@@ -74,12 +74,12 @@ public class AchievementListMenu : MonoBehaviour
     	}
     	
 		// For example, 40 allowed with 12 done shows 28 remaining and 12 done.
-		achievementListPausedTallyText.Text = string.Format("[#ff0044ff]{0} Achievements Remaining\n[#44ff00ff]{1} Achievements Done", numAchievements - remainingAchievementCount, remainingAchievementCount);
+		achievementListPausedTallyText.Text = string.Format("[#ff0044ff]{0} Achievements Remaining\n[#44ff00ff]{1} Achievements Done", numAchievements - doneAchievementCount, doneAchievementCount);
 		UniversalSpriteTextSizer.instance.SizeSpriteTexts();
 
-    	foreach(IUIListObject componay in orderedList)
+    	foreach(IUIListObject listItem in orderedList)
     	{
-    		achievementListPausedScrollList.AddItem(componay);
+    		achievementListPausedScrollList.AddItem(listItem);
     	}
 		// Starts at the top, where the unfinished achievements are.
 		achievementListPausedScrollList.ScrollListTo(0.0f);
