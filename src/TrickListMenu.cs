@@ -148,15 +148,15 @@ public class TrickListMenu : MonoBehaviour {
 				trickCameraPreviousPanel = panelManager.CurrentPanel;
 				// The touch target is a child of the list item, so the container is found on its
 				// parent.
-				IUIListObject temp = ptr.targetObj.transform.parent.GetComponent<UIListItemContainer>() as IUIListObject;
+				IUIListObject listItem = ptr.targetObj.transform.parent.GetComponent<UIListItemContainer>();
 				
-				if ( temp != null )
+				if ( listItem != null )
 				{
-					trickCameraInstructionsText.Text = BikeTrick.GetTrickNameAndInstructions( (BIKE_TRICK_FAMILY)(int)temp.Data );
+					trickCameraInstructionsText.Text = BikeTrick.GetTrickNameAndInstructions( (BIKE_TRICK_FAMILY)(int)listItem.Data );
 					trickReferenceGhost.SetCamera( trickRefCamera );
 					trickReferenceGhost.SetCallbackOnStartDelegate(OnGhostRunPlaybackStarted);
 					trickReferenceGhost.SetCallbackOnFinishDelegate(OnGhostRunPlaybackFinished);
-					trickReferenceGhost.PlayTrickReferenceGhostRun( GlobalGameOptions.GetGameDifficulty(), ((BIKE_TRICK_FAMILY)(int)temp.Data).ToString() );
+					trickReferenceGhost.PlayTrickReferenceGhostRun( GlobalGameOptions.GetGameDifficulty(), ((BIKE_TRICK_FAMILY)(int)listItem.Data).ToString() );
 				}
 			}
 		}
