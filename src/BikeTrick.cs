@@ -673,17 +673,17 @@ public class BikeTrick : MonoBehaviour
 				{
 					Debug.LogError("ERROR: Missing BIKE_TRICK<->BIKE_TRICK_FAMILY mapping for " + (BIKE_TRICK)i);
 				}
-				int num = 0;
+				int tricksInFamily = 0;
 				for (int j = 1; j < 42; j++)
 				{
 					if (bikeTrickFamilyMappings[j] == bikeTrickFamilyMappings[i])
 					{
-						num++;
+						tricksInFamily++;
 					}
 				}
 				// A family without variants must hold exactly one trick, and a family with
 				// variants must hold more than one.
-				if ((!GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && num != 1) || (GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && num <= 1))
+				if ((!GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && tricksInFamily != 1) || (GetTrickFamilyHasVarient(bikeTrickFamilyMappings[i]) && tricksInFamily <= 1))
 				{
 					Debug.LogError("ERROR: GetTrickFamilyHasVarient value is incorrect for " + bikeTrickFamilyMappings[i]);
 				}
@@ -826,103 +826,103 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	private string GetPopular(bool mostPopular, int howMany, bool wantUsageCount)
 	{
-		int[] array = new int[23];
-		ArrayList arrayList = new ArrayList();
+		int[] familyCounts = new int[23];
+		ArrayList sortedCounts = new ArrayList();
 		for (int i = 1; i < 23; i++)
 		{
-			array[i] = mainBikeTrickFamilyTally[i];
-			arrayList.Add(mainBikeTrickFamilyTally[i]);
+			familyCounts[i] = mainBikeTrickFamilyTally[i];
+			sortedCounts.Add(mainBikeTrickFamilyTally[i]);
 		}
-		arrayList.Sort();
+		sortedCounts.Sort();
 		if (mostPopular)
 		{
-			arrayList.Reverse();
+			sortedCounts.Reverse();
 		}
-		ArrayList arrayList2 = new ArrayList();
-		int num = -1;
-		for (int j = 0; j < arrayList.Count; j++)
+		ArrayList countGroups = new ArrayList();
+		int currentGroupCount = -1;
+		for (int j = 0; j < sortedCounts.Count; j++)
 		{
 			for (int k = 1; k < 23; k++)
 			{
 				// Setting the matched entry to -1 ensures each family is taken once, even when
 				// several share the same count.
-				if ((int)arrayList[j] == array[k])
+				if ((int)sortedCounts[j] == familyCounts[k])
 				{
 					// Tricks not possible right now are consumed but not listed. The most-popular
 					// list skips unused tricks, while the least-popular list includes zero counts.
-					if (IsTrickPossible((BIKE_TRICK_FAMILY)k) && (!mostPopular || array[k] > 0))
+					if (IsTrickPossible((BIKE_TRICK_FAMILY)k) && (!mostPopular || familyCounts[k] > 0))
 					{
 						// Sorted order puts equal counts next to each other, so a change in count
 						// starts a new group.
-						if (num != array[k])
+						if (currentGroupCount != familyCounts[k])
 						{
-							arrayList2.Add(new ArrayList());
-							num = array[k];
+							countGroups.Add(new ArrayList());
+							currentGroupCount = familyCounts[k];
 						}
-						(arrayList2[arrayList2.Count - 1] as ArrayList).Add(k);
+						(countGroups[countGroups.Count - 1] as ArrayList).Add(k);
 					}
-					array[k] = -1;
+					familyCounts[k] = -1;
 					break;
 				}
 			}
 		}
 		string result = emptyString;
-		int num2 = 0;
-		int num3 = 0;
-		while (num3 < arrayList2.Count && num2 < howMany)
+		int listedCount = 0;
+		int groupIndex = 0;
+		while (groupIndex < countGroups.Count && listedCount < howMany)
 		{
 			// Swaps each position with a random index in the whole group. This gives a random
 			// order, not a uniform shuffle.
-			for (int l = (arrayList2[num3] as ArrayList).Count - 1; l >= 0; l--)
+			for (int l = (countGroups[groupIndex] as ArrayList).Count - 1; l >= 0; l--)
 			{
-				int index = UnityEngine.Random.Range(0, (arrayList2[num3] as ArrayList).Count);
-				int value = (int)(arrayList2[num3] as ArrayList)[l];
-				(arrayList2[num3] as ArrayList)[l] = (arrayList2[num3] as ArrayList)[index];
-				(arrayList2[num3] as ArrayList)[index] = value;
+				int index = UnityEngine.Random.Range(0, (countGroups[groupIndex] as ArrayList).Count);
+				int value = (int)(countGroups[groupIndex] as ArrayList)[l];
+				(countGroups[groupIndex] as ArrayList)[l] = (countGroups[groupIndex] as ArrayList)[index];
+				(countGroups[groupIndex] as ArrayList)[index] = value;
 			}
-			// num2 counts across groups, so howMany limits the total number listed, not the number
+			// listedCount counts across groups, so howMany limits the total number listed, not the number
 			// per group.
-			for (int m = (arrayList2[num3] as ArrayList).Count - 1; m >= 0 && num2 < howMany; num2++, m--)
+			for (int m = (countGroups[groupIndex] as ArrayList).Count - 1; m >= 0 && listedCount < howMany; listedCount++, m--)
 			{
-				int num4 = (int)(arrayList2[num3] as ArrayList)[m];
-				if (num2 == 0)
+				int family = (int)(countGroups[groupIndex] as ArrayList)[m];
+				if (listedCount == 0)
 				{
 					if (wantUsageCount)
 					{
-						result = string.Format("{0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4), mainBikeTrickFamilyTally[num4]);
+						result = string.Format("{0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)family), mainBikeTrickFamilyTally[family]);
 					}
 					else
 					{
-						result = string.Format("{0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4));
+						result = string.Format("{0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)family));
 					}
 				}
 				else if (wantUsageCount)
 				{
-					result += string.Format(", {0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4), mainBikeTrickFamilyTally[num4]);
+					result += string.Format(", {0} ({1})", GetTrickFamilyString((BIKE_TRICK_FAMILY)family), mainBikeTrickFamilyTally[family]);
 				}
 				else
 				{
-					result += string.Format(", {0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)num4));
+					result += string.Format(", {0}", GetTrickFamilyString((BIKE_TRICK_FAMILY)family));
 				}
 			}
-			num3++;
+			groupIndex++;
 		}
 		return result;
 	}
 
 	public int GetNumberOfTricks()
 	{
-		int num = 0;
+		int trickCount = 0;
 		for (int i = 1; i < 23; i++)
 		{
-			num += mainBikeTrickFamilyTally[i];
+			trickCount += mainBikeTrickFamilyTally[i];
 		}
-		return num;
+		return trickCount;
 	}
 
-	public int GetTallyForBikeTrickFamily(BIKE_TRICK_FAMILY i)
+	public int GetTallyForBikeTrickFamily(BIKE_TRICK_FAMILY trickFamily)
 	{
-		return mainBikeTrickFamilyTally[(int)i];
+		return mainBikeTrickFamilyTally[(int)trickFamily];
 	}
 
 	/// <summary>
@@ -933,7 +933,7 @@ public class BikeTrick : MonoBehaviour
 	{
 		if (totalNumCombos > 0f)
 		{
-			return (float)GetNumberOfTricks() / totalNumCombos;
+			return GetNumberOfTricks() / totalNumCombos;
 		}
 		return 0f;
 	}
@@ -953,28 +953,28 @@ public class BikeTrick : MonoBehaviour
 
 	public int GetVarietyUsed()
 	{
-		int num = 0;
+		int familyCount = 0;
 		for (int i = 1; i < 23; i++)
 		{
 			if (mainBikeTrickFamilyTally[i] > 0)
 			{
-				num++;
+				familyCount++;
 			}
 		}
-		return num;
+		return familyCount;
 	}
 
 	public int GetVarietyPossible()
 	{
-		int num = 0;
+		int familyCount = 0;
 		for (int i = 1; i < 23; i++)
 		{
 			if (IsTrickPossible((BIKE_TRICK_FAMILY)i))
 			{
-				num++;
+				familyCount++;
 			}
 		}
-		return num;
+		return familyCount;
 	}
 
 	public int GetTotalScore()
@@ -1056,23 +1056,23 @@ public class BikeTrick : MonoBehaviour
 	private string GetComboString(bool shortStrings = false)
 	{
 		string[] strings = (shortStrings ? comboShortStrings : comboMediumStrings);
-		string text = (shortStrings ? comboPendingTrickShortString : comboPendingTrickMediumString);
+		string pendingString = (shortStrings ? comboPendingTrickShortString : comboPendingTrickMediumString);
 		if (shortStrings)
 		{
-			if (text.Length > 0)
+			if (pendingString.Length > 0)
 			{
 				switch (comboLength)
 				{
 					default:
 						// With a pending trick and three or more stored names, only the last two
 						// stored names precede it.
-						return string.Format(str_dot_p_0_p_1_p_2, strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1], text);
+						return string.Format(str_dot_p_0_p_1_p_2, strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1], pendingString);
 					case 1:
-						return string.Format(str_0_p_1, strings[0], text);
+						return string.Format(str_0_p_1, strings[0], pendingString);
 					case 2:
-						return string.Format(str_0_p_1_p_2, strings[0], strings[1], text);
+						return string.Format(str_0_p_1_p_2, strings[0], strings[1], pendingString);
 					case 0:
-						return text;
+						return pendingString;
 				}
 			}
 			switch (comboLength)
@@ -1089,20 +1089,20 @@ public class BikeTrick : MonoBehaviour
 					return emptyString;
 			}
 		}
-		if (text.Length > 0)
+		if (pendingString.Length > 0)
 		{
 			switch (comboLength)
 			{
 				default:
 					// The medium style with a pending trick shows only the newest stored name
 					// before it. Case 2 uses the second slot for the same reason.
-					return string.Format(str_dot_p_0_p_1, strings[comboStringsArraySize - 1], text);
+					return string.Format(str_dot_p_0_p_1, strings[comboStringsArraySize - 1], pendingString);
 				case 1:
-					return string.Format(str_0_p_1, strings[0], text);
+					return string.Format(str_0_p_1, strings[0], pendingString);
 				case 2:
-					return string.Format(str_dot_p_0_p_1, strings[1], text);
+					return string.Format(str_dot_p_0_p_1, strings[1], pendingString);
 				case 0:
-					return text;
+					return pendingString;
 			}
 		}
 		switch (comboLength)
@@ -1124,19 +1124,19 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	public string GetNonPendingComboString(bool shortStrings = false)
 	{
-		string[] array = (shortStrings ? comboShortStrings : comboMediumStrings);
+		string[] strings = (shortStrings ? comboShortStrings : comboMediumStrings);
 		if (comboPendingTrickMediumString.Length > 0)
 		{
 			switch (comboLength)
 			{
 				case 1:
-					return string.Format(str_0_p, array[0]);
+					return string.Format(str_0_p, strings[0]);
 				case 2:
-					return string.Format(str_0_p_1_p, array[0], array[1]);
+					return string.Format(str_0_p_1_p, strings[0], strings[1]);
 				case 3:
-					return string.Format(str_0_p_1_p_2_p, array[0], array[1], array[2]);
+					return string.Format(str_0_p_1_p_2_p, strings[0], strings[1], strings[2]);
 				default:
-					return string.Format(str_dot_p_0_p_1_p_2_p, array[comboStringsArraySize - 3], array[comboStringsArraySize - 2], array[comboStringsArraySize - 1]);
+					return string.Format(str_dot_p_0_p_1_p_2_p, strings[comboStringsArraySize - 3], strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1]);
 				case 0:
 					return emptyString;
 			}
@@ -1144,13 +1144,13 @@ public class BikeTrick : MonoBehaviour
 		switch (comboLength)
 		{
 			case 1:
-				return array[0];
+				return strings[0];
 			case 2:
-				return string.Format(str_0_p_1, array[0], array[1]);
+				return string.Format(str_0_p_1, strings[0], strings[1]);
 			case 3:
-				return string.Format(str_0_p_1_p_2, array[0], array[1], array[2]);
+				return string.Format(str_0_p_1_p_2, strings[0], strings[1], strings[2]);
 			default:
-				return string.Format(str_dot_p_0_p_1_p_2, array[comboStringsArraySize - 3], array[comboStringsArraySize - 2], array[comboStringsArraySize - 1]);
+				return string.Format(str_dot_p_0_p_1_p_2, strings[comboStringsArraySize - 3], strings[comboStringsArraySize - 2], strings[comboStringsArraySize - 1]);
 			case 0:
 				return emptyString;
 		}
@@ -1557,139 +1557,139 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	private bool TrickParamMeetsMinimumRequiredToOvertake(BIKE_TRICK latest, BIKE_TRICK trick, float totalParam)
 	{
-		bool flag = false;
+		bool canOvertake = false;
 		switch (trick)
 		{
 			case BIKE_TRICK.BACKFLIP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.FRONTFLIP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.MANUAL:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.FAKIEMANUAL:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.ENDO:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.FAKIEENDO:
-				flag = totalParam >= 0.2f;
+				canOvertake = totalParam >= 0.2f;
 				break;
 			case BIKE_TRICK.POGO:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.FRONTPOGO:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.BIGDROP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.BIGAIR:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.LONGAIR:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.GRINDTRANSFER:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.RAILRIDE:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIERAILRIDE:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.RAILMANUAL:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIERAILMANUAL:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.RAILENDO:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIERAILENDO:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FIFTYFIFTYGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIEFIFTYFIFTYGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDFIFTYFIFTYGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FEEBLEGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIEFEEBLEGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDFEEBLEGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.SMITHGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIESMITHGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDSMITHGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.ICEPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIEICEPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDICEPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.TOOTHPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.FAKIETOOTHPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.STALLEDTOOTHPICKGRIND:
-				flag = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
+				canOvertake = latest == BIKE_TRICK.NONE || totalParam >= 0.1f;
 				break;
 			case BIKE_TRICK.SUPERMANSEATGRAB:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.THREESIXTY:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.TAILWHIP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.TABLETOP:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.CANCAN:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.BARSPIN:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.NOHANDER:
-				flag = true;
+				canOvertake = true;
 				break;
 			case BIKE_TRICK.DECADE:
-				flag = true;
+				canOvertake = true;
 				break;
 			// Unknown tricks are allowed to overtake but print an error.
 			default:
-				flag = true;
+				canOvertake = true;
 				MonoBehaviour.print("ERROR! TrickParamMeetsMinimumRequired called for unknown trick " + trick);
 				break;
 		}
-		return flag;
+		return canOvertake;
 	}
 
 	/// <summary>
@@ -1699,150 +1699,150 @@ public class BikeTrick : MonoBehaviour
 	/// </summary>
 	private int GetTrickValue(BIKE_TRICK trick, float paramTotal, float trickCurrentScore, float paramDelta)
 	{
-		float num = 0f;
-		float num2 = dynamicComboTrickValueFactors[(int)trick];
-		float num3 = 0f;
+		float trickValue = 0f;
+		float valueFactor = dynamicComboTrickValueFactors[(int)trick];
+		float heightFactor = 0f;
 		switch (trick)
 		{
 			case BIKE_TRICK.BACKFLIP:
-				num = num2 * paramTotal * (float)backflipValue;
+				trickValue = valueFactor * paramTotal * backflipValue;
 				break;
 			case BIKE_TRICK.FRONTFLIP:
-				num = num2 * paramTotal * (float)frontflipValue;
+				trickValue = valueFactor * paramTotal * frontflipValue;
 				break;
 			case BIKE_TRICK.MANUAL:
-				num = num2 * paramTotal * (float)manualValue;
+				trickValue = valueFactor * paramTotal * manualValue;
 				break;
 			case BIKE_TRICK.FAKIEMANUAL:
-				num = num2 * paramTotal * (float)fakieManualValue;
+				trickValue = valueFactor * paramTotal * fakieManualValue;
 				break;
 			case BIKE_TRICK.ENDO:
-				num = num2 * paramTotal * (float)endoValue;
+				trickValue = valueFactor * paramTotal * endoValue;
 				break;
 			case BIKE_TRICK.FAKIEENDO:
-				num = num2 * paramTotal * (float)fakieEndoValue;
+				trickValue = valueFactor * paramTotal * fakieEndoValue;
 				break;
 			case BIKE_TRICK.POGO:
-				num = num2 * paramTotal * (float)pogoValue;
+				trickValue = valueFactor * paramTotal * pogoValue;
 				break;
 			case BIKE_TRICK.FRONTPOGO:
-				num = num2 * paramTotal * (float)frontPogoValue;
+				trickValue = valueFactor * paramTotal * frontPogoValue;
 				break;
 			case BIKE_TRICK.BIGDROP:
-				num = num2 * paramTotal * (float)bigDropValue;
+				trickValue = valueFactor * paramTotal * bigDropValue;
 				break;
 			case BIKE_TRICK.BIGAIR:
-				num = num2 * paramTotal * (float)bigAirValue;
+				trickValue = valueFactor * paramTotal * bigAirValue;
 				break;
 			case BIKE_TRICK.LONGAIR:
-				num = num2 * paramTotal * (float)longAirValue;
+				trickValue = valueFactor * paramTotal * longAirValue;
 				break;
 			case BIKE_TRICK.GRINDTRANSFER:
-				num = num2 * paramTotal * (float)grindTransferValue;
+				trickValue = valueFactor * paramTotal * grindTransferValue;
 				break;
 			case BIKE_TRICK.RAILRIDE:
-				num = num2 * paramTotal * (float)railRideValue;
+				trickValue = valueFactor * paramTotal * railRideValue;
 				break;
 			case BIKE_TRICK.FAKIERAILRIDE:
-				num = num2 * paramTotal * (float)fakieRailRideValue;
+				trickValue = valueFactor * paramTotal * fakieRailRideValue;
 				break;
 			case BIKE_TRICK.RAILMANUAL:
-				num = num2 * paramTotal * (float)railManualValue;
+				trickValue = valueFactor * paramTotal * railManualValue;
 				break;
 			case BIKE_TRICK.FAKIERAILMANUAL:
-				num = num2 * paramTotal * (float)fakieRailManualValue;
+				trickValue = valueFactor * paramTotal * fakieRailManualValue;
 				break;
 			case BIKE_TRICK.RAILENDO:
-				num = num2 * paramTotal * (float)railEndoValue;
+				trickValue = valueFactor * paramTotal * railEndoValue;
 				break;
 			case BIKE_TRICK.FAKIERAILENDO:
-				num = num2 * paramTotal * (float)fakieRailEndoValue;
+				trickValue = valueFactor * paramTotal * fakieRailEndoValue;
 				break;
 			case BIKE_TRICK.FIFTYFIFTYGRIND:
-				num = num2 * paramTotal * (float)fiftyFiftyGrindValue;
+				trickValue = valueFactor * paramTotal * fiftyFiftyGrindValue;
 				break;
 			case BIKE_TRICK.FAKIEFIFTYFIFTYGRIND:
-				num = num2 * paramTotal * (float)fakieFiftyFiftyGrindValue;
+				trickValue = valueFactor * paramTotal * fakieFiftyFiftyGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDFIFTYFIFTYGRIND:
-				num = num2 * paramTotal * (float)stalledFiftyFiftyGrindValue;
+				trickValue = valueFactor * paramTotal * stalledFiftyFiftyGrindValue;
 				break;
 			case BIKE_TRICK.FEEBLEGRIND:
-				num = num2 * paramTotal * (float)feebleGrindValue;
+				trickValue = valueFactor * paramTotal * feebleGrindValue;
 				break;
 			case BIKE_TRICK.FAKIEFEEBLEGRIND:
-				num = num2 * paramTotal * (float)fakieFeebleGrindValue;
+				trickValue = valueFactor * paramTotal * fakieFeebleGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDFEEBLEGRIND:
-				num = num2 * paramTotal * (float)stalledFeebleGrindValue;
+				trickValue = valueFactor * paramTotal * stalledFeebleGrindValue;
 				break;
 			case BIKE_TRICK.SMITHGRIND:
-				num = num2 * paramTotal * (float)smithGrindValue;
+				trickValue = valueFactor * paramTotal * smithGrindValue;
 				break;
 			case BIKE_TRICK.FAKIESMITHGRIND:
-				num = num2 * paramTotal * (float)fakieSmithGrindValue;
+				trickValue = valueFactor * paramTotal * fakieSmithGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDSMITHGRIND:
-				num = num2 * paramTotal * (float)stalledSmithGrindValue;
+				trickValue = valueFactor * paramTotal * stalledSmithGrindValue;
 				break;
 			case BIKE_TRICK.ICEPICKGRIND:
-				num = num2 * paramTotal * (float)icepickGrindValue;
+				trickValue = valueFactor * paramTotal * icepickGrindValue;
 				break;
 			case BIKE_TRICK.FAKIEICEPICKGRIND:
-				num = num2 * paramTotal * (float)fakieIcepickGrindValue;
+				trickValue = valueFactor * paramTotal * fakieIcepickGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDICEPICKGRIND:
-				num = num2 * paramTotal * (float)stalledIcepickGrindValue;
+				trickValue = valueFactor * paramTotal * stalledIcepickGrindValue;
 				break;
 			case BIKE_TRICK.TOOTHPICKGRIND:
-				num = num2 * paramTotal * (float)toothpickGrindValue;
+				trickValue = valueFactor * paramTotal * toothpickGrindValue;
 				break;
 			case BIKE_TRICK.FAKIETOOTHPICKGRIND:
-				num = num2 * paramTotal * (float)fakieToothpickGrindValue;
+				trickValue = valueFactor * paramTotal * fakieToothpickGrindValue;
 				break;
 			case BIKE_TRICK.STALLEDTOOTHPICKGRIND:
-				num = num2 * paramTotal * (float)stalledToothpickGrindValue;
+				trickValue = valueFactor * paramTotal * stalledToothpickGrindValue;
 				break;
 		}
 		// A positive result means a param-scaled trick matched the first switch, so the height
 		// lookup below is skipped.
-		if (num > 0f)
+		if (trickValue > 0f)
 		{
-			return Mathf.RoundToInt(num);
+			return Mathf.RoundToInt(trickValue);
 		}
-		num3 = bicycle.GetHeight();
+		heightFactor = bicycle.GetHeight();
 		// Half the bicycle height, never below 1, multiplies air tricks. Height 6 gives x3; any
 		// height under 2 gives x1.
-		num3 = Mathf.Max(num3 / 2f, 1f);
+		heightFactor = Mathf.Max(heightFactor / 2f, 1f);
 		switch (trick)
 		{
 			case BIKE_TRICK.SUPERMANSEATGRAB:
 				// Air tricks accumulate, so each increment is valued with the factor and height
 				// current at that moment.
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)supermanSeatGrabValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * supermanSeatGrabValue;
 				break;
 			case BIKE_TRICK.THREESIXTY:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)threesixtyValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * threesixtyValue;
 				break;
 			case BIKE_TRICK.TAILWHIP:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)tailwhipValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * tailwhipValue;
 				break;
 			case BIKE_TRICK.TABLETOP:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)tabletopValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * tabletopValue;
 				break;
 			case BIKE_TRICK.CANCAN:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)cancanValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * cancanValue;
 				break;
 			case BIKE_TRICK.BARSPIN:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)barspinValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * barspinValue;
 				break;
 			case BIKE_TRICK.NOHANDER:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)nohanderValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * nohanderValue;
 				break;
 			case BIKE_TRICK.DECADE:
-				num = trickCurrentScore + num2 * paramDelta * num3 * (float)decadeValue;
+				trickValue = trickCurrentScore + valueFactor * paramDelta * heightFactor * decadeValue;
 				break;
 		}
-		return Mathf.RoundToInt(num);
+		return Mathf.RoundToInt(trickValue);
 	}
 }
