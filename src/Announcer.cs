@@ -620,12 +620,12 @@ public class Announcer : MonoBehaviour
 #region Time
 
 	/// <summary>
-	/// Shows the formatted time first, then appends s to that same text.
+	/// Shows the formatted time first, then appends suffix to that same text.
 	/// </summary>
-	public void AnnounceTimeRemaining(float rTime, string s)
+	public void AnnounceTimeRemaining(float rTime, string suffix)
 	{
 		AnnounceTimeRemaining(rTime);
-		timeMessageText.SetMessage(timeMessageText.GetMessage()+s);
+		timeMessageText.SetMessage(timeMessageText.GetMessage()+suffix);
 	}
 
 	public void ClearTimeRemaining()
@@ -644,7 +644,7 @@ public class Announcer : MonoBehaviour
 			remainingTime = rTime;
 			// Example: 75.4 seconds gives Minutes 1 and Seconds 15, shown as "01:15". Hours are
 			// not shown, so 3600 seconds or more shows only the leftover minutes.
-			timeRemaining = System.TimeSpan.FromSeconds((double)remainingTime);
+			timeRemaining = System.TimeSpan.FromSeconds(remainingTime);
 
 			if(rTime < 10f)
 			{
@@ -735,12 +735,12 @@ public class Announcer : MonoBehaviour
 	
 	
 	
-	public void AnnounceLastComboStringWon(string trick)
+	public void AnnounceLastComboStringWon(string combo)
 	{	
-		GhostRun.dataHolder.lastComboStringWon = trick;
+		GhostRun.dataHolder.lastComboStringWon = combo;
 		
 		this.lastComboStringMessageText.SetColor(comboWon);
-		this.lastComboStringMessageText.SetMessage(trick);			
+		this.lastComboStringMessageText.SetMessage(combo);			
 	}
 	
 	public void AnnounceLastTrickStringWon(string trick)
@@ -751,20 +751,20 @@ public class Announcer : MonoBehaviour
 		this.lastTrickStringMessageText.SetMessage(trick);			
 	}
 	
-	public void AnnounceLastComboScoreWon(string trick)
+	public void AnnounceLastComboScoreWon(string score)
 	{
-		GhostRun.dataHolder.lastComboScoreWon = trick;
+		GhostRun.dataHolder.lastComboScoreWon = score;
 		
 		this.lastComboScoreMessageText.SetColor(comboWon);
-		this.lastComboScoreMessageText.SetMessage(trick);			
+		this.lastComboScoreMessageText.SetMessage(score);			
 	}
 	
-	public void AnnounceLastComboStringLost(string trick)
+	public void AnnounceLastComboStringLost(string combo)
 	{
-		GhostRun.dataHolder.lastComboStringLost = trick;
+		GhostRun.dataHolder.lastComboStringLost = combo;
 		
 		this.lastComboStringMessageText.SetColor(comboLost);
-		this.lastComboStringMessageText.SetMessage(trick);			
+		this.lastComboStringMessageText.SetMessage(combo);			
 	}
 	
 	public void AnnounceLastTrickStringLost(string trick)
@@ -775,12 +775,12 @@ public class Announcer : MonoBehaviour
 		this.lastTrickStringMessageText.SetMessage(trick);			
 	}
 	
-	public void AnnounceLastComboScoreLost(string trick)
+	public void AnnounceLastComboScoreLost(string score)
 	{
-		GhostRun.dataHolder.lastComboScoreLost = trick;
+		GhostRun.dataHolder.lastComboScoreLost = score;
 		
 		this.lastComboScoreMessageText.SetColor(comboLost);
-		this.lastComboScoreMessageText.SetMessage(trick);			
+		this.lastComboScoreMessageText.SetMessage(score);			
 	}
 
 	
@@ -798,29 +798,29 @@ public class Announcer : MonoBehaviour
 		competitorScoresTotalMessageText.SetMessage(total);
 	}
 	
-	public void AnnounceCompetitionScoreStyle(string trick)
+	public void AnnounceCompetitionScoreStyle(string score)
 	{
-		competitionScoreStyleMessageText.SetMessage(trick);
+		competitionScoreStyleMessageText.SetMessage(score);
 	}
 	
-	public void AnnounceCompetitionScoreVariety(string trick)
+	public void AnnounceCompetitionScoreVariety(string score)
 	{
-		competitionScoreVarietyMessageText.SetMessage(trick);
+		competitionScoreVarietyMessageText.SetMessage(score);
 	}
 	
-	public void AnnounceCompetitionScoreConsistency(string trick)
+	public void AnnounceCompetitionScoreConsistency(string score)
 	{
-		competitionScoreConsistencyMessageText.SetMessage(trick);
+		competitionScoreConsistencyMessageText.SetMessage(score);
 	}
 	
-	public void AnnounceCompetitionJudgementSuggestion(string trick)
+	public void AnnounceCompetitionJudgementSuggestion(string suggestion)
 	{
-		competitionScoreJudgementSuggestionMessageText.SetMessage(trick);
+		competitionScoreJudgementSuggestionMessageText.SetMessage(suggestion);
 	}
 	
-	public void AnnounceCompetitionScoreTotal(string trick)
+	public void AnnounceCompetitionScoreTotal(string score)
 	{
-		competitionScoreFinalMessageText.SetMessage(trick);
+		competitionScoreFinalMessageText.SetMessage(score);
 	}
 	
 #endregion
