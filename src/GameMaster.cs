@@ -122,9 +122,9 @@ public class GameMaster : MonoBehaviour
 		{
 			cp.Spawn();
 		}
-		foreach (BarrierPH b in map.GetComponentsInChildren<BarrierPH>(true))
+		foreach (BarrierPH barrier in map.GetComponentsInChildren<BarrierPH>(true))
 		{
-			b.Spawn();
+			barrier.Spawn();
 		}
 		
 		cameraMan.Restart();
@@ -284,9 +284,9 @@ public class GameMaster : MonoBehaviour
 			{
 				cp.Despawn();
 			}
-			foreach (BarrierPH b in map.GetComponentsInChildren<BarrierPH>(true))
+			foreach (BarrierPH barrier in map.GetComponentsInChildren<BarrierPH>(true))
 			{
-				b.Despawn();
+				barrier.Despawn();
 			}
 			// Switched off at once, so the rider does not find the old level's ground before it is destroyed.
 			map.SetActiveRecursively(false);
