@@ -356,13 +356,13 @@ public class GameMasterChallenge : GameMaster
 	
 	private string GetChallengeText()
 	{
-		string text = emptyString;
+		string comboText = emptyString;
 		for (int i = 0; i < challengePlaceholder.combo.Length; i++)
 		{
 			string trick = BikeTrick.GetTrickString(challengePlaceholder.combo[i], challengePlaceholder.comboParams[i], BIKE_TRICK_STRING_STYLE.CHALLENGE_DIALOGUE);
-			text = (i == 0) ? trick : string.Format(stringFormatComboTrick, text, trick);
+			comboText = (i == 0) ? trick : string.Format(stringFormatComboTrick, comboText, trick);
 		}
-		return text;
+		return comboText;
 	}
 	
 	/// <summary>
