@@ -82,13 +82,13 @@ public class GameMasterFreeride : GameMaster
 	{
 		base.ShowStartLevelScreen();
 		
-		// The bool casts use Unity's check for destroyed objects, so a missing GUI or announcer is
+		// The bool tests use Unity's check for destroyed objects, so a missing GUI or announcer is
 		// skipped instead of throwing.
-		if ((bool)guiManager)
+		if (guiManager)
 		{
 			guiManager.ShowStartFreerideScreen(string.Format("{0} - Free Ride", GetMapTitle()));
 		}
-		if ((bool)Announcer.instance)
+		if (Announcer.instance)
 		{
 			Announcer.instance.ClearAnnouncements();
 		}
