@@ -727,7 +727,7 @@ public class GameMaster : MonoBehaviour
 	
 	public void ReplayGhostRun()
 	{
-		ghostRun.PlayLatestReferenceGhostRun();
+		ghostRun.PlayLatestGhostRun();
 	}
 	
 	public virtual void OnGhostRunPlaybackStarted()

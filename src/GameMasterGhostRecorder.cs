@@ -116,7 +116,7 @@ public class GameMasterGhostRecorder : GameMasterChallenge
 					// The game is ended before playback, so the player run does not go on
 					// alongside the ghost.
 					EndGame();
-					ghostRun.PlayLatestReferenceGhostRun();
+					ghostRun.PlayLatestGhostRun();
 				}
 			}
 		}

@@ -270,7 +270,7 @@ public class GhostRun : MonoBehaviour
 	/// <summary>
 	/// Plays the run recorded last, whatever started it (a level run or a reference run).
 	/// </summary>
-	public void PlayLatestReferenceGhostRun()
+	public void PlayLatestGhostRun()
 	{
 		Flurry.OnReplayLatestGhostRun();
 		Play(latest == null ? null : latest.ToArray(), false);
