@@ -348,11 +348,11 @@ public class SocialNetworking : MonoBehaviour
 			Facebook.instance.graphRequest( string.Format("/{0}/achievements", GetFacebookUserId() ), 
 							Prime31.HTTPVerb.POST, 
 							parameters, 
-							( error, obj ) => {
+							( error, result ) => {
 							
 								print("Inside achievement lamba for " + achievementURL);
 							
-								if (!FacebookPostAchievement( error, obj ))
+								if (!FacebookPostAchievement( error, result ))
 								{
 									print("Retrying to submit achievement for " + achievementURL);
 							        Facebook.instance.graphRequest( string.Format("/{0}/achievements", GetFacebookUserId() ), 
@@ -580,30 +580,30 @@ public class SocialNetworking : MonoBehaviour
 			Prime31.Utils.logObject(result);
 			
 			if (result is Dictionary<string,object>) {
-				var dict = result as Dictionary<string,object>;
+				var resultHash = result as Dictionary<string,object>;
 				
-				foreach (var val in dict.Values)
+				foreach (var value in resultHash.Values)
 				{
-					if (val is List<object>) 
+					if (value is List<object>) 
 					{				
-						foreach ( var val2 in (val as List<object>) )
+						foreach ( var entry in (value as List<object>) )
 						{
-							if (val2 is Dictionary<string,object>) 
+							if (entry is Dictionary<string,object>) 
 							{
-								Dictionary<string,object> val2Hash = val2 as Dictionary<string,object>;
-								if (val2Hash.ContainsKey("application") && 
-									val2Hash["application"] is Dictionary<string,object>)
+								Dictionary<string,object> entryHash = entry as Dictionary<string,object>;
+								if (entryHash.ContainsKey("application") && 
+									entryHash["application"] is Dictionary<string,object>)
 								{
-									Dictionary<string,object> val2AppHash = val2Hash["application"] as Dictionary<string,object>;
-									if (	val2AppHash.ContainsKey("id") && 
-											val2AppHash["id"].ToString() == Constants.GetFacebookAppId() && 
-											val2Hash.ContainsKey("score") )
+									Dictionary<string,object> appHash = entryHash["application"] as Dictionary<string,object>;
+									if (	appHash.ContainsKey("id") && 
+											appHash["id"].ToString() == Constants.GetFacebookAppId() && 
+											entryHash.ContainsKey("score") )
                                     {
                                         try
                                         {
-										    facebookScore = System.Convert.ToInt32( val2Hash["score"] );
+										    facebookScore = System.Convert.ToInt32( entryHash["score"] );
 										    hasFacebookScore = true;
-										    Debug.Log("Found score for app " + val2AppHash["id"] + " of " + val2Hash["score"] );
+										    Debug.Log("Found score for app " + appHash["id"] + " of " + entryHash["score"] );
 										
 										    if ( facebookCandidateScore > 0 )
 										    {
