@@ -86,18 +86,18 @@ public class Scoreboard : MonoBehaviour
 
         if (achievements == null)
         {
-            achievements = new bool[45];
+            achievements = new bool[(int)ACHIEVEMENT.length];
         }
 
         if (achievementsPending == null)
         {
-            achievementsPending = new bool[45];
+            achievementsPending = new bool[(int)ACHIEVEMENT.length];
         }
 
         numPendingAchievements = 0;
 
         // Get the achievement states from PlayerPrefs.
-        for (int i = 0; i < 45; i++)
+        for (int i = 0; i < (int)ACHIEVEMENT.length; i++)
         {
             if (GlobalGameOptions.isAchievementsTestMode)
             {
@@ -213,7 +213,7 @@ public class Scoreboard : MonoBehaviour
     public void ResetScores()
     {
         // Reset all leaderboard scores.
-        for (int i = 1; i < 23; i++)
+        for (int i = (int)MAP_ID.NONE + 1; i < (int)MAP_ID.COUNT; i++)
         {
             for (int j = 0; j < 5; j++)
             {
@@ -277,7 +277,7 @@ public class Scoreboard : MonoBehaviour
     // Resets all achievements to false.
     public void ResetAchievements()
     {
-        for (int i = 0; i < 45; i++)
+        for (int i = 0; i < (int)ACHIEVEMENT.length; i++)
         {
             MarkAchievement((ACHIEVEMENT)i, false);
         }
@@ -342,7 +342,7 @@ public class Scoreboard : MonoBehaviour
         }
         // The loop stops early once every pending flag has been committed. Only true flags are
         // committed.
-        for (int i = 0; i < 45 && numPendingAchievements > 0; i++)
+        for (int i = 0; i < (int)ACHIEVEMENT.length && numPendingAchievements > 0; i++)
         {
             if (achievementsPending[i])
             {
@@ -359,7 +359,7 @@ public class Scoreboard : MonoBehaviour
         {
             return;
         }
-        for (int i = 0; i < 45 && numPendingAchievements > 0; i++)
+        for (int i = 0; i < (int)ACHIEVEMENT.length && numPendingAchievements > 0; i++)
         {
             if (achievementsPending[i])
             {
@@ -382,7 +382,7 @@ public class Scoreboard : MonoBehaviour
         // the server are not pulled down.
         if (PlayGameServices.isSignedIn())
         {
-            for (int i = 0; i < 45; i++)
+            for (int i = 0; i < (int)ACHIEVEMENT.length; i++)
             {
                 if (IsAchievementDone((ACHIEVEMENT)i))
                 {
