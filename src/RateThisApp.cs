@@ -71,11 +71,11 @@ public class RateThisApp : MonoBehaviour
 
     private const string prefStringCurrentVersionLastAskedDay = "RTA_CVLastAskedDay";
 
-    void OnApplicationPause(bool b)
+    void OnApplicationPause(bool paused)
     {
-        // Runs only on resume (b false). Each resume counts as one session and never asks for a
+        // Runs only on resume (paused false). Each resume counts as one session and never asks for a
         // rating by itself.
-        if (!b)
+        if (!paused)
         {
             // First time ever playing?
             string firstVersion = MelraLia.HashPrefs.GetString(prefStringFirstVersion, string.Empty);
@@ -426,12 +426,12 @@ public class RateThisApp : MonoBehaviour
             int lastAskedMonth = MelraLia.HashPrefs.GetInt(prefStringCurrentVersionLastAskedMonth, 1);
             int lastAskedDay = MelraLia.HashPrefs.GetInt(prefStringCurrentVersionLastAskedDay, 1);
             DateTime lastAskedDate = new DateTime(lastAskedYear, lastAskedMonth, lastAskedDay);
-            TimeSpan span2 = DateTime.Now.Subtract(lastAskedDate);
+            TimeSpan lastAskedSpan = DateTime.Now.Subtract(lastAskedDate);
             // With remindAgainInDays at 3, asked on the 10th means the panel can show again from
             // the 13th.
-            if (span2.Days < remindAgainInDays)
+            if (lastAskedSpan.Days < remindAgainInDays)
             {
-                Debug.Log("RatingConditionsAreMet is false because asked too recently (" + span2.Days + " days ago).");
+                Debug.Log("RatingConditionsAreMet is false because asked too recently (" + lastAskedSpan.Days + " days ago).");
                 return false;
             }
         }
