@@ -16,19 +16,19 @@ public class LiteHighscoreReplayBtn : MonoBehaviour
 
     void Start()
     {
-        DoStuff();
+        RefreshButtonState();
     }
 
     void OnEnable()
     {
-        DoStuff();
+        RefreshButtonState();
     }
 
     /// <summary>
     /// Runs from both Start and OnEnable, so the button's state is refreshed each time its object
     /// becomes active again.
     /// </summary>
-    void DoStuff()
+    void RefreshButtonState()
     {
         if (GlobalGameOptions.IsFullVersion())
         {

@@ -3,17 +3,17 @@ using UnityEngine;
 public class TwitterEnabler : MonoBehaviour {
 	
 	void Start () {
-		DoStuff ();
+		CheckKamcord ();
 	}
 	
 	void OnEnable () { // In some situations, enables before start (levelSelect or i-OS Kamcord Social)
-		DoStuff ();
+		CheckKamcord ();
 	}
 
 	/// <summary>
 	/// Currently does nothing, even when the check passes.
 	/// </summary>
-	void DoStuff () {
+	void CheckKamcord () {
 		if (Constants.CanUseKamcord()) {
 			
 		}

@@ -5,17 +5,17 @@ public class VersionSpecificEnabler : MonoBehaviour {
 	public bool showInLite;
 
 	void Start () {
-		DoStuff ();
+		ApplyVersionVisibility ();
 	}
 
 	/// <summary>
 	/// Runs again on each enable, because objects can be switched on before Start.
 	/// </summary>
 	void OnEnable () { // In some situations, enables before start (levelSelect or i-OS Kamcord Social)
-		DoStuff ();
+		ApplyVersionVisibility ();
 	}
 
-	void DoStuff () {
+	void ApplyVersionVisibility () {
 		if (GlobalGameOptions.IsFullVersion()) {
 			// Turns off this object itself, so the object needs enabling from outside to be
 			// re-checked.

@@ -4,10 +4,10 @@ public class VersionText : MonoBehaviour {
 	public string versionFormatString = string.Empty;
 
 	void Start () { // Called after Awake
-		SpriteText st = GetComponent(typeof(SpriteText)) as SpriteText;
-		if (st) {
+		SpriteText spriteText = GetComponent(typeof(SpriteText)) as SpriteText;
+		if (spriteText) {
 			// {0} in the format string is replaced by the version number.
-			st.Text = string.Format(versionFormatString, GlobalGameOptions.GetVersionNumber());
+			spriteText.Text = string.Format(versionFormatString, GlobalGameOptions.GetVersionNumber());
 		}
 	}
 }
