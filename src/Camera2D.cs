@@ -57,7 +57,7 @@ public class Camera2D : MonoBehaviour
 	
 	private Rect positionBounds;									//	camera2D.cs position bounds based on current zoom
 	
-	private Vector3 vector3 = new Vector3(0,0,0);					//	cached vector3 for ParallaxBackground calculation
+	private Vector3 parallaxPosition = new Vector3(0,0,0);			//	cached vector3 for ParallaxBackground calculation
 	private Vector3 vector3TopRight = new Vector3(1,1,0);			//	cached vector3 for ParallaxBackground calculation
 	private Vector3 v3 = new Vector3(0,0,0);						//	cached vector3 for camera position calculation
 	private Vector3 lookAhead = new Vector3(0,0,0);					//	cached vector3 for camera lookAhead
@@ -443,11 +443,11 @@ public class Camera2D : MonoBehaviour
 			// A destroyed layer is skipped.
 			if (parallaxBackgroundTransforms[i] == null) continue;
 			
-			vector3.x = parallaxBackgroundPositionBoundary[i].xMin + (parallaxBackgroundPositionBoundary[i].width * positionPercent.x);
-			vector3.y = parallaxBackgroundPositionBoundary[i].yMin + (parallaxBackgroundPositionBoundary[i].height * positionPercent.y);
-			vector3.z = parallaxBackgroundTransforms[i].position.z;
+			parallaxPosition.x = parallaxBackgroundPositionBoundary[i].xMin + (parallaxBackgroundPositionBoundary[i].width * positionPercent.x);
+			parallaxPosition.y = parallaxBackgroundPositionBoundary[i].yMin + (parallaxBackgroundPositionBoundary[i].height * positionPercent.y);
+			parallaxPosition.z = parallaxBackgroundTransforms[i].position.z;
 			
-			parallaxBackgroundTransforms[i].position = vector3;
+			parallaxBackgroundTransforms[i].position = parallaxPosition;
 		}
 	}
 	
@@ -457,7 +457,7 @@ public class Camera2D : MonoBehaviour
 	/// </summary>
 	private void DetermineBounds()
 	{
-		Vector3 v = myTransform.position;
+		Vector3 savedPosition = myTransform.position;
 		zeroV3.z = myTransform.position.z;
 		myTransform.position = zeroV3;
 		
@@ -467,6 +467,6 @@ public class Camera2D : MonoBehaviour
 		positionBounds.xMax = levelBoundsRect.xMax - cameraTopRight.x;
 		positionBounds.yMax = levelBoundsRect.yMax - cameraTopRight.y;
 		
-		myTransform.position = v;
+		myTransform.position = savedPosition;
 	}
 }

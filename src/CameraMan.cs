@@ -14,12 +14,12 @@ public class CameraMan : MonoBehaviour
 	
 	public Transform minimapTarget = null;
 	
-	private LayerMask originalLM;							//	camera2D camera culling backup mask
+	private LayerMask originalCullingMask;					//	camera2D camera culling backup mask
 	
 	public void Awake()
 	{
 		// Culling mask saved once so collider display and camera switches can restore it.
-		originalLM = (LayerMask)camera2D.camera.cullingMask;
+		originalCullingMask = camera2D.camera.cullingMask;
 	}
 	
 	void OnDestroy()
@@ -115,7 +115,7 @@ public class CameraMan : MonoBehaviour
 		camera2D.gameObject.SetActiveRecursively(true);
 		DisableCutSceneCamera();
 		// Turns off collider rendering and real-time timing left over from other modes.
-		camera2D.camera.cullingMask = originalLM;
+		camera2D.camera.cullingMask = originalCullingMask;
 		if (guiCamera)
 		{
 			guiCamera.clearFlags = CameraClearFlags.Depth;
@@ -127,7 +127,7 @@ public class CameraMan : MonoBehaviour
 	{
 		cutsceneCamera.gameObject.SetActiveRecursively(true);
 		DisablePlayerCamera();
-		camera2D.camera.cullingMask = originalLM;
+		camera2D.camera.cullingMask = originalCullingMask;
 		if (guiCamera)
 		{
 			guiCamera.clearFlags = CameraClearFlags.Depth;
@@ -144,23 +144,23 @@ public class CameraMan : MonoBehaviour
 		cutsceneCamera.gameObject.SetActiveRecursively(false);
 	}
 	
-	public void SetTarget(Transform t, bool snap = false)
+	public void SetTarget(Transform newTarget, bool snap = false)
 	{
-		camera2D.SetTarget(t, snap);
+		camera2D.SetTarget(newTarget, snap);
 	}
 	
-	public void SetRenderLevelColliders(bool v)
+	public void SetRenderLevelColliders(bool render)
 	{
-		if (v)
+		if (render)
 		{
 			// Adds the collider layers to the current mask; turning it off restores the saved
 			// mask, not the previous one.
-			camera2D.camera.cullingMask = camera2D.camera.cullingMask | (int)levelColliderLayers;
+			camera2D.camera.cullingMask = camera2D.camera.cullingMask | levelColliderLayers;
 			parallaxCamera.backgroundColor = Color.white;
 		}
 		else
 		{
-			camera2D.camera.cullingMask = originalLM;
+			camera2D.camera.cullingMask = originalCullingMask;
 			parallaxCamera.backgroundColor = Color.black;
 		}
 	}
