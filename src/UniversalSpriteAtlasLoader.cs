@@ -20,12 +20,12 @@ public class UniversalSpriteAtlasLoader : MonoBehaviour {
 		get {
 			if( s_Instance == null )
 			{
-				UniversalSpriteAtlasLoader image = FindObjectOfType(typeof(UniversalSpriteAtlasLoader)) as UniversalSpriteAtlasLoader;
+				UniversalSpriteAtlasLoader found = FindObjectOfType(typeof(UniversalSpriteAtlasLoader)) as UniversalSpriteAtlasLoader;
 				// Awake is called by hand so the instance is ready even if Unity has not woken it
 				// yet; the m_awake flag keeps it to a single run.
-				if( image != null )
-					image.Awake();
-				s_Instance = image;
+				if( found != null )
+					found.Awake();
+				s_Instance = found;
 				
 				if( s_Instance == null && Application.isEditor )
 				{
@@ -40,10 +40,10 @@ public class UniversalSpriteAtlasLoader : MonoBehaviour {
 	public static bool Exists() {
 		if( s_Instance == null )
 		{
-			UniversalSpriteAtlasLoader image = FindObjectOfType(typeof(UniversalSpriteAtlasLoader)) as UniversalSpriteAtlasLoader;
-			if( image != null )
-				image.Awake();
-			s_Instance = image;
+			UniversalSpriteAtlasLoader found = FindObjectOfType(typeof(UniversalSpriteAtlasLoader)) as UniversalSpriteAtlasLoader;
+			if( found != null )
+				found.Awake();
+			s_Instance = found;
 		}
 		return s_Instance != null;
 	}
@@ -91,7 +91,7 @@ public class UniversalSpriteAtlasLoader : MonoBehaviour {
 			return;
 		}
 
-		string tName = emptyString;
+		string resourcePath = emptyString;
 
 		// Go through all of the renderers..
 		foreach( Renderer ren in renderers )
@@ -104,18 +104,18 @@ public class UniversalSpriteAtlasLoader : MonoBehaviour {
 			if ( ren.sharedMaterial.mainTexture != null)
 				continue;
 
-			tName = emptyString;
+			resourcePath = emptyString;
 
 			// So far our only support is for if >480 width (like ipad or big droid).  Assume <480 otherwise.
 			if (Screen.width > 480) {
 				// Runtime copies carry " (Instance)" in their name, which is stripped to match the
 				// resource file name.
-				tName = "SpriteAtlases/Retina/"+ren.sharedMaterial.name.Replace(instanceString, emptyString);
+				resourcePath = "SpriteAtlases/Retina/"+ren.sharedMaterial.name.Replace(instanceString, emptyString);
 			} else { // 480 width and below
-				tName = "SpriteAtlases/Standard/"+ren.sharedMaterial.name.Replace(instanceString, emptyString);
+				resourcePath = "SpriteAtlases/Standard/"+ren.sharedMaterial.name.Replace(instanceString, emptyString);
 			}
 
-			ren.sharedMaterial.mainTexture = Resources.Load(tName) as Texture;
+			ren.sharedMaterial.mainTexture = Resources.Load(resourcePath) as Texture;
 
 			if ( ren.sharedMaterial.mainTexture != null ) {
 				// Only materials that were actually changed are recorded, so UndoModifications

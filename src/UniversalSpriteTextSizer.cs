@@ -13,10 +13,10 @@ public class UniversalSpriteTextSizer : MonoBehaviour {
 		get {
 			if( s_Instance == null )
 			{
-				UniversalSpriteTextSizer image = FindObjectOfType(typeof(UniversalSpriteTextSizer)) as UniversalSpriteTextSizer;
-				if( image != null )
-					image.Awake();
-				s_Instance = image;
+				UniversalSpriteTextSizer found = FindObjectOfType(typeof(UniversalSpriteTextSizer)) as UniversalSpriteTextSizer;
+				if( found != null )
+					found.Awake();
+				s_Instance = found;
 				
 				if( s_Instance == null && Application.isEditor )
 				{
@@ -31,10 +31,10 @@ public class UniversalSpriteTextSizer : MonoBehaviour {
 	public static bool Exists() {
 		if( s_Instance == null )
 		{
-			UniversalSpriteTextSizer image = FindObjectOfType(typeof(UniversalSpriteTextSizer)) as UniversalSpriteTextSizer;
-			if( image != null )
-				image.Awake();
-			s_Instance = image;
+			UniversalSpriteTextSizer found = FindObjectOfType(typeof(UniversalSpriteTextSizer)) as UniversalSpriteTextSizer;
+			if( found != null )
+				found.Awake();
+			s_Instance = found;
 		}
 		return s_Instance != null;
 	}
