@@ -66,10 +66,10 @@ public class BalanceBar : MonoBehaviour
 		return this.value;
 	}
 	
-	public void SetVisible(bool v)
+	public void SetVisible(bool visible)
 	{	
-		this.myRenderer.enabled = v;
-		this.arrowRenderer.enabled = v;
+		this.myRenderer.enabled = visible;
+		this.arrowRenderer.enabled = visible;
 	}
 	
 	public bool IsVisible()

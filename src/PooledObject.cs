@@ -42,20 +42,20 @@ public class PooledObject : MonoBehaviour
 		}
 		
 		// Pieces pooled in an earlier scene were destroyed with it and are skipped.
-		PooledObject p = null;
-		while (p == null && pool.Count > 0)
+		PooledObject piece = null;
+		while (piece == null && pool.Count > 0)
 		{
-			p = pool.Pop();
+			piece = pool.Pop();
 		}
 		
-		if (p == null)
+		if (piece == null)
 		{
-			p = (PooledObject)Instantiate(prefab);
-			p.prefab = prefab;
+			piece = (PooledObject)Instantiate(prefab);
+			piece.prefab = prefab;
 		}
-		p.transform.position = at.position;
-		p.transform.rotation = at.rotation;
-		return p;
+		piece.transform.position = at.position;
+		piece.transform.rotation = at.rotation;
+		return piece;
 	}
 	
 	public void Release()

@@ -14,11 +14,11 @@ public class TimedEffects : MonoBehaviour
 	
 	void Update()
 	{
-		foreach (KeyValuePair<string, float> e in shownUntil)
+		foreach (KeyValuePair<string, float> entry in shownUntil)
 		{
-			if (Time.time >= e.Value)
+			if (Time.time >= entry.Value)
 			{
-				expired.Add(e.Key);
+				expired.Add(entry.Key);
 			}
 		}
 		foreach (string name in expired)

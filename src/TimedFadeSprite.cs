@@ -71,9 +71,7 @@ public class TimedFadeSprite : MonoBehaviour
 		// The ratio goes from 1 to 0 during the fade. With fadeTime 2 and time 0.5, the ratio is
 		// 0.75.
 		float ratio = Mathf.Clamp01((fadeTime-time)/fadeTime);
-		float newAlpha = Mathf.SmoothStep(endAlpha, startAlpha, ratio);
-
-		return newAlpha;
+		return Mathf.SmoothStep(endAlpha, startAlpha, ratio);
 	}
 	
 	private float realDeltaTime = 0.0f;
