@@ -25,9 +25,9 @@ public class Scoreboard : MonoBehaviour
         get {
             if(s_Instance == null)
             {
-                Scoreboard temp = FindObjectOfType(typeof(Scoreboard)) as Scoreboard;
-                if(temp != null)temp.Awake();
-                s_Instance = temp;
+                Scoreboard found = FindObjectOfType(typeof(Scoreboard)) as Scoreboard;
+                if(found != null)found.Awake();
+                s_Instance = found;
 
                 if (s_Instance == null && Application.isEditor)
                     Debug.LogError("Could not locate a Scoreboard object.");
@@ -41,9 +41,9 @@ public class Scoreboard : MonoBehaviour
     {
         if(s_Instance == null)
         {
-            Scoreboard temp = FindObjectOfType(typeof(Scoreboard)) as Scoreboard;
-            if(temp != null)temp.Awake();
-            s_Instance = temp;
+            Scoreboard found = FindObjectOfType(typeof(Scoreboard)) as Scoreboard;
+            if(found != null)found.Awake();
+            s_Instance = found;
         }
         return s_Instance != null;
     }
